@@ -51,6 +51,13 @@ namespace ThinkGeo.MapSuite.Core
 
 namespace ThinkGeo.MapSuite.DesktopEdition.Extension
 {
+    public static class ManagedProj4Projection
+    {
+        // The stand-in's projections read .prj (WKT) text directly, so it serves as the proj4 parameter string.
+        public static string ConvertPrjToProj4(string prjString) => prjString;
+        public static string GetGoogleMapParametersString() => Proj4Wkt.Google;
+    }
+
     // proj4 text for the few systems the editor names, its WKT equivalent, and cached ProjNET transforms.
     internal static class Proj4Wkt
     {
