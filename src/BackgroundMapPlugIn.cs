@@ -44,9 +44,13 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             // -- Build Google private key --
             // -------------------------------------------------------------
             PasswordDeriveBytes pdb = new PasswordDeriveBytes("KEY_PASSWORD_PLACEHOLDER", new byte[] { 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00 });
-            byte[] keyBits = KeyIV(pdb.GetBytes(32), pdb.GetBytes(16));
+            try
+            {
+                byte[] keyBits = KeyIV(pdb.GetBytes(32), pdb.GetBytes(16));
 
-            _ClientKey = Encoding.Unicode.GetString(keyBits);
+                _ClientKey = Encoding.Unicode.GetString(keyBits);
+            }
+            catch (Exception) { _ClientKey = null; } // the key cannot be decoded: the plug-in goes on without one
         }
 
         /// <summary>

@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using LANNOLOR.Generic.DfsSelection.Constraints;
 using LANNOLOR.Generic.DfsSelection.GUI;
 using System.ComponentModel;
-using LANNOLOR.Solutions.GISManager.Common.Interfaces;
 
 namespace LANNOLOR.FloodWorkbenchEditor.Gui
 {

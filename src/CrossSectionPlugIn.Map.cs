@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 
 using LANNOLOR.FloodWorkbenchEditor.Data;
+using LANNOLOR.MapSuite.Core;
 using LANNOLOR.Mike1D.CrossSectionModule;
 using LANNOLOR.Mike1D.Generic;
 using LANNOLOR.Mike1D.Generic.Spatial.Geometry;

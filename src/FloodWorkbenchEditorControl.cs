@@ -9,7 +9,6 @@ using LANNOLOR.SetupEditorEx.Gui;
 using LANNOLOR.SetupEditorEx.Data;
 using LANNOLOR.FloodWorkbenchEditor.Data;
 using LANNOLOR.MapSuite.Core;
-using LANNOLOR.Solutions.GISManager.Common;
 
 namespace LANNOLOR.FloodWorkbenchEditor.Gui
 {

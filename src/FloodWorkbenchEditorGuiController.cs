@@ -318,7 +318,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
         {
             // Validation and tree refresh follow the current map mode: 0 scope with the workspace
             // tree in editing, 2 scope with the tool tree in tools mode.
-            if (this.CurrentMapMode == MapMode.Editing)
+            if (this.CurrentMapMode == MapMode.Data)
             {
                 this.Root.Validate(false, 0, 0);
                 this.LannolorSeWorkspaceTreeview.SetData();
@@ -332,7 +332,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             SymbologyTreeView.SetData();
 
             this.LannolorSeErrorListView.SetData();
-            if (this.CurrentMapMode == MapMode.Editing && this.LannolorSeWorkspaceTreeview.SelectedPfs != null)
+            if (this.CurrentMapMode == MapMode.Data && this.LannolorSeWorkspaceTreeview.SelectedPfs != null)
             {
                 this.TabularViewContainer.Text = this.LannolorSeWorkspaceTreeview.SelectedPfs.GetTitle(0);
             }

@@ -96,6 +96,17 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
         protected override void SetDataCore()
         {
             (lannolorSePropertyGrid.Item as CollectionBase).Clear();
+            SymbologyStylePropertyPfs symbologyData = (Pfs as IMapObjectSymbology)?.MapSymbology as SymbologyStylePropertyPfs;
+            if (symbologyData is PolylineSymbologyStylePfs)
+                AddSymbolParameterProperty((PolylineSymbologyStylePfs)symbologyData);
+            else if (symbologyData is PolygonSymbologyStylePfs)
+                AddSymbolParameterProperty((PolygonSymbologyStylePfs)symbologyData);
+            else if (symbologyData is ISymbologyPointFeatureStyle)
+                AddSymbolParameterProperty((ISymbologyPointFeatureStyle)symbologyData);
+            else if (symbologyData != null)
+                AddSymbolParameterProperty((ISymbologyBasicOptionScope)symbologyData);
+            if (symbologyData != null)
+                AddLabelParameterProperty(symbologyData);
 
             base.SetDataCore();
         }

@@ -150,6 +150,8 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
 
 		private void SyncMapWithSymbology()
 		{
+			Controller.CommitSymbologyChange(Pfs);
+			Controller.Syncer.RunSynced(GeneralSymbolTabularControl.SP_TabProp, this, Pfs);
 		}
 
 		private void Control_ChangeCommitted(object sender, System.EventArgs e)
@@ -239,7 +241,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             // 
             // comboBoxPosArrow
             // 
-            this.comboBoxPosArrow.DataBindings.Add(new System.Windows.Forms.Binding("SelectedItem", this.polylineSymbolBindingSource, "ArrowPosition", true));
+            this.comboBoxPosArrow.DataBindings.Add(new System.Windows.Forms.Binding("SelectedValue", this.polylineSymbolBindingSource, "ArrowPosition", true));
             this.comboBoxPosArrow.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.comboBoxPosArrow.FormattingEnabled = true;
             resources.ApplyResources(this.comboBoxPosArrow, "comboBoxPosArrow");
@@ -247,7 +249,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             // 
             // comboBoxLineStyle
             // 
-            this.comboBoxLineStyle.DataBindings.Add(new System.Windows.Forms.Binding("SelectedItem", this.polylineSymbolBindingSource, "PolylineType", true));
+            this.comboBoxLineStyle.DataBindings.Add(new System.Windows.Forms.Binding("SelectedValue", this.polylineSymbolBindingSource, "PolylineType", true));
             this.comboBoxLineStyle.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.comboBoxLineStyle.FormattingEnabled = true;
             resources.ApplyResources(this.comboBoxLineStyle, "comboBoxLineStyle");
@@ -295,6 +297,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             // 
             this.polylineSymbolBindingSource.AllowNew = false;
             this.polylineSymbolBindingSource.DataSource = typeof(LANNOLOR.FloodWorkbenchEditor.Data.PolylineSymbologyStylePfs);
+            this.polylineSymbolBindingSource.BindingComplete += new System.Windows.Forms.BindingCompleteEventHandler(this.polylineSymbolBindingSource_BindingComplete);
             // 
             // PolylineSymbolTabularControl
             // 
