@@ -149,13 +149,17 @@ namespace LANNOLOR.SetupEditorEx.Gui
                 },
                 EnableRaisingEvents = true
             };
-            DataReceivedEventHandler line = (s, e) => { if (e.Data != null) Report(e.Data); };
+            // Exited is reported once both output streams have ended and the process has exited
+            // (Mono may raise Process.Exited before the last output lines).
+            int pending = 3;
+            Action done = () => { if (Interlocked.Decrement(ref pending) == 0 && Exited != null) Exited(p.ExitCode); };
+            DataReceivedEventHandler line = (s, e) => { if (e.Data != null) Report(e.Data); else done(); };
             p.OutputDataReceived += line;
             p.ErrorDataReceived += line;
             p.Exited += (s, e) =>
             {
-                p.WaitForExit(); // drains the asynchronous output first
-                if (Exited != null) Exited(p.ExitCode);
+                p.WaitForExit();
+                done();
             };
             process = p;
             try { p.Start(); }

@@ -233,7 +233,7 @@ namespace ThinkGeo.MapSuite.Core
             TextColumnName = textColumnName; Font = textFont ?? new GeoFont(); Brush = textSolidBrush;
             if (textColumnName != null) RequiredColumnNames.Add(textColumnName);
         }
-        internal readonly string TextColumnName; internal readonly GeoFont Font; internal readonly GeoSolidBrush Brush;
+        public string TextColumnName { get; private set; } internal readonly GeoFont Font; internal readonly GeoSolidBrush Brush;
         public double TextLineSegmentRatio { get; set; }
         public SplineType SplineType { get; set; }
         public LabelOverlappingRule OverlappingRule { get; set; }
