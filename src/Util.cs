@@ -53,17 +53,19 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
         }
 
         /// <summary>
-        /// Converts a shape between the feature's projection and the map's; toExternal goes from
-        /// the feature to the map. Without a feature projection the map's own is used, and without
-        /// any projection the shape is returned unchanged.
+        /// Converts a shape between the feature's projection (its internal side) and the map's;
+        /// toExternal goes from the feature to the map. Without a feature projection the map's own
+        /// is used, and without any projection the shape is returned unchanged.
         /// </summary>
         public static T ProjectionConvert<T>(T shape, PrjProjection featureProj, bool toExternal, CoordinateSystemPfs coordinateSystem) where T : BaseShape
         {
-            PrjProjection projection = featureProj ?? Util.GetProjection(coordinateSystem);
-            if (shape == null || projection == null)
+            PrjProjection mapProjection = Util.GetProjection(coordinateSystem);
+            if (shape == null || mapProjection == null)
                 return shape;
-            if (!projection.IsOpen)
-                projection.Open();
+            PrjProjection projection = new PrjProjection();
+            projection.InternalProjectionParametersString = (featureProj ?? mapProjection).InternalProjectionParametersString;
+            projection.ExternalProjectionParametersString = mapProjection.ExternalProjectionParametersString;
+            projection.Open();
             BaseShape converted = toExternal ? projection.ConvertToExternalProjection(shape) : projection.ConvertToInternalProjection(shape);
             return (converted as T) ?? shape;
         }
