@@ -69,11 +69,13 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
                 // constructors have no effect in this style.
                 canvas.DrawLine(feature, OuterPen, DrawingLevel.LevelOne);
 
-                if (DrawArrow && FlowDirectionColumn != null && feature.ColumnValues.ContainsKey(FlowDirectionColumn))
+                if (DrawArrow && FlowDirectionColumn != null)
                 {
                     // An empty or missing direction value counts as forward. Any text other than
                     // "Forward" (case-insensitive) draws the arrow reversed.
-                    bool drawForward = string.IsNullOrEmpty(feature.ColumnValues[FlowDirectionColumn]) || string.Compare(feature.ColumnValues[FlowDirectionColumn],
+                    string direction;
+                    feature.ColumnValues.TryGetValue(FlowDirectionColumn, out direction);
+                    bool drawForward = string.IsNullOrEmpty(direction) || string.Compare(direction,
                                            FlowDirection.Forward.ToString(), true) == 0;
 
                     // These defaults (head on the last vertex, oriented from the one before) apply

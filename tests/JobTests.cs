@@ -112,11 +112,16 @@ namespace LANNOLOR.FloodWorkbenchEditor.Tests
             legend.IsVisible = false; // the legend's swatches are not the layer
             Bitmap map = Render(host);
             legend.IsVisible = true;
+            Assert.Contains(host.Controller.CreatePaletteColrs()[lowestClass].ToArgb(), Pixels(map));
+        }
+
+        private static int[] Pixels(Bitmap map)
+        {
             var pixels = new int[map.Width * map.Height];
             var data = map.LockBits(new Rectangle(0, 0, map.Width, map.Height), System.Drawing.Imaging.ImageLockMode.ReadOnly, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
             System.Runtime.InteropServices.Marshal.Copy(data.Scan0, pixels, 0, pixels.Length);
             map.UnlockBits(data);
-            Assert.Contains(host.Controller.CreatePaletteColrs()[lowestClass].ToArgb(), pixels);
+            return pixels;
         }
 
         // ---- the jobs ---------------------------------------------------------------------------
@@ -235,6 +240,11 @@ namespace LANNOLOR.FloodWorkbenchEditor.Tests
                 Render(host);
                 var river = (FeatureLayer)MapObject<RiverResultsPlugIn>(host, host.Root.RiverResultsList.Single());
                 Assert.Equal(5f, river.ZoomLevelSet.ZoomLevel01.DefaultLineStyle.OuterPen.Width);
+                int blue = Color.Blue.ToArgb(), lineOnly = Pixels(Render(host)).Count(p => p == blue);
+                CheckBox arrow = host.Find<CheckBox>("checkBoxDrawDirection", host.Tabular<PolylineSymbolTabularControl>());
+                arrow.Checked = true;
+                arrow.DataBindings[0].WriteValue();
+                Assert.True(Pixels(Render(host)).Count(p => p == blue) > lineOnly); // the reaches carry no direction column: arrows drawn forward
 
                 host.Select(host.Controller.SymbologyTreeView, host.Root.Dikes);
                 GeneralSymbolTabularControl view = host.Tabular<GeneralSymbolTabularControl>();
