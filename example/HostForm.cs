@@ -35,7 +35,15 @@ namespace FloodWorkbenchHost
             Controls.Add(status);
             MainMenuStrip = menu;
             KeyPreview = true;
-            KeyDown += (s, e) => { if (e.KeyCode == Keys.F1) { ShowHelpTopic(); e.Handled = true; } };
+            // Under Mono the menu's shortcuts do not reach it while the focus is in the editor, so the keys are handled here too.
+            KeyDown += (s, e) =>
+            {
+                if (e.KeyCode == Keys.F1) ShowHelpTopic();
+                else if (e.KeyData == (Keys.Control | Keys.S)) Save();
+                else if (e.KeyData == Keys.F5) Run();
+                else return;
+                e.Handled = true;
+            };
 
             if (!string.IsNullOrEmpty(path) && editor.OnOpenDocument(path))
                 documentPath = path;

@@ -179,6 +179,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             // grid's current row.
             this.Controller.Syncer.RunSynced(("AdditionalFloodedAreaListPfs.Delete"), this, this.Pfs[this.Pfs.CurrentObjectID]);
             this.Pfs.Remove(p);
+            this.bsAdditionalArea.Position = this.Pfs.IndexOf(this.Pfs.CurrentObjectID);
             this.SetData();
             // After removal, Current is synced for the entry that is now current.
             this.SyncDataChanges();

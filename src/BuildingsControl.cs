@@ -185,6 +185,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
       Controller.Syncer.RunSynced("BuildingListPfs.Delete", this,
                                Pfs[Pfs.CurrentObjectID]);
       Pfs.Remove(currentPfs);
+      bsForBuildings.Position = Pfs.IndexOf(Pfs.CurrentObjectID);
       SetData();
       SyncDataChanges();
     }

@@ -124,6 +124,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             Controller.Syncer.RunSynced("CartesianGridListPfs.Delete", this, this.Pfs[this.Pfs.CurrentObjectID]);
 
             this.Pfs.Remove(pfs);
+            this.bsForCartesianGrid.Position = this.Pfs.IndexOf(this.Pfs.CurrentObjectID);
             SetData();
             ResetSelectedCell();
 

@@ -119,6 +119,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             Controller.Syncer.RunSynced("CartesianGridTopoList.Delete", this, Pfs[Pfs.CurrentObjectID]);
             Pfs.Remove(topo);
             
+            bsForTopoCartesianGrid.Position = Pfs.IndexOf(Pfs.CurrentObjectID);
             SetData();
 
             ResetSelectedCell();

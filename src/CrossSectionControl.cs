@@ -163,8 +163,9 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
 
 			Pfs.Remove(rcPfs);
 
-			// Rebuilding the binding moves the current row, which updates CurrentObjectID before
-			// the current sync runs.
+			// The binding moves to the row the list made current before it is rebuilt, which
+			// updates CurrentObjectID before the current sync runs.
+			bsCrossSection.Position = Pfs.IndexOf(Pfs.CurrentObjectID);
 			SetData();
 		    SyncDataChanges();
         }

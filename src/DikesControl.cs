@@ -118,6 +118,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui {
       // Delete is broadcast before removal so listeners can still look up the current item.
       Controller.Syncer.RunSynced("DikeListPfs.Delete", this, Pfs[Pfs.CurrentObjectID]);
       Pfs.Remove(item);
+      this.bsForDikes.Position = Pfs.IndexOf(Pfs.CurrentObjectID);
       this.SetData();
       SyncDataChanges();
     }

@@ -87,6 +87,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             // Sent before Remove so listeners can still find the entry.
             Controller.Syncer.RunSynced("FlexibleMeshListPfs.Delete", this, this.Pfs[this.Pfs.CurrentObjectID]);
             this.Pfs.Remove(pfs);
+            bsForFlexibleMesh.Position = this.Pfs.IndexOf(this.Pfs.CurrentObjectID);
             SetData();
             SyncDataChanges();
         }

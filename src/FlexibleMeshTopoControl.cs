@@ -92,6 +92,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             // Sent while the entry is still in the list, so listeners can find it.
             this.Controller.Syncer.RunSynced("FlexibleMeshTopoListPfs.Delete", this, this.Pfs[this.Pfs.CurrentObjectID]);
             this.Pfs.Remove(p);
+            this.bsFlexibleMeshTopo.Position = this.Pfs.IndexOf(this.Pfs.CurrentObjectID);
             this.SetData();
             this.SyncDataChanges();
         }

@@ -124,6 +124,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             this.Pfs.Remove(selected);
 
             // rebind data
+            this.bindingSourceRiverResults.Position = this.Pfs.IndexOf(this.Pfs.CurrentObjectID);
             this.SetData();
 
             this.SyncDataChanges();

@@ -70,8 +70,8 @@ namespace LANNOLOR.FloodWorkbenchEditor.Tests
         }
 
         /// <summary>
-        /// Jobs 4 to 12 in a new document: select the list in the data tree, press Add, choose a file
-        /// for the new row, then untick Show and press Delete; the row's map object follows each step.
+        /// Jobs 4 to 12 in a new document: select the list in the data tree, press Add twice, choose a file
+        /// for the second (last) row, then untick Show and press Delete; the row's map object follows each step.
         /// </summary>
         private static void AddShowDelete<TList, TPlugIn>(Func<RootPfs, TList> list, string file, string sync, Action<EditorHost, object> shown)
             where TList : LannolorSePfsBase, IEnumerable<FloodObjectBase>
@@ -81,8 +81,9 @@ namespace LANNOLOR.FloodWorkbenchEditor.Tests
                 TList pfs = list(host.Root);
                 TabularControlBase tab = host.Open(pfs);
                 host.Press(tab, "bindingNavigatorAddNewItem");
-                FloodObjectBase row = pfs.Single();
-                host.SelectRow(tab, 0);
+                host.Press(tab, "bindingNavigatorAddNewItem");
+                FloodObjectBase row = pfs.Last();
+                host.SelectRow(tab, 1);
                 host.ChooseFile(tab, row, file, sync);
 
                 object mapObject = MapObject<TPlugIn>(host, row);
@@ -94,8 +95,8 @@ namespace LANNOLOR.FloodWorkbenchEditor.Tests
                 Assert.False(row.Show);
                 Assert.False(Visible(MapObject<TPlugIn>(host, row)));
 
-                host.Press(tab, "bindingNavigatorDeleteItem");
-                Assert.Empty(pfs);
+                host.Press(tab, "bindingNavigatorDeleteItem"); // the last of two rows
+                Assert.Equal(new[] { pfs.First() }, EditorHost.Grid(tab).Rows.Cast<DataGridViewRow>().Select(r => r.DataBoundItem));
                 Assert.Null(MapObject<TPlugIn>(host, row));
             }
         }
