@@ -288,7 +288,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Tests
             Assert.Same(current, fired[1].Item3);
             Assert.Same(current, grid.CurrentRow.DataBoundItem);
 
-            // delete the remaining rows from the top (Mono's grid fails when the current last row goes): the last Current names no row
+            // delete the remaining rows from the top: the last Current names no row
             grid.CurrentCell = grid.Rows[0].Cells.Cast<DataGridViewCell>().First(cell => cell.Visible);
             Click(control, "bindingNavigatorDeleteItem");
             Click(control, "bindingNavigatorDeleteItem");
