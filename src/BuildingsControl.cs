@@ -118,10 +118,10 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
       {
         BuildingsPfs currentPfs = bsForBuildings.Current as BuildingsPfs;
         OpenFileDialog filedialog = new OpenFileDialog { Filter = Resources.Shape_File_shp_Filter };
-        String currentFileName = string.Empty;
-        string currentPro = string.Empty;
-        // The previous name and projection are kept only when the old file still exists; otherwise
-        // a failed read resets them to empty strings.
+        String currentFileName = currentPfs != null ? currentPfs.FileName : string.Empty;
+        string currentPro = currentPfs != null ? currentPfs.Projection : string.Empty;
+        // The old file is offered in the dialog only when it still exists; a failed read puts the
+        // previous name and projection back either way.
         if(null != currentPfs && !string.IsNullOrEmpty(currentPfs.FileName) && File.Exists(currentPfs.FileName))
         {
           filedialog.FileName = currentPfs.FileName;

@@ -79,6 +79,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
                 return;
 
             ShapeFileFeatureLayer layer = overlay.Layers[currentPfs.ObjectID.ToString()] as ShapeFileFeatureLayer;
+            layer.Close();
             overlay.Layers.Remove(layer);
 
             RefreshOverlay();
@@ -277,7 +278,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             if (overlayLayers == null || overlayLayers.Layers == null)
                 return extent;
             // Passes false so a hidden layer still reports its extent.
-            ShapeFileFeatureLayer layer = overlayLayers.Layers[layID] as ShapeFileFeatureLayer;
+            ShapeFileFeatureLayer layer = overlayLayers.Layers.Contains(layID) ? overlayLayers.Layers[layID] as ShapeFileFeatureLayer : null;
             if (layer != null)
             {
                 extent = GetShapeFileBoundingBox(layer, false);
@@ -315,6 +316,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             }
             catch (Exception)
             {
+                shapeLayer.Close();
                 return extentShape;
             }
 

@@ -260,6 +260,8 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
                 }
 
                 CartesianFloodPlainResultsPfs pfs = this.bsForCartesianGrid.Current as CartesianFloodPlainResultsPfs;
+                // The grid commits the pick only after this event, so the item is taken from the combo box.
+                pfs.Item = (int)cb.SelectedItem;
                 // Type is updated only for item numbers the file's type table knows about.
                 if (pfs.ItemTypeList.ContainsKey(pfs.Item))
                 {

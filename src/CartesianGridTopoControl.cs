@@ -209,6 +209,8 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             if (sender is ComboBox && ((ComboBox)sender).SelectedItem != null)
             {
                 CartesianGridPfs currentObject = bsForTopoCartesianGrid.Current as CartesianGridPfs;
+                // The grid commits the pick only after this event, so the item is taken from the combo box.
+                currentObject.Item = (int)((ComboBox)sender).SelectedItem;
                 // The type is updated only when the item has an entry in the type list.
                 if (currentObject.ItemTypeList.ContainsKey(currentObject.Item))
                     currentObject.Type = currentObject.ItemTypeList[currentObject.Item];

@@ -173,7 +173,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
                 return;
             }
             CrossSectionsPfs objPfs = context.Param as CrossSectionsPfs;
-            if (objPfs == null || !System.IO.File.Exists(objPfs.FileName))
+            if (objPfs == null)
             {
                 return;
             }

@@ -131,8 +131,8 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui {
         DikesPfs pfs = this.bsForDikes.Current as DikesPfs;
         OpenFileDialog ofd = new OpenFileDialog();
         ofd.Filter = Resources.Shape_File_shp_Filter;
-        string prevFileName = string.Empty;
-        string prevProjection = string.Empty;
+        string prevFileName = pfs != null ? pfs.FileName : string.Empty;
+        string prevProjection = pfs != null ? pfs.Projection : string.Empty;
         if(pfs != null && !string.IsNullOrEmpty(pfs.FileName) && File.Exists(pfs.FileName)) {
           ofd.FileName = pfs.FileName;
           prevFileName = pfs.FileName;

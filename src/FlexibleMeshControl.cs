@@ -163,6 +163,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             FlexibleMeshResultsPfs pfs = this.bsForFlexibleMesh.Current as FlexibleMeshResultsPfs;
             if (cb == null || cb.SelectedItem == null || pfs == null)
                 return;
+            pfs.Item = (int)cb.SelectedItem; // the grid commits the pick only after this event
             if (pfs.ItemTypeList.ContainsKey(pfs.Item))
                 pfs.Type = pfs.ItemTypeList[pfs.Item];
             SyncDataChanges();

@@ -130,7 +130,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             // If Param is not a CoordinateSystemPfs, null is passed on to GetProjection.
             var coordSys = context.Param as Data.CoordinateSystemPfs;
             var prj = Util.GetProjection(coordSys);
-            if (prj.IsOpen)
+            if (!prj.IsOpen)
                 prj.Open();
             // force is true because a changed projection needs every object rebuilt.
             LoadMapObject(true);

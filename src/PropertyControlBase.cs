@@ -134,7 +134,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
 			GridItem selectedItem = grid.SelectedGridItem;
 			// Climbs to the root grid item so every category is searched, not just the selected
 			// branch.
-			while (selectedItem.Parent != null)
+			while (selectedItem != null && selectedItem.Parent != null)
 				selectedItem = selectedItem.Parent;
 
 			if (selectedItem != null)

@@ -108,7 +108,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             }
 
             ShapeFileFeatureLayer layer = overlay.Layers[shapePfs.ObjectID.ToString()] as ShapeFileFeatureLayer;
-
+            layer.Close();
             overlay.Layers.Remove(layer);
 
             RefreshOverlay();
@@ -339,7 +339,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             }
 
             // An unknown layID yields the default empty rectangle instead of an extent.
-            ShapeFileFeatureLayer shapeLayer = overlay.Layers[layID] as ShapeFileFeatureLayer;
+            ShapeFileFeatureLayer shapeLayer = overlay.Layers.Contains(layID) ? overlay.Layers[layID] as ShapeFileFeatureLayer : null;
             if (shapeLayer != null)
             {
                 extent = GetShapeFileBoundingBox(shapeLayer, false);
@@ -387,6 +387,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             }
             catch (Exception)
             {
+                shapeLayer.Close();
                 return extent;
             }
 
