@@ -69,7 +69,8 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
                 // constructors have no effect in this style.
                 canvas.DrawLine(feature, OuterPen, DrawingLevel.LevelOne);
 
-                if (DrawArrow && FlowDirectionColumn != null)
+                // A feature that is not a single line (e.g. a multi-line) is drawn without an arrow.
+                if (DrawArrow && FlowDirectionColumn != null && line != null)
                 {
                     // An empty or missing direction value counts as forward. Any text other than
                     // "Forward" (case-insensitive) draws the arrow reversed.

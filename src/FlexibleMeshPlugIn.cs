@@ -111,9 +111,8 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             }
             FlexibleMeshResultsPfs meshPfs = context.Param as FlexibleMeshResultsPfs;
 
-            // If the file no longer exists the layer and overlay stay on the map, because this
-            // guard returns before removal.
-            if (meshPfs == null || !System.IO.File.Exists(meshPfs.FileName))
+            // The layer is removed even when its file no longer exists.
+            if (meshPfs == null)
             {
                 return;
             }

@@ -82,7 +82,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
                 return;
             }
             FlexibleMeshPfs param = context.Param as FlexibleMeshPfs;
-            if ((object)param == null || !File.Exists(param.FileName))
+            if ((object)param == null)
             {
                 return;
             }

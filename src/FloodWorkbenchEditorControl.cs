@@ -248,7 +248,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
                             {
                                 // Only a sibling that is visible in effect qualifies: it has no
                                 // parent, or its parent container is visible too.
-                                if (pnl.Parent == null
+                                if (pnl.ParentPanel == null
                                     || (pnl.ParentPanel != null && pnl.ParentPanel.Visibility == DevExpress.XtraBars.Docking.DockVisibility.Visible))
                                 {
                                     panel.DockAsTab(pnl);

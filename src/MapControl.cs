@@ -501,7 +501,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             dScale = scale;
             // The extent is rebuilt around the chosen zoom level's scale. Both the coordinate
             // system's stored scale and its extent are then overwritten.
-            extent = ExtentHelper.ZoomToScale(zoomLevel.Scale, extent, GeographyUnit.Meter, System.Math.Max(1, this.Map.Width), System.Math.Max(1, this.Map.Height));	        
+            extent = ExtentHelper.ZoomToScale(zoomLevel.Scale, extent, this.Map.MapUnit, System.Math.Max(1, this.Map.Width), System.Math.Max(1, this.Map.Height));	        
             m_Controller.Root.CoordinateSystem.MapScale = dScale;
             m_Controller.Root.CoordinateSystem.Extent = extent;            
         }

@@ -94,7 +94,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui {
 			}
 
 			CartesianFloodPlainResultsPfs gridPfs = context.Param as CartesianFloodPlainResultsPfs;
-			if ( gridPfs == null || !File.Exists(gridPfs.FileName) ) {
+			if ( gridPfs == null ) {
 				return;
 			}
 
@@ -153,9 +153,9 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui {
 			MzChartWrapper mzChart = new MzChartWrapper();
 			overlay.MzChart = mzChart;
 
-			// CreateGridLayer returns null when loading fails, so the Visible assignment on the
-			// next line would then throw.
+			// CreateGridLayer returns null when loading fails; the grid then gets no layer.
 			gridLayer = this.CreateGridLayer(gridPfs.FileName, gridPfs.Item, this._controller.Root.CoordinateSystem.MapProjection);
+			if (gridLayer == null) return;
 			gridLayer.Visible = gridPfs.Show;
 			mzChart.AddLayer(gridLayer);
 			this.dictLayerList.Add(id, gridLayer);
@@ -249,6 +249,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui {
 				// Reprojects to the projection passed in the sync parameter, not the one stored on
 				// the root coordinate system.
 				gridLayer = this.CreateGridLayer(gridPfs.FileName, gridPfs.Item, coordinateSys.MapProjection);
+				if (gridLayer == null) continue;
 				gridLayer.Visible = gridPfs.Show;
 				overlay = new MzChartThinkgeoOverlay();
 				MzChartWrapper mzChart = new MzChartWrapper();
@@ -295,9 +296,9 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui {
 					gridLayer.Visible = gridPfs.Show;
 				}
 				else {
-					// No target projection is passed here, so the file is loaded without
-					// reprojection.
-					gridLayer = CreateGridLayer(gridPfs.FileName, gridPfs.Item);
+					// The file is reprojected to the setup's projection, as in the sync handler.
+					gridLayer = CreateGridLayer(gridPfs.FileName, gridPfs.Item, _controller.Root.CoordinateSystem.MapProjection);
+					if (gridLayer == null) continue;
 					gridLayer.Visible = gridPfs.Show;
 					overlay = new MzChartThinkgeoOverlay();
 					MzChartWrapper mzChart = new MzChartWrapper();

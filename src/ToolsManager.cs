@@ -21,6 +21,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
         private const string ToolsConfigFileName = @"Templates\FloodWorkBench\FloodToolsConfig.xml";
 
         private List<FloodTool> m_toolList;
+        private List<FloodTool> m_configTools = new List<FloodTool>();
         private FloodWorkbenchEditorGuiController m_controller;
 
         public ToolsManager(FloodWorkbenchEditorGuiController controller)
@@ -42,7 +43,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
                     // Only types whose direct base class is ToolsPfsBase are used; deeper
                     // subclasses are skipped. Each one is built with the root as its single
                     // constructor argument and is added as a child of the root.
-                    if (type.BaseType.Equals(typeof(ToolsPfsBase)))
+                    if (type.BaseType == typeof(ToolsPfsBase))
                     {
                         var obj = Activator.CreateInstance(type, new object[]{m_controller.Root});
                         var toolsPfs = obj as ToolsPfsBase;
@@ -61,7 +62,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
                 {
                     // Again only direct subclasses are used, collected so the controller can
                     // create tabular and property controls for the tool.
-                    if (type.BaseType.Equals(typeof(TabularControlBase)) || type.BaseType.Equals(typeof(PropertyControlBase)))
+                    if (type.BaseType == typeof(TabularControlBase) || type.BaseType == typeof(PropertyControlBase))
                     {
                         guiTypes.Add(type);
                     }
@@ -92,6 +93,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             var tc = (ToolCollection)serializer.Deserialize(reader);
             fs.Close();
             m_toolList = new List<FloodTool>();
+            m_configTools = tc.Tools.ToList();
 
             // Only tools marked "yes", in any letter case, are checked. Their relative paths are
             // resolved against the application base directory.
@@ -142,18 +144,20 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
         }
 
         /// <summary>
-        /// Adds the tool to the in-memory list and rewrites the whole config file from that list.
-        /// The file is written under the application base directory, which can be a different place
-        /// from the path LoadToolConfig reads.
+        /// Adds the tool to the in-memory list and rewrites the whole config file from every tool the
+        /// config listed, excluded ones included, with the new one at the end. The file is written
+        /// under the application base directory, which can be a different place from the path
+        /// LoadToolConfig reads.
         /// </summary>
         public void AddNewTool(FloodTool ft)
         {
             if (m_toolList == null)
                 m_toolList = new List<FloodTool>();
             m_toolList.Add(ft);
+            m_configTools.Add(ft);
 
             var tc = new ToolCollection();
-            tc.Tools = m_toolList.ToArray();
+            tc.Tools = m_configTools.ToArray();
 
             var FloodToolsFile = GetFloodToolFilename(ToolsConfigFileName);
             var serializer = new XmlSerializer(typeof(ToolCollection));

@@ -70,8 +70,8 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             }
 
             AdditionalFloodedAreaPfs addAreaPfs = context.Param as AdditionalFloodedAreaPfs;
-            // Entries whose grid file is missing on disk are ignored here and in every other
-            // handler, so they never get a layer.
+            // Entries whose grid file is missing on disk are ignored here and in every handler
+            // that builds layers, so they never get a layer.
             if ((object)addAreaPfs == null || !File.Exists(addAreaPfs.FileName))
             {
                 return;
@@ -98,7 +98,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             }
 
             AdditionalFloodedAreaPfs addAreaPfs = context.Param as AdditionalFloodedAreaPfs;
-            if ((object)addAreaPfs == null || !File.Exists(addAreaPfs.FileName))
+            if ((object)addAreaPfs == null)
             {
                 return;
             }
@@ -162,6 +162,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             // Item 1 of the grid file is loaded and reprojected to the setup's current coordinate
             // system.
             layer = CreateGridLayer(addAreaPfs.FileName, 1, _controller.Root.CoordinateSystem.MapProjection);
+            if (layer == null) return; // the file could not be loaded
             layer.Visible = addAreaPfs.Show;
             mzChart.AddLayer(layer);
             dictLayerList.Add(id, layer);
@@ -256,6 +257,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
                     #region Add
 
                     layer = CreateGridLayer(addAreaPfs.FileName, 1, param.MapProjection);
+                    if (layer == null) continue;
                     layer.Visible = addAreaPfs.Show;
 
                     overlay = new MzChartThinkgeoOverlay();
@@ -311,9 +313,9 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
                     }
                     else
                     {
-                        // No target projection is passed, so new layers here are loaded without
-                        // reprojection.
-                        layer = CreateGridLayer(addAreaPfs.FileName, 1);
+                        // New layers are reprojected to the setup's projection, as in the sync handler.
+                        layer = CreateGridLayer(addAreaPfs.FileName, 1, _controller.Root.CoordinateSystem.MapProjection);
+                        if (layer == null) continue;
                         layer.Visible = addAreaPfs.Show;
 
                         overlay = new MzChartThinkgeoOverlay();

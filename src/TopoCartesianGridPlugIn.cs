@@ -94,7 +94,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
                 return;
 
             CartesianGridPfs c = context.Param as CartesianGridPfs;
-            if (c == null || !File.Exists(c.FileName))
+            if (c == null)
                 return;
             OrthoRotatedGridLayer layer = null;
             MzChartThinkgeoOverlay ol = null;
@@ -149,7 +149,8 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             // Uses the project's current projection, so a rebuilt layer matches the rest of the
             // map.
             layer = CreateGridLayer(c.FileName, c.Item, _controller.Root.CoordinateSystem.MapProjection);
-            // CreateGridLayer returns null when loading fails, and then this line throws.
+            // CreateGridLayer returns null when loading fails; the grid then gets no layer.
+            if (layer == null) return;
             layer.Visible = c.Show;
             mz.AddLayer(layer);
             this.dictLayerList.Add(key, layer);
@@ -236,6 +237,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
                     }
 
                     layer = CreateGridLayer(c.FileName, c.Item, target.MapProjection);
+                    if (layer == null) continue;
                     layer.Visible = c.Show;
 
                     //  re-create
@@ -281,9 +283,9 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
                     }
                     else
                     {
-                        // Passes no projection, so new layers are loaded as the file stands,
-                        // without re-projection.
-                        layer = CreateGridLayer(c.FileName, c.Item);
+                        // New layers are re-projected to the setup's projection, as in the sync handler.
+                        layer = CreateGridLayer(c.FileName, c.Item, _controller.Root.CoordinateSystem.MapProjection);
+                        if (layer == null) continue;
                         layer.Visible = c.Show;
 
                         //  create

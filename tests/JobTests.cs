@@ -71,7 +71,8 @@ namespace LANNOLOR.FloodWorkbenchEditor.Tests
 
         /// <summary>
         /// Jobs 4 to 12 in a new document: select the list in the data tree, press Add twice, choose a file
-        /// for the second (last) row, then untick Show and press Delete; the row's map object follows each step.
+        /// for the second (last) row, then untick Show, move the file away and press Delete; the row's map
+        /// object follows each step.
         /// </summary>
         private static void AddShowDelete<TList, TPlugIn>(Func<RootPfs, TList> list, string file, string sync, Action<EditorHost, object> shown)
             where TList : LannolorSePfsBase, IEnumerable<FloodObjectBase>
@@ -95,8 +96,25 @@ namespace LANNOLOR.FloodWorkbenchEditor.Tests
                 Assert.False(row.Show);
                 Assert.False(Visible(MapObject<TPlugIn>(host, row)));
 
+                File.Move(row.FileName, row.FileName + ".moved"); // the row is deleted even though its file is gone
                 host.Press(tab, "bindingNavigatorDeleteItem"); // the last of two rows
                 Assert.Equal(new[] { pfs.First() }, EditorHost.Grid(tab).Rows.Cast<DataGridViewRow>().Select(r => r.DataBoundItem));
+                Assert.Null(MapObject<TPlugIn>(host, row));
+            }
+        }
+
+        /// <summary>
+        /// Jobs 8, 10 and 12: the document's grid file is damaged. The editor opens without that grid, and
+        /// syncing its row (as after a file is picked) gives it no map object either.
+        /// </summary>
+        private static void UnreadableGridGetsNoLayer<TList, TPlugIn>(Func<RootPfs, TList> list, string file, string sync)
+            where TList : LannolorSePfsBase, IEnumerable<FloodObjectBase>
+        {
+            using (var host = new EditorHost("sample.xml", folder => File.WriteAllText(Path.Combine(folder, file), "origin: 1000 5000\nsize: 3\n")))
+            {
+                FloodObjectBase row = list(host.Root).Single();
+                Assert.Null(MapObject<TPlugIn>(host, row));
+                host.Controller.Syncer.RunSynced(sync + ".Current", host.Editor, row);
                 Assert.Null(MapObject<TPlugIn>(host, row));
             }
         }
@@ -246,6 +264,21 @@ namespace LANNOLOR.FloodWorkbenchEditor.Tests
                 arrow.Checked = true;
                 arrow.DataBindings[0].WriteValue();
                 Assert.True(Pixels(Render(host)).Count(p => p == blue) > lineOnly); // the reaches carry no direction column: arrows drawn forward
+                var multi = new MultilineShape();
+                foreach (double x in new[] { 1100.0, 1900.0 })
+                {
+                    var part = new LineShape();
+                    part.Vertices.Add(new Vertex(x, 5100));
+                    part.Vertices.Add(new Vertex(x, 5900));
+                    multi.Lines.Add(part);
+                }
+                Util.LayerAddFeatures(river, multi); // a tool adds a multi-line reach (drawn without an arrow) ...
+                int withMulti = Pixels(Render(host)).Count(p => p == blue);
+                var after = new LineShape();
+                after.Vertices.Add(new Vertex(1100, 5500));
+                after.Vertices.Add(new Vertex(1900, 5600));
+                Util.LayerAddFeatures(river, after); // ... and a line after it, which is still drawn
+                Assert.True(Pixels(Render(host)).Count(p => p == blue) > withMulti);
 
                 host.Select(host.Controller.SymbologyTreeView, host.Root.Dikes);
                 GeneralSymbolTabularControl view = host.Tabular<GeneralSymbolTabularControl>();
@@ -291,6 +324,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Tests
         {
             AddShowDelete<CartesianGridListPfs, ResultsCartesianGridPlugIn>(r => r.CartesianGridList, "depth.dfs2", "CartesianGridListPfs",
                 (host, layer) => DrawnInPalette(host, "0.730 - 0.848", 0));
+            UnreadableGridGetsNoLayer<CartesianGridListPfs, ResultsCartesianGridPlugIn>(r => r.CartesianGridList, "depth.dfs2", "CartesianGridListPfs");
         }
 
         [Fact]
@@ -305,6 +339,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Tests
         {
             AddShowDelete<CartesianGridTopoListPfs, TopoCartesianGridPlugIn>(r => r.CartesianGridTopoList, "terrain.dfs2", "CartesianGridTopoList",
                 (host, layer) => DrawnInPalette(host, "3.000 - 3.530", 0));
+            UnreadableGridGetsNoLayer<CartesianGridTopoListPfs, TopoCartesianGridPlugIn>(r => r.CartesianGridTopoList, "terrain.dfs2", "CartesianGridTopoList");
         }
 
         [Fact]
@@ -319,6 +354,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Tests
         {
             AddShowDelete<AdditionalFloodedAreaListPfs, TopoAdditionalAreaPlugIn>(r => r.AdditionalFloodedAreaList, "extra.dfs2", "AdditionalFloodedAreaListPfs",
                 (host, layer) => DrawnInPalette(host, "0.300 - 0.347", 0));
+            UnreadableGridGetsNoLayer<AdditionalFloodedAreaListPfs, TopoAdditionalAreaPlugIn>(r => r.AdditionalFloodedAreaList, "extra.dfs2", "AdditionalFloodedAreaListPfs");
         }
         [Fact]
         public void Job15_MapButtonsZoomPanAndTrackZoomAndTheLabelsFollowTheMouse()
@@ -498,6 +534,9 @@ namespace LANNOLOR.FloodWorkbenchEditor.Tests
         public override void ReadXml(XElement element) { SetTitle(2, (string)element.Attribute("Note") ?? "Test tool"); }
         public override void WriteXml(XElement element) { element.SetAttributeValue("Note", GetTitle(2)); }
     }
+
+    /// <summary>Job 17: an interface exported by the tool's DLLs (it has no base type) is passed over.</summary>
+    public interface ITestToolPart { }
 
     /// <summary>Job 17: the tool's tabular view (this assembly is also its Gui DLL).</summary>
     public class TestToolControl : TabularControlBase

@@ -212,6 +212,10 @@ namespace LANNOLOR.FloodWorkbenchEditor.Tests
                 msg = string.Empty;
                 Assert.True(manager.LoadToolConfig(ref msg));
                 Assert.Equal(string.Empty, msg);
+
+                // adding a tool rewrites the config with the excluded tool still in it
+                manager.AddNewTool(new FloodTool { ToolName = "New", DataDllPath = dataDll, GuiDllPath = dataDll, IsIncluded = "yes" });
+                Assert.Equal(new[] { "Off", "New" }, System.Xml.Linq.XDocument.Load(config).Descendants("Name").Select(n => n.Value));
             }
             finally
             {

@@ -39,19 +39,21 @@ namespace LANNOLOR.MHydro.CatchmentDelineation.Data
         /// <summary>The raster loaded last, or null.</summary>
         public ElevationRaster DEMData { get; private set; }
 
-        /// <summary>Loads item (1-based) in the file's own coordinates. A missing or malformed file throws.</summary>
+        /// <summary>Loads item (1-based) in the file's own coordinates. False, with DEMData null, when the file is
+        /// missing or cannot be read as a grid with that item.</summary>
         public bool LoadDEMData_DFS2(string dfs2File, int item)
         {
             DEMData = Read(dfs2File, item, out _);
-            return true;
+            return DEMData != null;
         }
 
         /// <summary>Loads item (1-based) and moves the grid into targetProjWkt: its origin and the ends of its two axes are
         /// converted, giving the new origin, cell size and rotation. Unchanged when either projection is empty or NON-UTM,
-        /// or both are the same.</summary>
+        /// or both are the same. False, with DEMData null, when the file cannot be read.</summary>
         public bool ReprojectionForDfs2(string dfs2File, int item, string targetProjWkt)
         {
-            ElevationRaster r = Read(dfs2File, item, out string projection);
+            ElevationRaster r = DEMData = Read(dfs2File, item, out string projection);
+            if (r == null) return false;
             double a = r.Rotation * Math.PI / 180, x0 = r.LowerLeftCorner.X, y0 = r.LowerLeftCorner.Y;
             double lx = r.nx * r.dx, ly = r.ny * r.dy;
             double[] xs = { x0, x0 + lx * Math.Cos(a), x0 - ly * Math.Sin(a) };
@@ -70,6 +72,13 @@ namespace LANNOLOR.MHydro.CatchmentDelineation.Data
         static double Sq(double d) => d * d;
 
         static ElevationRaster Read(string file, int item, out string projection)
+        {
+            projection = null;
+            try { return ReadOrThrow(file, item, out projection); }
+            catch (Exception e) when (e is IOException || e is InvalidDataException || e is DEMLoadException) { return null; }
+        }
+
+        static ElevationRaster ReadOrThrow(string file, int item, out string projection)
         {
             if (!string.Equals(Path.GetExtension(file ?? ""), ".dfs2", StringComparison.OrdinalIgnoreCase))
                 throw new DEMLoadException("Not a .dfs2 file: " + file);
