@@ -397,9 +397,8 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             {
                 return retRS;
             }
-            // The indexer is used without a Contains check, so layID must name a layer already in
-            // the overlay.
-            InMemoryFeatureLayer inmLayer = layerOver.Layers[layID] as InMemoryFeatureLayer;
+            // An unknown layID yields the empty rectangle.
+            InMemoryFeatureLayer inmLayer = layerOver.Layers.Contains(layID) ? layerOver.Layers[layID] as InMemoryFeatureLayer : null;
             if (inmLayer != null)
             {
                 // Hidden layers are measured too here, so a layer's extent can be found even while
@@ -444,6 +443,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             }
             catch (Exception)
             {
+                csLayer.Close();
                 return retRS;
             }
             try

@@ -388,7 +388,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             }
             // The layer name is the result's ObjectID string. needShowing is false, so a hidden
             // layer still reports its extent.
-            InMemoryFeatureLayer selectedShapefileLayer = overlay.Layers[layID] as InMemoryFeatureLayer;
+            InMemoryFeatureLayer selectedShapefileLayer = overlay.Layers.Contains(layID) ? overlay.Layers[layID] as InMemoryFeatureLayer : null;
 
             if (selectedShapefileLayer != null)
             {
@@ -436,6 +436,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             }
             catch (Exception)
             {
+                riverLayer.Close();
                 return bbox;
             }
 
