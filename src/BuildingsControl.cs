@@ -125,8 +125,6 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
         if(null != currentPfs && !string.IsNullOrEmpty(currentPfs.FileName) && File.Exists(currentPfs.FileName))
         {
           filedialog.FileName = currentPfs.FileName;
-          currentPro = currentPfs.Projection;
-          currentFileName = currentPfs.FileName;
         }
         if (filedialog.ShowDialog(this) == DialogResult.OK)
         {

@@ -135,8 +135,6 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui {
         string prevProjection = pfs != null ? pfs.Projection : string.Empty;
         if(pfs != null && !string.IsNullOrEmpty(pfs.FileName) && File.Exists(pfs.FileName)) {
           ofd.FileName = pfs.FileName;
-          prevFileName = pfs.FileName;
-          prevProjection = pfs.Projection;
         }
         if(ofd.ShowDialog(this) == System.Windows.Forms.DialogResult.OK) {
           pfs.FileName = ofd.FileName;

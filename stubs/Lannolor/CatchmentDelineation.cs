@@ -65,7 +65,6 @@ namespace LANNOLOR.MHydro.CatchmentDelineation.Data
                 r.dy = Math.Sqrt(Sq(xs[2] - xs[0]) + Sq(ys[2] - ys[0])) / r.ny;
                 r.Rotation = Math.Atan2(ys[1] - ys[0], xs[1] - xs[0]) * 180 / Math.PI;
             }
-            DEMData = r;
             return true;
         }
 
