@@ -142,7 +142,10 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             base.SetDataCore();
             // A new binding collection is built on every refresh so rows added to or removed from
             // the list show up.
+            int position = this.bsAdditionalArea.Position;
             this.bsAdditionalArea.DataSource = new BindingCollection<AdditionalFloodedAreaPfs>(this.Pfs);
+            // Rebinding may move the grid to its first row; the row that was current stays current.
+            this.bsAdditionalArea.Position = position;
         }
         #endregion
         #region Button Actions
@@ -197,7 +200,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
                 Constraints constr = new Constraints();
                 ConstraintsItemRequest request = constr.AddItemRequest();
                 request.Dimensions = 2;
-                SelectDfsFileDialog dlg = new SelectDfsFileDialog(constr);
+                using SelectDfsFileDialog dlg = new SelectDfsFileDialog(constr);
                 dlg.Filter = Resources.Topo_Additional_dfs2_Filter;
                 // The old file name is used as the dialog's start only when the file still exists,
                 // so a stale path does not break the dialog.

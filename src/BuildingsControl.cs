@@ -105,7 +105,10 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
       base.SetDataCore();
       // A new binding collection is built over the list every time the data is set, so the grid
       // always shows the list's present content.
+      int position = bsForBuildings.Position;
       bsForBuildings.DataSource = new BindingCollection<BuildingsPfs>(Pfs);
+      // Rebinding may move the grid to its first row; the row that was current stays current.
+      bsForBuildings.Position = position;
     }
 
     private void gvBuildings_CellContentClick(object sender, DataGridViewCellEventArgs e)
@@ -117,7 +120,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
       if (e.ColumnIndex == Select.Index)
       {
         BuildingsPfs currentPfs = bsForBuildings.Current as BuildingsPfs;
-        OpenFileDialog filedialog = new OpenFileDialog { Filter = Resources.Shape_File_shp_Filter };
+        using OpenFileDialog filedialog = new OpenFileDialog { Filter = Resources.Shape_File_shp_Filter };
         String currentFileName = currentPfs != null ? currentPfs.FileName : string.Empty;
         string currentPro = currentPfs != null ? currentPfs.Projection : string.Empty;
         // The old file is offered in the dialog only when it still exists; a failed read puts the

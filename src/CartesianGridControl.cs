@@ -86,7 +86,10 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             base.SetDataCore();
             // Rebinding fires RowsAdded for every row. That handler fills the per-row combo lists
             // and button captions, so it must stay attached before data is set.
+            int position = this.bsForCartesianGrid.Position;
             this.bsForCartesianGrid.DataSource = new BindingCollection<CartesianFloodPlainResultsPfs>(this.Pfs);
+            // Rebinding may move the grid to its first row; the row that was current stays current.
+            this.bsForCartesianGrid.Position = position;
             ResetSelectedCell();
         }
 
@@ -202,7 +205,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
                 Constraints constraints = new Constraints();
                 constraints.AddItemRequest().SelectionDescr = "Cartesian grid item";
 
-                SelectDfsFileDialog dlg = new SelectDfsFileDialog(constraints);
+                using SelectDfsFileDialog dlg = new SelectDfsFileDialog(constraints);
                 dlg.Filter = Properties.Resources.Results_Cartesian_Grid_dfs2_Filter;
 
                 //try to match the filename

@@ -81,7 +81,10 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             base.SetDataCore();
             // The grid is rebound to a new collection built over the list each time, so rows are
             // re-added and RowsAdded sets up their cells again.
+            int position = bsForTopoCartesianGrid.Position;
             bsForTopoCartesianGrid.DataSource = new SetupEditorEx.Data.BindingCollection<CartesianGridPfs>(Pfs);
+            // Rebinding may move the grid to its first row; the row that was current stays current.
+            bsForTopoCartesianGrid.Position = position;
             ResetSelectedCell();
         }
         #endregion
@@ -156,7 +159,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
                 Constraints c = new Constraints();
                 // Only items with two dimensions can be picked in the file dialog.
                 c.AddItemRequest().Dimensions = 2;
-                var dlg = new SelectDfsFileDialog(c);
+                using var dlg = new SelectDfsFileDialog(c);
                 dlg.Filter = Resources.Topo_Cartesian_Grid_dfs2_Filter;
                 // An earlier file is offered again only when it still exists on disk.
                 if (currentObject != null && !string.IsNullOrEmpty(currentObject.FileName) && File.Exists(currentObject.FileName))

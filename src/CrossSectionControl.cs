@@ -114,7 +114,10 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
         protected override void SetDataCore()
 		{
 			base.SetDataCore();
+			int position = bsCrossSection.Position;
 			bsCrossSection.DataSource = new BindingCollection<CrossSectionsPfs>(Pfs);
+			// Rebinding may move the grid to its first row; the row that was current stays current.
+			bsCrossSection.Position = position;
 		}
 
 		/// <summary>
@@ -178,7 +181,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
 			if (e.ColumnIndex == this.Select.Index)
 			{
 				var pfs = bsCrossSection.Current as CrossSectionsPfs;
-				var dlg = new OpenFileDialog();
+				using var dlg = new OpenFileDialog();
 				dlg.Filter = Resources.Topo_Cross_Section_xns11_Filter;
 				if (pfs != null && !string.IsNullOrEmpty(pfs.FileName) && System.IO.File.Exists(pfs.FileName))
 				{

@@ -87,7 +87,10 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui {
 
       // A fresh BindingCollection each time means every SetData resets the grid rows and fires
       // RowsAdded again.
+      int position = this.bsForDikes.Position;
       this.bsForDikes.DataSource = new BindingCollection<DikesPfs>(this.Pfs);
+      // Rebinding may move the grid to its first row; the row that was current stays current.
+      this.bsForDikes.Position = position;
     }
 
     private void bindingNavigatorAddNewItem_Click(object sender, EventArgs e) {
@@ -129,7 +132,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui {
       }
       if(e.ColumnIndex == Select.Index) {
         DikesPfs pfs = this.bsForDikes.Current as DikesPfs;
-        OpenFileDialog ofd = new OpenFileDialog();
+        using OpenFileDialog ofd = new OpenFileDialog();
         ofd.Filter = Resources.Shape_File_shp_Filter;
         string prevFileName = pfs != null ? pfs.FileName : string.Empty;
         string prevProjection = pfs != null ? pfs.Projection : string.Empty;

@@ -58,7 +58,10 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
         protected override void SetDataCore()
         {
             base.SetDataCore();
+            int position = this.bsForFlexibleMesh.Position;
             this.bsForFlexibleMesh.DataSource = new BindingCollection<FlexibleMeshResultsPfs>(this.Pfs);
+            // Rebinding may move the grid to its first row; the row that was current stays current.
+            this.bsForFlexibleMesh.Position = position;
         }
 
         private void bindingNavigatorAddNewItem_Click(object sender, EventArgs e)
@@ -125,7 +128,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
                 return;
             if (e.ColumnIndex == Select.Index)
             {
-                OpenFileDialog dlg = new OpenFileDialog();
+                using OpenFileDialog dlg = new OpenFileDialog();
                 dlg.Filter = Properties.Resources.Results_Flexible_Mesh_dfsu_Filter;
                 if (!String.IsNullOrEmpty(pfs.FileName) && File.Exists(pfs.FileName))
                     dlg.FileName = pfs.FileName;

@@ -63,7 +63,10 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
         protected override void SetDataCore()
         {
             base.SetDataCore();
+            int position = this.bsFlexibleMeshTopo.Position;
             this.bsFlexibleMeshTopo.DataSource = new BindingCollection<FlexibleMeshPfs>(this.Pfs);
+            // Rebinding may move the grid to its first row; the row that was current stays current.
+            this.bsFlexibleMeshTopo.Position = position;
         }
 
         private void bindingNavigatorAddNewItem_Click(object sender, EventArgs e)
@@ -106,7 +109,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
                 return;
             if (e.ColumnIndex == this.Select.Index)
             {
-                OpenFileDialog dlg = new OpenFileDialog();
+                using OpenFileDialog dlg = new OpenFileDialog();
                 dlg.Filter = Resources.Topo_Flexible_Mesh_mesh_Filter;
                 if (!string.IsNullOrEmpty(p.FileName) && File.Exists(p.FileName))
                     dlg.FileName = p.FileName;

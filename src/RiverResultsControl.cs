@@ -86,7 +86,10 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
         {
             base.SetDataCore();
             //binding to the RiverResultsPfs
+            int position = this.bindingSourceRiverResults.Position;
             this.bindingSourceRiverResults.DataSource = new BindingCollection<RiverResultsPfs>(this.Pfs);
+            // Rebinding may move the grid to its first row; the row that was current stays current.
+            this.bindingSourceRiverResults.Position = position;
         }
 
         private void bindingNavigatorAddNewItem_Click(object sender, EventArgs e)
@@ -162,7 +165,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             {
                 RiverResultsPfs pfs = this.bindingSourceRiverResults.Current as RiverResultsPfs;
 
-                OpenFileDialog syncDialog = new OpenFileDialog();
+                using OpenFileDialog syncDialog = new OpenFileDialog();
                 syncDialog.Filter = Properties.Resources.Results_River_res1d_res11_Filter;
                 // The dialog is only seeded with a file that still exists on disk.
                 if (pfs != null && !string.IsNullOrEmpty(pfs.FileName) && System.IO.File.Exists(pfs.FileName))
