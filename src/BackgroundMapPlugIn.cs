@@ -110,7 +110,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             // When the map uses the Google spherical Mercator projection, the shape file gets its
             // own projection from EPSG 4326 longitude/latitude to the Google parameters. This
             // replaces the one built from the coordinate system.
-            if (MapProjection.AreIdentical(projection.ExternalProjectionParametersString, MapProjection.GoogleMapProjectionString))
+            if (projection != null && MapProjection.AreIdentical(projection.ExternalProjectionParametersString, MapProjection.GoogleMapProjectionString))
             {
                 Proj4Projection projection2 = new Proj4Projection();
                 projection2.InternalProjectionParametersString = Proj4Projection.GetEpsgParametersString(4326);
@@ -119,8 +119,9 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
                 _ShapeFile.FeatureSource.Projection = projection2;
             }
             // The projection must be opened before the layer draws with it. This covers whichever
-            // of the two projections was assigned last.
-            _ShapeFile.FeatureSource.Projection.Open();
+            // of the two projections was assigned last; without a map projection there is none.
+            if (_ShapeFile.FeatureSource.Projection != null)
+                _ShapeFile.FeatureSource.Projection.Open();
 
             // The background overlay goes back to the bottom so model data stays drawn above the
             // map after the reprojection redraw.

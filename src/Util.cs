@@ -85,12 +85,15 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
 
         /// <summary>
         /// The map's projection is used as the external side. A .prj file next to the shapefile
-        /// sets the internal side, and without one no conversion takes place.
+        /// sets the internal side, and without one no conversion takes place. Without a map
+        /// projection there is none (null).
         /// </summary>
         public static PrjProjection GetShapfileProjection(DikesPfs shapefileOverlay, CoordinateSystemPfs coordinateSystem)
         {
             PrjProjection projection = new PrjProjection();
             PrjProjection projection1 = Util.GetProjection(coordinateSystem);
+            if (projection1 == null)
+                return null;
             projection.ExternalProjectionParametersString = projection1.ExternalProjectionParametersString;
             projection.BypassXYZ = projection1.BypassXYZ;
             string fileName = Path.ChangeExtension(((FloodObjectBase)shapefileOverlay).FileName, ".prj");
@@ -108,6 +111,8 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
         {
             PrjProjection projection = new PrjProjection();
             PrjProjection projection1 = Util.GetProjection(coordinateSystem);
+            if (projection1 == null)
+                return null;
             projection.ExternalProjectionParametersString = projection1.ExternalProjectionParametersString;
             projection.BypassXYZ = projection1.BypassXYZ;
             string fileName = Path.ChangeExtension(((FloodObjectBase)shapefileOverlay).FileName, ".prj");
