@@ -294,7 +294,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
                 RectangleShape extent =  Map.CurrentExtent;
                 double scale = Map.CurrentScale;
                 ElevateMapExtentAndScale(ref extent, ref scale);
-
+                SetMapExtent(ref extent);
             }
             UpdateMapExtent();
         }
@@ -497,8 +497,8 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             // is non-empty.
             zoomLevel = zoomLevel != null ? zoomLevel : zoomLevelScaleSmaller != null ? zoomLevelScaleSmaller : zoomLevelScaleLarger;
             zoomLevel.ApplyUntilZoomLevel = ApplyUntilZoomLevel.Level20;
-            // dScale receives the fitted extent's scale, not the chosen level's scale.
-            dScale = scale;
+            // dScale receives the chosen level's scale, which the rebuilt extent below has.
+            dScale = zoomLevel.Scale;
             // The extent is rebuilt around the chosen zoom level's scale. Both the coordinate
             // system's stored scale and its extent are then overwritten.
             extent = ExtentHelper.ZoomToScale(zoomLevel.Scale, extent, this.Map.MapUnit, System.Math.Max(1, this.Map.Width), System.Math.Max(1, this.Map.Height));	        

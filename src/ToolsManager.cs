@@ -88,7 +88,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             }
 
             var serializer = new XmlSerializer(typeof (ToolCollection));
-            FileStream fs = new FileStream(FloodToolsFile, FileMode.Open, FileAccess.Read);
+            using FileStream fs = new FileStream(FloodToolsFile, FileMode.Open, FileAccess.Read);
             XmlReader reader = XmlReader.Create(fs);
             var tc = (ToolCollection)serializer.Deserialize(reader);
             fs.Close();

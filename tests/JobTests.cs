@@ -368,7 +368,9 @@ namespace LANNOLOR.FloodWorkbenchEditor.Tests
                 Action<string, int, int> mouse = (what, x, y) => EditorHost.Call(map, "OnMouse" + what,
                     new MouseEventArgs(what == "Move" ? MouseButtons.None : MouseButtons.Left, 1, x, y, 0));
 
+                Func<bool> onZoomLevel = () => map.ZoomLevelSet.GetZoomLevels().Any(z => Math.Abs(map.CurrentScale / z.Scale - 1) < 1e-6);
                 press("btnZoomFullExtent");
+                Assert.True(onZoomLevel()); // the full extent is snapped to a zoom level
                 RectangleShape full = map.CurrentExtent;
                 RectangleShape data = host.Controller.GetPlugInsExtent();
                 Assert.True(full.LowerLeftPoint.X <= data.LowerLeftPoint.X && full.UpperRightPoint.Y >= data.UpperRightPoint.Y
@@ -401,6 +403,12 @@ namespace LANNOLOR.FloodWorkbenchEditor.Tests
                 Assert.Equal(centre.X.ToString("0.##") + ",", host.Find<Label>("lblXValue", control).Text.Trim());
                 Assert.Equal(centre.Y.ToString("0.##"), host.Find<Label>("lblYValue", control).Text.Trim());
                 Assert.Equal(map.CurrentScale.ToString("0"), host.Find<Label>("lblScaleValue", control).Text);
+
+                host.Root.CoordinateSystem.MapScale = 0; // no valid stored scale: a resize snaps the view to a zoom level
+                host.Form.Width -= 40;
+                EditorHost.Pump();
+                Assert.True(onZoomLevel());
+                Assert.Equal(map.CurrentScale, host.Root.CoordinateSystem.MapScale, 6);
             }
         }
 
