@@ -170,11 +170,6 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             {
                 layer = null;
                 overlay = null;
-                if (!File.Exists(meshPfs.FileName))
-                {
-                    continue;
-                }
-
                 key = meshPfs.ObjectID.ToString();
 
                 // An existing pair is torn down first so the Add calls below cannot hit a
@@ -187,6 +182,11 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
                     dictLayerList.Remove(key);
                     overlayList.Remove(key);
                     MapCtrl.Map.Overlays.Remove(overlay);
+                }
+                // A mesh whose file is gone loses its old layer and gets no new one.
+                if (!File.Exists(meshPfs.FileName))
+                {
+                    continue;
                 }
 
                 layer = CreateMeshLayer(meshPfs);
