@@ -14,7 +14,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Data
         PanelValidation = 6,
         PanelSimulation = 7,
         WorkSpaceTreeView = PanelData,
-        SymolbogyTreeView = PanelSymbology,
+        SymbologyTreeView = PanelSymbology,
         TabularView = PanelTabular,
         EngineRunView = PanelSimulation
     }

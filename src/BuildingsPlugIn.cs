@@ -146,7 +146,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             }
             // The projection is worked out again on every sync, so a change to the model
             // coordinate system reaches layers that already exist.
-            currentPfs.SyncLayerSetting(shapeFileFeatureLayer, Util.GetShapfileProjection(currentPfs, _controller.Root.CoordinateSystem));
+            currentPfs.SyncLayerSetting(shapeFileFeatureLayer, Util.GetShapefileProjection(currentPfs, _controller.Root.CoordinateSystem));
             RefreshOverlay();
         }
 
@@ -193,7 +193,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
                     overlay.Layers.Add(shapePfs.ObjectID.ToString(), shapeFileFeatureLayer);
                 }
 
-                shapePfs.SyncLayerSetting(shapeFileFeatureLayer, Util.GetShapfileProjection(shapePfs, _controller.Root.CoordinateSystem));
+                shapePfs.SyncLayerSetting(shapeFileFeatureLayer, Util.GetShapefileProjection(shapePfs, _controller.Root.CoordinateSystem));
 
                 // Opening the projection now means later drawing and extent calls find it ready.
                 if (!shapeFileFeatureLayer.FeatureSource.Projection.IsOpen)

@@ -107,7 +107,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
 
             // The symbology tab is selected before the workspace tab, so that both pages are
             // realised and the workspace tab is left showing.
-            this.FloodWorkbenchControl.SetSelectedTabPage(LANNOLOR.FloodWorkbenchEditor.Data.PanelEnum.SymolbogyTreeView);
+            this.FloodWorkbenchControl.SetSelectedTabPage(LANNOLOR.FloodWorkbenchEditor.Data.PanelEnum.SymbologyTreeView);
             this.FloodWorkbenchControl.SetSelectedTabPage(LANNOLOR.FloodWorkbenchEditor.Data.PanelEnum.WorkSpaceTreeView);
 
 
@@ -488,7 +488,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
 
         }
 
-        public int GetVisibleMzChartLayer()
+        public int GetVisibleMzChartLayerCount()
         {
             int visibleNum = 0;
 
@@ -547,7 +547,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             if (isInitializing)
                 return;
 
-            Color[] colors = CreatePaletteColrs();
+            Color[] colors = CreatePaletteColors();
             float[] classes = CreatePaletteClassification();
             if (classes == null)
             {
@@ -802,7 +802,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
         private float[] CreatePaletteClassification()
         {
             // With 16 rainbow colours and 4 sub-steps, this gives (16-1)*4+1 = 61 class bounds.
-            // That matches the colour count from CreatePaletteColrs, so classes[k] pairs with
+            // That matches the colour count from CreatePaletteColors, so classes[k] pairs with
             // colors[k].
             const int PaletteColor = (PaletteColorRainbow - 1) * PaletteColorSubCol + 1;//eg: spectrum of 0-60
 
@@ -969,7 +969,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
         /// Create the palette colors used with "CreatePaletteClassification()";
         /// </summary>
         /// <returns></returns>
-        public Color[] CreatePaletteColrs()
+        public Color[] CreatePaletteColors()
         {
             const int PaletteColor = (PaletteColorRainbow - 1) * PaletteColorSubCol + 1;//eg: spectrum of 0-60
 

@@ -528,7 +528,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
                     }
                 }
             }
-            int mzChartVisible = m_Controller.GetVisibleMzChartLayer();
+            int mzChartVisible = m_Controller.GetVisibleMzChartLayerCount();
             // Returns true only for exactly two visible layers with no visible chart layer, or
             // exactly one visible layer with one visible chart layer.
             if ((layercount==2 && mzChartVisible==0) || ((layercount-1 == 0) && (mzChartVisible == 1)))

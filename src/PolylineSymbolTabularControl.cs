@@ -33,7 +33,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
         private System.Windows.Forms.NumericUpDown numUpDownLineThickness;
         private System.Windows.Forms.CheckBox checkBoxDrawDirection;
         private System.Windows.Forms.Label labelPosArrow;
-        private System.Windows.Forms.Label labelDrawDirectionArrrow;
+        private System.Windows.Forms.Label labelDrawDirectionArrow;
         private System.Windows.Forms.Label labelLineStyle;
 		private System.Windows.Forms.Label labelLineThickness;
 		private System.Windows.Forms.Label labelSymbolColor;
@@ -198,7 +198,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             this.numUpDownLineThickness = new System.Windows.Forms.NumericUpDown();
             this.checkBoxDrawDirection = new System.Windows.Forms.CheckBox();
             this.labelPosArrow = new System.Windows.Forms.Label();
-            this.labelDrawDirectionArrrow = new System.Windows.Forms.Label();
+            this.labelDrawDirectionArrow = new System.Windows.Forms.Label();
             this.labelLineStyle = new System.Windows.Forms.Label();
             this.labelLineThickness = new System.Windows.Forms.Label();
             this.labelSymbolColor = new System.Windows.Forms.Label();
@@ -232,7 +232,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             this.groupBoxPolyline.Controls.Add(this.numUpDownLineThickness);
             this.groupBoxPolyline.Controls.Add(this.checkBoxDrawDirection);
             this.groupBoxPolyline.Controls.Add(this.labelPosArrow);
-            this.groupBoxPolyline.Controls.Add(this.labelDrawDirectionArrrow);
+            this.groupBoxPolyline.Controls.Add(this.labelDrawDirectionArrow);
             this.groupBoxPolyline.Controls.Add(this.labelLineStyle);
             this.groupBoxPolyline.Controls.Add(this.labelLineThickness);
             this.groupBoxPolyline.Controls.Add(this.labelSymbolColor);
@@ -273,10 +273,10 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             resources.ApplyResources(this.labelPosArrow, "labelPosArrow");
             this.labelPosArrow.Name = "labelPosArrow";
             // 
-            // labelDrawDirectionArrrow
+            // labelDrawDirectionArrow
             // 
-            resources.ApplyResources(this.labelDrawDirectionArrrow, "labelDrawDirectionArrrow");
-            this.labelDrawDirectionArrrow.Name = "labelDrawDirectionArrrow";
+            resources.ApplyResources(this.labelDrawDirectionArrow, "labelDrawDirectionArrow");
+            this.labelDrawDirectionArrow.Name = "labelDrawDirectionArrow";
             // 
             // labelLineStyle
             // 

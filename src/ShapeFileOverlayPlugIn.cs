@@ -162,7 +162,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             // Settings and projection are applied whether the layer is new or already present, so
             // an existing layer picks up changed symbology.
             shapePfs.SyncLayerSetting(layer, 
-                Util.GetShapfileProjection(shapePfs, _controller.Root.CoordinateSystem)
+                Util.GetShapefileProjection(shapePfs, _controller.Root.CoordinateSystem)
                 );
 
             RefreshOverlay();
@@ -219,7 +219,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
                 }
 
                 shapePfs.SyncLayerSetting(layer, 
-                    Util.GetShapfileProjection(shapePfs, _controller.Root.CoordinateSystem)
+                    Util.GetShapefileProjection(shapePfs, _controller.Root.CoordinateSystem)
                     );
 
                 // to make sure to be opened

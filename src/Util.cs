@@ -75,7 +75,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
 			winformsMap.Refresh(overlays);
         }
 
-        public static Proj4Projection CreateDefautProjection(CoordinateSystemPfs coordinateSystem)
+        public static Proj4Projection CreateDefaultProjection(CoordinateSystemPfs coordinateSystem)
         {
             Proj4Projection projection = new Proj4Projection();
             projection.ExternalProjectionParametersString = coordinateSystem.MapProjection;
@@ -88,7 +88,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
         /// sets the internal side, and without one no conversion takes place. Without a map
         /// projection there is none (null).
         /// </summary>
-        public static PrjProjection GetShapfileProjection(DikesPfs shapefileOverlay, CoordinateSystemPfs coordinateSystem)
+        public static PrjProjection GetShapefileProjection(DikesPfs shapefileOverlay, CoordinateSystemPfs coordinateSystem)
         {
             PrjProjection projection = new PrjProjection();
             PrjProjection projection1 = Util.GetProjection(coordinateSystem);
@@ -107,7 +107,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             return projection;
         }
 
-        public static PrjProjection GetShapfileProjection(BuildingsPfs shapefileOverlay, CoordinateSystemPfs coordinateSystem)
+        public static PrjProjection GetShapefileProjection(BuildingsPfs shapefileOverlay, CoordinateSystemPfs coordinateSystem)
         {
             PrjProjection projection = new PrjProjection();
             PrjProjection projection1 = Util.GetProjection(coordinateSystem);

@@ -131,7 +131,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Tests
             legend.IsVisible = false; // the legend's swatches are not the layer
             Bitmap map = Render(host);
             legend.IsVisible = true;
-            Assert.Contains(host.Controller.CreatePaletteColrs()[lowestClass].ToArgb(), Pixels(map));
+            Assert.Contains(host.Controller.CreatePaletteColors()[lowestClass].ToArgb(), Pixels(map));
         }
 
         private static int[] Pixels(Bitmap map)

@@ -53,7 +53,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Tests
         [Fact]
         public void PaletteColours_RunFromPurpleToRedWithThreeBlendsBetweenAnchors()
         {
-            Color[] colors = new FloodWorkbenchEditorGuiController().CreatePaletteColrs();
+            Color[] colors = new FloodWorkbenchEditorGuiController().CreatePaletteColors();
             Assert.Equal(61, colors.Length);
             Assert.Equal(Color.FromArgb(128, 0, 128).ToArgb(), colors[0].ToArgb());
             Assert.Equal(Color.FromArgb(117, 0, 138).ToArgb(), colors[1].ToArgb()); // (3*anchor0 + anchor1) / 4
@@ -86,7 +86,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Tests
                 Assert.Equal("1.500 - 1.567", rows[0]);
                 Assert.Equal(">= 2.433", rows[14]);
                 Assert.Equal(Color.FromArgb(128, 0, 128).ToArgb(), LegendColor(c, 0).ToArgb());
-                Assert.Equal(c.CreatePaletteColrs()[56].ToArgb(), LegendColor(c, 14).ToArgb());
+                Assert.Equal(c.CreatePaletteColors()[56].ToArgb(), LegendColor(c, 14).ToArgb());
 
                 // zeros count, even spacing over all visible layers (0 .. 6 gives a step of 0.1)
                 terrain.DictLayerList["z"] = Grid(0f, 6f, 3f, 1e-35f);
@@ -112,7 +112,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Tests
                 rows = Legend(c);
                 Assert.Equal(new[] { "0.000 - 17.000", ">= 17.000" }, rows);
                 Assert.Equal(Color.FromArgb(128, 0, 128).ToArgb(), LegendColor(c, 0).ToArgb());
-                Assert.Equal(c.CreatePaletteColrs()[56].ToArgb(), LegendColor(c, 1).ToArgb());
+                Assert.Equal(c.CreatePaletteColors()[56].ToArgb(), LegendColor(c, 1).ToArgb());
             }
         }
 
