@@ -156,21 +156,21 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
         {
             // Validation and simulation share the bottom tab group. Data and tools are passed as
             // the left-side group; symbology is not in it, and PanelSymbology does nothing here.
-            DevExpress.XtraBars.Docking.DockPanel[] panels = 
+            DevExpress.XtraBars.Docking.DockPanel[] bottomPanels = 
                 new DevExpress.XtraBars.Docking.DockPanel[] {dockPanelValidation,dockPanelSimulation};
 
-            DevExpress.XtraBars.Docking.DockPanel[] panels2 =
+            DevExpress.XtraBars.Docking.DockPanel[] leftPanels =
                 new DevExpress.XtraBars.Docking.DockPanel[] { dockPanelData, dockPanelTools };
 
             switch (tab)
             { 
                 case PanelEnum.PanelData:
-                    ShowPanel(dockPanelData, true, true, panels2);
+                    ShowPanel(dockPanelData, true, true, leftPanels);
                     break;
                 case PanelEnum.PanelSymbology:                    
                     break;
                 case PanelEnum.PanelTools:
-                    ShowPanel(dockPanelTools, true, true, panels2);
+                    ShowPanel(dockPanelTools, true, true, leftPanels);
                     break;
                 case PanelEnum.PanelMap:
                     tabbedView1.Controller.Activate(Map);
@@ -184,10 +184,10 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
                     ShowPanel(dockPanelProperty, true, true, null);
                     break;
                 case PanelEnum.PanelValidation:
-                    ShowPanel(dockPanelValidation, true, true, panels);
+                    ShowPanel(dockPanelValidation, true, true, bottomPanels);
                     break;
                 case PanelEnum.PanelSimulation:
-                    ShowPanel(dockPanelSimulation, true, true, panels);
+                    ShowPanel(dockPanelSimulation, true, true, bottomPanels);
                     break;
                 default:
                     break;
@@ -226,7 +226,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
         /// Turns a panels visible off/on
         /// </summary>
         /// <param name="panel"></param>
-        private void ShowPanel(DevExpress.XtraBars.Docking.DockPanel panel, bool show, bool select, DevExpress.XtraBars.Docking.DockPanel[] parent)
+        private void ShowPanel(DevExpress.XtraBars.Docking.DockPanel panel, bool show, bool select, DevExpress.XtraBars.Docking.DockPanel[] tabGroup)
         {
             // A panel with no parent container is shown or hidden directly.
             if (panel.ParentPanel == null)
@@ -240,9 +240,9 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
                     // When the panel's own container is hidden, it is docked as a tab beside the
                     // first other visible panel of its group, so it shows up next to that panel.
                     // With a null or empty group it is shown in place.
-                    if (parent != null && parent.Length > 0)
+                    if (tabGroup != null && tabGroup.Length > 0)
                     {
-                        foreach (DevExpress.XtraBars.Docking.DockPanel pnl in parent)
+                        foreach (DevExpress.XtraBars.Docking.DockPanel pnl in tabGroup)
                         {
                             if (pnl != panel && pnl.Visibility == DevExpress.XtraBars.Docking.DockVisibility.Visible)
                             {
@@ -274,7 +274,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             }
         }
 
-        private bool PanelUnVisible(DevExpress.XtraBars.Docking.DockPanel panel)
+        private bool IsPanelHidden(DevExpress.XtraBars.Docking.DockPanel panel)
         {
             // True when the panel itself is hidden or its parent container is hidden, either of
             // which keeps it off screen.
@@ -561,7 +561,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
 
                 // This synced call runs on Root before writing, so the save sees whatever state it
                 // produces.
-                this.EditorController.Syncer.RunSynced("FloodWorkbenchEditorGuiController.SP_Dummy", EditorController, this.EditorController.Root);
+                this.EditorController.Syncer.RunSynced(FloodWorkbenchEditorGuiController.SP_Dummy, EditorController, this.EditorController.Root);
                 // The result of Save is passed straight back. Any exception is shown to the user
                 // and reported as false.
                 if (this.EditorController.Root.Save(filePath))
@@ -605,12 +605,12 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             }
             else if(dockManagerMain.ActivePanel == dockPanelSymbology)
             {
-                helpID = (int)this.EditorController.GetHelpTopicIDOfSymbologyTreeView();
+                helpID = this.EditorController.GetHelpTopicIDOfSymbologyTreeView();
                 return true;
             }
             else if (dockManagerMain.ActivePanel == dockPanelTools)
             {
-                helpID = (int)this.EditorController.GetHelpTopicIDOfFloodToolTreeView();
+                helpID = this.EditorController.GetHelpTopicIDOfFloodToolTreeView();
                 return true;
             }
             else if (ctrl == dockPanelData_Container)
@@ -625,7 +625,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             }
             else if (ctrl == dockPanelTools_Container)
             {
-                helpID = (int)1025;
+                helpID = 1025;
                 return true;
             }
             else if (ctrl == dockPanelValidation_Container)

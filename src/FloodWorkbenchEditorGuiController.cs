@@ -12,7 +12,6 @@ using LANNOLOR.MHydro.CatchmentDelineation.Data;
 using LANNOLOR.MHydro.CatchmentDelineation.GUI;
 using System.Drawing;
 using LANNOLOR.Generic.MikeZero.MzChart;
-using LANNOLOR.MapSuite.UserControls.Symbology.Data.Interface;
 
 using System.Reflection;
 
@@ -65,7 +64,6 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
         /// C:tor
         /// </summary>
         public FloodWorkbenchEditorGuiController()
-            : base()
         {
             Root = new LANNOLOR.FloodWorkbenchEditor.Data.RootPfs();//this is the top node
 
@@ -282,28 +280,28 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             Root.RiverResultsList.MapSymbology.UpdateCurrentSymbol();
             // Each layer group gets its visibility set from its symbology ShowSymbol flag, is
             // reloaded, and its overlay is queued for one combined map refresh.
-            Root.RiverResultsList.SetVisible(3, ((ISymbologyBasicOptionScope)Root.RiverResultsList.MapSymbology).ShowSymbol);
+            Root.RiverResultsList.SetVisible((int)PfsVisibleIndex.MapObjectVisibleIndex, Root.RiverResultsList.MapSymbology.ShowSymbol);
             FloodMapPlugInBase riverPlugIn = this.PlugIns[typeof(RiverResultsPlugIn).Name];
             riverPlugIn.LoadMapObject(false);
             overlays.Add(riverPlugIn.Overlay);
 
             //cross sections
             Root.CrossSectionList.MapSymbology.UpdateCurrentSymbol();
-            Root.CrossSectionList.SetVisible(3, ((ISymbologyBasicOptionScope)Root.CrossSectionList.MapSymbology).ShowSymbol);
+            Root.CrossSectionList.SetVisible((int)PfsVisibleIndex.MapObjectVisibleIndex, Root.CrossSectionList.MapSymbology.ShowSymbol);
             FloodMapPlugInBase crossSectionPlugIn = this.PlugIns[typeof(CrossSectionPlugIn).Name];
             crossSectionPlugIn.LoadMapObject(false);
             overlays.Add(crossSectionPlugIn.Overlay);
 
             //dikes
             Root.Dikes.MapSymbology.UpdateCurrentSymbol();
-            Root.Dikes.SetVisible(3, ((ISymbologyBasicOptionScope)Root.Dikes.MapSymbology).ShowSymbol);
+            Root.Dikes.SetVisible((int)PfsVisibleIndex.MapObjectVisibleIndex, Root.Dikes.MapSymbology.ShowSymbol);
             FloodMapPlugInBase dikePlugIn = this.PlugIns[typeof(ShapeFileOverlayPlugIn).Name];
             dikePlugIn.LoadMapObject(false);
             overlays.Add(dikePlugIn.Overlay);
 
             //buildings
             Root.Buildings.MapSymbology.UpdateCurrentSymbol();
-            Root.Buildings.SetVisible(3, ((ISymbologyBasicOptionScope)Root.Buildings.MapSymbology).ShowSymbol);
+            Root.Buildings.SetVisible((int)PfsVisibleIndex.MapObjectVisibleIndex, Root.Buildings.MapSymbology.ShowSymbol);
             FloodMapPlugInBase buildingPlugIn = this.PlugIns[typeof(BuildingsPlugIn).Name];
             buildingPlugIn.LoadMapObject(false);
             overlays.Add(buildingPlugIn.Overlay);
@@ -334,7 +332,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             this.LannolorSeErrorListView.SetData();
             if (this.CurrentMapMode == MapMode.Data && this.LannolorSeWorkspaceTreeview.SelectedPfs != null)
             {
-                this.TabularViewContainer.Text = this.LannolorSeWorkspaceTreeview.SelectedPfs.GetTitle(0);
+                this.TabularViewContainer.Text = this.LannolorSeWorkspaceTreeview.SelectedPfs.GetTitle((int)PfsTitleIndex.WorkspaceTitle);
             }
         }
 
@@ -349,7 +347,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
         /// <param name="newTypeList">The type to add</param>
         public void AddAssemblyTypes(List<System.Type> newTypeList)
         {
-           List<System.Type> types = assemblyTypes.ToList<System.Type>();
+           List<System.Type> types = assemblyTypes.ToList();
            types.AddRange(newTypeList);
 
            assemblyTypes = types.ToArray();
@@ -361,60 +359,60 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
         private void LannolorSeWorkspaceTreeview_AfterSelect(object sender, TreeViewEventArgs e)
         {
             // most of the "trees" in this editor has .Tag and .NIDD
-            LannolorSePfsBase skp = e.Node.Tag as LannolorSePfsBase;
-            if (skp == null)
+            LannolorSePfsBase selectedPfs = e.Node.Tag as LannolorSePfsBase;
+            if (selectedPfs == null)
             {
                 return;
             }
 
 
-            LannolorSeWorkspaceTreeview dhisewonsp = sender as LannolorSeWorkspaceTreeview;
+            LannolorSeWorkspaceTreeview senderTree = sender as LannolorSeWorkspaceTreeview;
 
             // NIDD tells the trees apart: 0 is the workspace tree, 1 the symbology tree and 2 the
             // tool tree. The same value picks the dialog class and the validation scope further
             // down.
-            TabularControlBase tabContrl = this.GetTabularControl(skp.GetDlgRuntimeClassName(dhisewonsp.NIDD));
-            if (tabContrl != null)
+            TabularControlBase tabularControl = this.GetTabularControl(selectedPfs.GetDlgRuntimeClassName(senderTree.NIDD));
+            if (tabularControl != null)
             {
                 // Pfs is assigned before the control is shown and SetData is called, so SetData
                 // reads the newly selected node.
-                tabContrl.Pfs = skp;
+                tabularControl.Pfs = selectedPfs;
 
-                this.FloodWorkbenchControl.SetTabularControl(tabContrl);
+                this.FloodWorkbenchControl.SetTabularControl(tabularControl);
 
-                tabContrl.SetData();
+                tabularControl.SetData();
 
-                if (tabContrl.AutoFocus)
+                if (tabularControl.AutoFocus)
                 {
                     this.FloodWorkbenchControl.SetSelectedTabPage(LANNOLOR.FloodWorkbenchEditor.Data.PanelEnum.TabularView);
                 }
             }
 
-            PropertyViewBase propard = this.GetPropertyView(skp.GetPropertyViewRuntimeClassName(dhisewonsp.NIDD));
-            if (propard != null)
+            PropertyViewBase propertyView = this.GetPropertyView(selectedPfs.GetPropertyViewRuntimeClassName(senderTree.NIDD));
+            if (propertyView != null)
             {
-                propard.Pfs = skp;
+                propertyView.Pfs = selectedPfs;
 
-                this.FloodWorkbenchControl.SetPropertyControl(propard);
-                propard.SetData(); ;
+                this.FloodWorkbenchControl.SetPropertyControl(propertyView);
+                propertyView.SetData();
             }
 
 
-            if (dhisewonsp.NIDD == 0)
+            if (senderTree.NIDD == 0)
             {
-                this.TabularViewContainer.Text = this.LannolorSeWorkspaceTreeview.SelectedPfs.GetTitle(0);
+                this.TabularViewContainer.Text = this.LannolorSeWorkspaceTreeview.SelectedPfs.GetTitle((int)PfsTitleIndex.WorkspaceTitle);
                 this.Root.Validate(false, 0, 0);
                 this.LannolorSeErrorListView.SetData();
             }
-            else if (dhisewonsp.NIDD == 2)
+            else if (senderTree.NIDD == 2)
             {
-                this.TabularViewContainer.Text = this.FloodToolTreeView.SelectedPfs.GetTitle(0);
+                this.TabularViewContainer.Text = this.FloodToolTreeView.SelectedPfs.GetTitle((int)PfsTitleIndex.WorkspaceTitle);
                 this.Root.Validate(false, 2, 2);
                 this.LannolorSeErrorListView.SetData();
             }
-            else if (dhisewonsp.NIDD == 1)
+            else if (senderTree.NIDD == 1)
             {
-                this.TabularViewContainer.Text = this.SymbologyTreeView.SelectedPfs.GetTitle(1);
+                this.TabularViewContainer.Text = this.SymbologyTreeView.SelectedPfs.GetTitle((int)PfsTitleIndex.SymbologyTitle);
             } 
         }
 
@@ -427,15 +425,15 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             // that types from other assemblies can be found. Created controls are cached per name
             // and reused on later selections.
             System.Type tabControlType = this.assemblyTypes.First(t => t.Name == name);
-            TabularControlBase aTabCntrl = (TabularControlBase)Activator.CreateInstance(tabControlType);
+            TabularControlBase tabularControl = (TabularControlBase)Activator.CreateInstance(tabControlType);
             // The handle is forced so that Size holds its final value before it is frozen as
             // MinimumSize.
-            if (!aTabCntrl.IsHandleCreated)
-                 aTabCntrl.CreateControl();
-            aTabCntrl.MinimumSize = aTabCntrl.Size;
-            aTabCntrl.Controller = this;
-            tabularControlDict.Add(name, aTabCntrl);
-            return aTabCntrl;
+            if (!tabularControl.IsHandleCreated)
+                 tabularControl.CreateControl();
+            tabularControl.MinimumSize = tabularControl.Size;
+            tabularControl.Controller = this;
+            tabularControlDict.Add(name, tabularControl);
+            return tabularControl;
         }
 
         private PropertyViewBase GetPropertyView(string name)
@@ -522,8 +520,8 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             }
 
 
-            TopoAdditionalAreaPlugIn plugin1 = this.PlugIns[typeof(TopoAdditionalAreaPlugIn).Name] as TopoAdditionalAreaPlugIn;
-            foreach (OrthoRotatedGridLayer layer in plugin1.DictLayerList.Values)
+            TopoAdditionalAreaPlugIn additionalAreaPlugIn = this.PlugIns[typeof(TopoAdditionalAreaPlugIn).Name] as TopoAdditionalAreaPlugIn;
+            foreach (OrthoRotatedGridLayer layer in additionalAreaPlugIn.DictLayerList.Values)
             {
                 if (layer.Visible)
                     visibleNum++;
@@ -570,7 +568,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             foreach (DfsuFileLayer layer in mplugin.DictLayerList.Values)
             {
                 if (layer.Visible)
-                    ((MeshFileLayer)(layer)).CreatePalette(PaletteColorSubCol, colors, classes);
+                    layer.CreatePalette(PaletteColorSubCol, colors, classes);
             }
 
             //damage
@@ -591,8 +589,8 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
 
 
             //topo additional Area
-            TopoAdditionalAreaPlugIn plugin1 = this.PlugIns[typeof(TopoAdditionalAreaPlugIn).Name] as TopoAdditionalAreaPlugIn;
-            foreach (OrthoRotatedGridLayer layer in plugin1.DictLayerList.Values)
+            TopoAdditionalAreaPlugIn additionalAreaPlugIn = this.PlugIns[typeof(TopoAdditionalAreaPlugIn).Name] as TopoAdditionalAreaPlugIn;
+            foreach (OrthoRotatedGridLayer layer in additionalAreaPlugIn.DictLayerList.Values)
             {
                 if (layer.Visible)
                     layer.CreatePalette(PaletteColorSubCol, colors, classes);
@@ -605,26 +603,26 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             for (int i = 0; i < PaletteColorRainbow; i++)
             {
                 Color currentColor = colors[i * PaletteColorSubCol];
-                float f1 = classes[i * PaletteColorSubCol];
-                float f2 = classes[i * PaletteColorSubCol + PaletteColorSubCol];
-                // When the range would be empty (f2 == f1), the loop skips ahead so that repeated
-                // class bounds become one legend row. It stops at i == 14 so that i*4+4 never goes
-                // past index 60.
-                while (f2 == f1 && i < PaletteColorRainbow - 2)
+                float lowerBound = classes[i * PaletteColorSubCol];
+                float upperBound = classes[i * PaletteColorSubCol + PaletteColorSubCol];
+                // When the range would be empty (upperBound == lowerBound), the loop skips ahead
+                // so that repeated class bounds become one legend row. It stops at i == 14 so that
+                // i*4+4 never goes past index 60.
+                while (upperBound == lowerBound && i < PaletteColorRainbow - 2)
                 {
                     i++;
-                    f2 = classes[i * PaletteColorSubCol + PaletteColorSubCol];
+                    upperBound = classes[i * PaletteColorSubCol + PaletteColorSubCol];
                 }
-                // Once the skip reaches i == 14, the last row is written as an open ">= f1" range
-                // and the loop ends. Without the break, the loop would add rows for i = 15, whose
-                // upper bound would be index 64, beyond the 61 entries.
+                // Once the skip reaches i == 14, the last row is written as an open
+                // ">= lowerBound" range and the loop ends. Without the break, the loop would add
+                // rows for i = 15, whose upper bound would be index 64, beyond the 61 entries.
                 if (i == PaletteColorRainbow - 2)
                 {
-                    AddLegendItem(string.Format(">= {0}", f1.ToString("0.000")), currentColor);
+                    AddLegendItem(string.Format(">= {0}", lowerBound.ToString("0.000")), currentColor);
                     break;
                 }
 
-                AddLegendItem(string.Format("{0} - {1}", f1.ToString("0.000"), f2.ToString("0.000")), currentColor);
+                AddLegendItem(string.Format("{0} - {1}", lowerBound.ToString("0.000"), upperBound.ToString("0.000")), currentColor);
             }
 
             // The legend layer has a fixed height of 430 whatever the number of legend rows.
@@ -751,41 +749,41 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
         public RectangleShape GetPlugInsExtent()
         {
             //calc plugin extension
-            using (IEnumerator<FloodMapPlugInBase> plugIni = this.PlugIns.GetEnumerator())
+            using (IEnumerator<FloodMapPlugInBase> plugInEnumerator = this.PlugIns.GetEnumerator())
             {
-                RectangleShape rect1;
+                RectangleShape extent;
                 RectangleShape result = new RectangleShape();
 
 
                 // The first plugin with a non-degenerate extent (both sides > 1e-5) becomes the
                 // seed. Later plugins can only expand it.
-                while (plugIni.MoveNext())
+                while (plugInEnumerator.MoveNext())
                 {
-                    rect1 = plugIni.Current.WorldExtent;
+                    extent = plugInEnumerator.Current.WorldExtent;
 
-                    if (rect1 != null && rect1.Width > 0.00001 && rect1.Height > 0.00001)
+                    if (extent != null && extent.Width > 0.00001 && extent.Height > 0.00001)
                     {
                         // The seed is the plugin's own WorldExtent object, so ExpandToInclude
                         // below modifies that object in place.
-                        result = rect1;
+                        result = extent;
                         break;
                     }
                 }
 
                 // If no plugin gives a usable extent, the loop ends with Current unset, and an
                 // empty RectangleShape is returned.
-                if (plugIni.Current == null)
+                if (plugInEnumerator.Current == null)
                 {
                     return result;
                 }
 
-                while (plugIni.MoveNext())
+                while (plugInEnumerator.MoveNext())
                 {
-                    rect1 = plugIni.Current.WorldExtent;
+                    extent = plugInEnumerator.Current.WorldExtent;
 
-                    if (rect1 != null && rect1.Width > 0.00001 && rect1.Height > 0.00001)
+                    if (extent != null && extent.Width > 0.00001 && extent.Height > 0.00001)
                     {
-                        result.ExpandToInclude(rect1);
+                        result.ExpandToInclude(extent);
                     }
 
                 }
@@ -804,11 +802,9 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             // With 16 rainbow colours and 4 sub-steps, this gives (16-1)*4+1 = 61 class bounds.
             // That matches the colour count from CreatePaletteColors, so classes[k] pairs with
             // colors[k].
-            const int PaletteColor = (PaletteColorRainbow - 1) * PaletteColorSubCol + 1;//eg: spectrum of 0-60
+            const int PaletteColorCount = (PaletteColorRainbow - 1) * PaletteColorSubCol + 1;//eg: spectrum of 0-60
 
             List<float> values = new List<float>();
-
-            float tmpValue;
 
             //results
             ResultsCartesianGridPlugIn plugin = this.PlugIns[typeof(ResultsCartesianGridPlugIn).Name] as ResultsCartesianGridPlugIn;
@@ -821,13 +817,12 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
                     float[] layerValues = layer.GetRawData();//raw values
                     foreach (float rValue in layerValues)
                     {
-                        tmpValue = (float)rValue;
                         // A value is kept when it is exactly 0, or when a delete value exists and
                         // |value| > |delete value|. When GetDeleteValue returns null, only zeros
                         // are kept.
-                        if ((deleteV != null && Math.Abs(tmpValue) > Math.Abs((float)deleteV) || tmpValue == 0))
+                        if ((deleteV != null && Math.Abs(rValue) > Math.Abs((float)deleteV) || rValue == 0))
                         {
-                            values.Add(tmpValue);
+                            values.Add(rValue);
                         }
                     }
                 }
@@ -839,14 +834,13 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             {
                 if (layer.Visible)
                 {
-                    float? deleteV = ((MeshFileLayer)(layer)).GetDeleteValue();
-                    float[] layerValues = ((MeshFileLayer)(layer)).GetRawData();
+                    float? deleteV = layer.GetDeleteValue();
+                    float[] layerValues = layer.GetRawData();
                     foreach (float rValue in layerValues)
                     {
-                        tmpValue = (float)rValue;
-                        if ((deleteV != null && Math.Abs(tmpValue) > Math.Abs((float)deleteV) || tmpValue == 0))
+                        if ((deleteV != null && Math.Abs(rValue) > Math.Abs((float)deleteV) || rValue == 0))
                         {
-                            values.Add(tmpValue);
+                            values.Add(rValue);
                         }
                     }
                 }
@@ -862,18 +856,17 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
                     float[] layerValues = layer.GetRawData();
                     foreach (float rValue in layerValues)
                     {
-                        tmpValue = (float)rValue;
-                        if ((deleteV != null && Math.Abs(tmpValue) > Math.Abs((float)deleteV) || tmpValue == 0))
+                        if ((deleteV != null && Math.Abs(rValue) > Math.Abs((float)deleteV) || rValue == 0))
                         {
-                            values.Add(tmpValue);
+                            values.Add(rValue);
                         }
                     }
                 }
             }
 
 
-            TopoAdditionalAreaPlugIn plugin1 = this.PlugIns[typeof(TopoAdditionalAreaPlugIn).Name] as TopoAdditionalAreaPlugIn;
-            foreach (OrthoRotatedGridLayer layer in plugin1.DictLayerList.Values)
+            TopoAdditionalAreaPlugIn additionalAreaPlugIn = this.PlugIns[typeof(TopoAdditionalAreaPlugIn).Name] as TopoAdditionalAreaPlugIn;
+            foreach (OrthoRotatedGridLayer layer in additionalAreaPlugIn.DictLayerList.Values)
             {
                 if (layer.Visible)
                 {
@@ -881,10 +874,9 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
                     float[] layerValues = layer.GetRawData();
                     foreach (float rValue in layerValues)
                     {
-                        tmpValue = (float)rValue;
-                        if ((deleteV != null && Math.Abs(tmpValue) > Math.Abs((float)deleteV) || tmpValue == 0))
+                        if ((deleteV != null && Math.Abs(rValue) > Math.Abs((float)deleteV) || rValue == 0))
                         {
-                            values.Add(tmpValue);
+                            values.Add(rValue);
                         }
                     }
                 }
@@ -900,10 +892,9 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
                     float[] layerValues = layer.GetRawData();
                     foreach (float rValue in layerValues)
                     {
-                        tmpValue = (float)rValue;
-                        if ((deleteV != null && Math.Abs(tmpValue) > Math.Abs((float)deleteV) || tmpValue == 0))
+                        if ((deleteV != null && Math.Abs(rValue) > Math.Abs((float)deleteV) || rValue == 0))
                         {
-                            values.Add(tmpValue);
+                            values.Add(rValue);
                         }
                     }
                 }
@@ -925,23 +916,23 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
                 maxV += +0.5f;
             }
 
-            float[] palette = new float[PaletteColor];
+            float[] palette = new float[PaletteColorCount];
 
             // With more than 610 values (61*10), bounds are taken at fixed ranks in the sorted
-            // list, which gives classes with equal counts. For example, 6100 values give genv =
+            // list, which gives classes with equal counts. For example, 6100 values give rankStep =
             // 100, so the bounds are values[0], values[100], … values[6000].
-            if (values.Count > PaletteColor * 10)
+            if (values.Count > PaletteColorCount * 10)
             {
-                int genv = values.Count / PaletteColor;
-                for (int i = 0; i < PaletteColor; i++)
-                    palette[i] = values[i * genv];
+                int rankStep = values.Count / PaletteColorCount;
+                for (int i = 0; i < PaletteColorCount; i++)
+                    palette[i] = values[i * rankStep];
             }
             else
             {
                 // Otherwise the bounds are spaced evenly from min to max. For example, min 0 and
                 // max 6 give a step of 0.1 across the 61 bounds.
-                double step = (maxV - minV) / (PaletteColor - 1);
-                for (int i = 0; i < PaletteColor; i++)
+                double step = (maxV - minV) / (PaletteColorCount - 1);
+                for (int i = 0; i < PaletteColorCount; i++)
                 {
                     palette[i] = (float)(minV + i * step);
                     // Bounds that are very close to zero relative to the step are snapped to
@@ -954,12 +945,9 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             // Neighbouring bounds that are equal, which can happen with rank sampling, are nudged
             // up. The increment is smaller than float precision for most values, so equal bounds
             // can remain, and the legend loop skips them.
-            for (int i = 1; i < PaletteColor; i++)
+            for (int i = 1; i < PaletteColorCount; i++)
             {
-                double f1 = palette[i];
-                double f2 = palette[i - 1];
-                //check f1 != f2
-                if (f1 == f2)
+                if (palette[i] == palette[i - 1])
                     palette[i] += 0.000000000000001f;
             }
             return palette;
@@ -971,10 +959,10 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
         /// <returns></returns>
         public Color[] CreatePaletteColors()
         {
-            const int PaletteColor = (PaletteColorRainbow - 1) * PaletteColorSubCol + 1;//eg: spectrum of 0-60
+            const int PaletteColorCount = (PaletteColorRainbow - 1) * PaletteColorSubCol + 1;//eg: spectrum of 0-60
 
 
-            Color[] colors = new Color[PaletteColor];
+            Color[] colors = new Color[PaletteColorCount];
 
             //continues "rainbow" color palette - 16 colors
             colors[0 * PaletteColorSubCol] = Color.FromArgb(128, 0, 128);
@@ -1001,26 +989,24 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             colors[15 * PaletteColorSubCol] = Color.FromArgb(255, 0, 0);
 
             //mixing, 4 steps between each pair of rainbow colors
-            for (int axis = 0; axis < PaletteColorRainbow-1; axis++)
+            for (int rainbowIndex = 0; rainbowIndex < PaletteColorRainbow-1; rainbowIndex++)
             {
 
-                byte r0 = colors[axis * PaletteColorSubCol].R;
-                byte r1 = colors[(axis + 1) * PaletteColorSubCol].R;
-                byte g0 = colors[axis * PaletteColorSubCol].G;
-                byte g1 = colors[(axis + 1) * PaletteColorSubCol].G;
-                byte b0 = colors[axis * PaletteColorSubCol].B;
-                byte b1 = colors[(axis + 1) * PaletteColorSubCol].B;
+                byte r0 = colors[rainbowIndex * PaletteColorSubCol].R;
+                byte r1 = colors[(rainbowIndex + 1) * PaletteColorSubCol].R;
+                byte g0 = colors[rainbowIndex * PaletteColorSubCol].G;
+                byte g1 = colors[(rainbowIndex + 1) * PaletteColorSubCol].G;
+                byte b0 = colors[rainbowIndex * PaletteColorSubCol].B;
+                byte b1 = colors[(rainbowIndex + 1) * PaletteColorSubCol].B;
 
-                for (int wear = 1; wear < PaletteColorSubCol; wear++)
+                for (int blendStep = 1; blendStep < PaletteColorSubCol; blendStep++)
                 {
-                    // The literal 4 here must equal PaletteColorSubCol, or the blend weights will
-                    // not add up to the divisor.
-                    byte red = (byte)((r0 * (4 - wear) + r1 * wear) / PaletteColorSubCol); 
-                    byte green = (byte)((g0 * (4 - wear) + g1 * wear) / PaletteColorSubCol);
-                    byte blue = (byte)((b0 * (4 - wear) + b1 * wear) / PaletteColorSubCol);
+                    byte red = (byte)((r0 * (PaletteColorSubCol - blendStep) + r1 * blendStep) / PaletteColorSubCol); 
+                    byte green = (byte)((g0 * (PaletteColorSubCol - blendStep) + g1 * blendStep) / PaletteColorSubCol);
+                    byte blue = (byte)((b0 * (PaletteColorSubCol - blendStep) + b1 * blendStep) / PaletteColorSubCol);
 
-                    colors[axis * PaletteColorSubCol + wear] = Color.FromArgb(
-                        (int)(red & 0XFF), (int)(green & 0xFF), (int)(blue & 0xFF));
+                    colors[rainbowIndex * PaletteColorSubCol + blendStep] = Color.FromArgb(
+                        red, green, blue);
 
                 }
             }

@@ -13,13 +13,12 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
         {
             GeoPen pen = new GeoPen(polylineSymbology.GeoPolylineSymbolColor, polylineSymbology.LineThickness);
             pen.DashStyle = polylineSymbology.LineStyle;
-            ArrowLineStyle arrowLineStyle = new ArrowLineStyle(pen)
+            return new ArrowLineStyle(pen)
             {
                 DrawArrow = polylineSymbology.DrawDirectionArrow,
                 ArrowHeadLocation = polylineSymbology.ArrowPosition,
                 FlowDirectionColumn = "direction"
             };
-            return arrowLineStyle;
         }
     }
 }

@@ -45,8 +45,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
                     // constructor argument and is added as a child of the root.
                     if (type.BaseType == typeof(ToolsPfsBase))
                     {
-                        var obj = Activator.CreateInstance(type, new object[]{m_controller.Root});
-                        var toolsPfs = obj as ToolsPfsBase;
+                        var toolsPfs = Activator.CreateInstance(type, m_controller.Root) as ToolsPfsBase;
                         m_controller.Root.AddChild(toolsPfs);
                         var syncPointNames = toolsPfs.GetSyncStringList();
                         foreach (var sn in syncPointNames)
@@ -132,8 +131,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
         private string GetFloodToolFilename(string filePath)
         {
             var basePath = AppDomain.CurrentDomain.BaseDirectory;
-            var newFilePath = Path.Combine(basePath, filePath);
-            return newFilePath;
+            return Path.Combine(basePath, filePath);
         }
 
         private string GetToolConfigFilePath()
