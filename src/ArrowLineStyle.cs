@@ -93,7 +93,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
                     else if (ArrowHeadLocation == ArrowHeadLocationType.Middle)
                     {
                         // In the middle:
-                        vertexIndexOfArrowHead = drawForward ? (line.Vertices.Count / 2) + 1 - 1: ((line.Vertices.Count + 1) / 2) - 1;
+                        vertexIndexOfArrowHead = drawForward ? line.Vertices.Count / 2 : ((line.Vertices.Count + 1) / 2) - 1;
                         // For 5 vertices, forward gives head 2 and orientation 1, and reverse
                         // gives head 2 and orientation 3. For 2 vertices, forward gives head 1 and
                         // orientation 0, and reverse gives head 0 and orientation 1.

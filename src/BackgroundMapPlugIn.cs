@@ -96,8 +96,8 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
         {
             if (sender == this) return;
 
-            var coorsyspfs = context.Param as CoordinateSystemPfs;
-            var projection = Util.GetProjection(coorsyspfs);
+            var coordSys = context.Param as CoordinateSystemPfs;
+            var projection = Util.GetProjection(coordSys);
             if (projection != null)
             {
                 // The country outlines are stored in WGS84 longitude/latitude, so the internal
@@ -112,11 +112,11 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             // replaces the one built from the coordinate system.
             if (projection != null && MapProjection.AreIdentical(projection.ExternalProjectionParametersString, MapProjection.GoogleMapProjectionString))
             {
-                Proj4Projection projection2 = new Proj4Projection();
-                projection2.InternalProjectionParametersString = Proj4Projection.GetEpsgParametersString(4326);
-                projection2.ExternalProjectionParametersString = Proj4Projection.GetGoogleMapParametersString();
+                Proj4Projection googleProjection = new Proj4Projection();
+                googleProjection.InternalProjectionParametersString = Proj4Projection.GetEpsgParametersString(4326);
+                googleProjection.ExternalProjectionParametersString = Proj4Projection.GetGoogleMapParametersString();
 
-                _ShapeFile.FeatureSource.Projection = projection2;
+                _ShapeFile.FeatureSource.Projection = googleProjection;
             }
             // The projection must be opened before the layer draws with it. This covers whichever
             // of the two projections was assigned last; without a map projection there is none.
@@ -133,11 +133,11 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
         {
             if (sender == this) return;
 
-            var coorsyspfs = context.Param as CoordinateSystemPfs;
+            var coordSys = context.Param as CoordinateSystemPfs;
             // Google tiles only line up in spherical Mercator. If any other projection is chosen
             // while Google is active, the user is warned and the background falls back to the
             // country shape file.
-            if (!MapProjection.AreIdentical(coorsyspfs.MapProjection, MapProjection.GoogleMapProjectionString) && MapType == EnumBackgroundMapType.GoogleMap)
+            if (!MapProjection.AreIdentical(coordSys.MapProjection, MapProjection.GoogleMapProjectionString) && MapType == EnumBackgroundMapType.GoogleMap)
             {
                 MessageBox.Show(Properties.Resources.Msg_SphereMercatorRequired, Properties.Resources.Flood_Workbench,
                     MessageBoxButtons.OK, MessageBoxIcon.Warning);

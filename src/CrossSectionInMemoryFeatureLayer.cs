@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using LANNOLOR.FloodWorkbenchEditor.Data;
+using LANNOLOR.SetupEditorEx.Gui;
 using ThinkGeo.MapSuite.Core;
 
 namespace LANNOLOR.FloodWorkbenchEditor.Gui
@@ -12,20 +13,20 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
 	public class CrossSectionInMemoryFeatureLayer : MapObjectInMemoryFeatureLayer
 	{
 
-		public CrossSectionInMemoryFeatureLayer(RootPfs controller) : base(controller) { }
+		public CrossSectionInMemoryFeatureLayer(RootPfs root) : base(root) { }
 
-		public CrossSectionInMemoryFeatureLayer(IEnumerable<FeatureSourceColumn> featureSourceColumns, IEnumerable<BaseShape> shapes, RootPfs controller) : base(featureSourceColumns, shapes,controller)
+		public CrossSectionInMemoryFeatureLayer(IEnumerable<FeatureSourceColumn> featureSourceColumns, IEnumerable<BaseShape> shapes, RootPfs root) : base(featureSourceColumns, shapes,root)
 		{
 		}
 
-		public CrossSectionInMemoryFeatureLayer(IEnumerable<FeatureSourceColumn> featureSourceColumns, IEnumerable<Feature> features, RootPfs controller) : base(featureSourceColumns, features,controller)
+		public CrossSectionInMemoryFeatureLayer(IEnumerable<FeatureSourceColumn> featureSourceColumns, IEnumerable<Feature> features, RootPfs root) : base(featureSourceColumns, features,root)
 		{
 		}
 
 		protected override void Initialize()
 		{
 			// Initial style; DrawCore replaces it before every draw.
-			ZoomLevelSet.ZoomLevel01.DefaultLineStyle = m_Controller.CrossSectionList.MapSymbology.GeneralMapObjectStyle as LineStyle;
+			ZoomLevelSet.ZoomLevel01.DefaultLineStyle = m_Root.CrossSectionList.MapSymbology.GeneralMapObjectStyle as LineStyle;
 			ZoomLevelSet.ZoomLevel01.ApplyUntilZoomLevel = ApplyUntilZoomLevel.Level20;			
 		}
 
@@ -34,9 +35,9 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
 		{			
 			// The arrow style is rebuilt from the current symbology each draw, so style edits show
 			// on the next redraw.
-			ZoomLevelSet.ZoomLevel01.DefaultLineStyle = SymbologySyncHelper.GetArrowLineStyle(m_Controller.CrossSectionList.MapSymbology as PolylineSymbologyStylePfs);	
+			ZoomLevelSet.ZoomLevel01.DefaultLineStyle = SymbologySyncHelper.GetArrowLineStyle(m_Root.CrossSectionList.MapSymbology as PolylineSymbologyStylePfs);	
 			// Visibility comes from the list's visibility flag with index 3.
-			ZoomLevelSet.ZoomLevel01.DefaultLineStyle.IsActive = m_Controller.CrossSectionList.GetVisible(3);
+			ZoomLevelSet.ZoomLevel01.DefaultLineStyle.IsActive = m_Root.CrossSectionList.GetVisible((int)PfsVisibleIndex.MapObjectVisibleIndex);
 			base.DrawCore(canvas, labelsInAllLayers);
 		}
 

@@ -83,7 +83,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             return string.Format("{0}_Overlay", name);
         }
 
-        #region Agent-Overridable
+        #region Overridable
         /// <summary>
         /// ÈáçËΩΩÊ≠§ÊñπÊ≥ïÔºåÊîØÊåÅÂú∞ÂõæÊéßÂä†Ê≠£Á°ÆÂèñÂæóÊúâÂÖ≥Êï∞ÊçÆÔºåÊòæÁ§∫Âú∞ÂõæÂØπË±°
         /// </summary>
@@ -135,7 +135,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             // force is true because a changed projection needs every object rebuilt.
             LoadMapObject(true);
             if (Overlay != null)
-                Util.RefreshMap(MapCtrl.Map, new[] { Overlay });
+                Util.RefreshMap(MapCtrl.Map, Overlay);
         }
 
         #endregion
@@ -152,9 +152,9 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
         /// <returns>ÊåáÂÆöÊñΩÁ≠æ</returns>
         public Overlay GetOverlayByPluginName(string pluginName)
         {
-            var fmCtrl = _controller.PlugIns[pluginName];
+            var plugIn = _controller.PlugIns[pluginName];
             // A null entry from PlugIns gives a null overlay.
-            return fmCtrl == null ? null : fmCtrl.Overlay;
+            return plugIn == null ? null : plugIn.Overlay;
         }
 
         /// <summary>
@@ -200,13 +200,13 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
         {
             // Each line needs at least one vertex. The first vertices are compared, then the last,
             // and both must match.
-            double x = l1.Vertices[0].X, x0 = l2.Vertices[0].X;
-            bool left = Math.Abs(x - x0) < 10000;
+            double firstX1 = l1.Vertices[0].X, firstX2 = l2.Vertices[0].X;
+            bool left = Math.Abs(firstX1 - firstX2) < 10000;
 
             var c1 = l1.Vertices.Count;
             var c2 = l2.Vertices.Count;
-            double y = l1.Vertices[c1 - 1].X, y0 = l2.Vertices[c2 - 1].X;
-            bool right = Math.Abs(y - y0) < 10000;
+            double lastX1 = l1.Vertices[c1 - 1].X, lastX2 = l2.Vertices[c2 - 1].X;
+            bool right = Math.Abs(lastX1 - lastX2) < 10000;
             if (left && right) return true;
 
             return false;

@@ -79,7 +79,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             return null;
         }
 
-        public void ClearCheckingStates(BarCheckItem i)
+        public void ClearCheckingStates(BarCheckItem item)
         {
         }
 
@@ -250,7 +250,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
 
             this._symbologyLegendLayer.BackgroundMask = AreaStyles.CreateLinearGradientStyle(new GeoColor(255, 255, 255, 255), new GeoColor(255, 230, 230, 230), 90, GeoColor.SimpleColors.Black);
             this._symbologyAdornmentOverlay.Layers.Add("LegendLayer", this._symbologyLegendLayer);            
-            this._symbologyLegendLayer.YOffsetInPixel = (float)-25.0;
+            this._symbologyLegendLayer.YOffsetInPixel = -25f;
             this._symbologyLegendLayer.Location       = AdornmentLocation.LowerRight;
             this._symbologyLegendLayer.Title = new LegendItem();
             this._symbologyLegendLayer.Title.TextStyle = new TextStyle("Map Legend", new GeoFont("Arial", 10, DrawingFontStyles.Bold), new GeoSolidBrush(GeoColor.SimpleColors.Black));
@@ -305,20 +305,20 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
         private void SetZoomlevelScales(WinformsMap winformsMap)
         {
             // 1/2.15
-            Collection<ZoomLevel> zl = this.Map.ZoomLevelSet.GetZoomLevels();
+            Collection<ZoomLevel> zoomLevels = this.Map.ZoomLevelSet.GetZoomLevels();
             // With fewer than two levels there is nothing to space, so the set is left unchanged.
-            if (zl.Count < 2)  
+            if (zoomLevels.Count < 2)  
             {
                 return;
             }
             // Each zoom level's scale is 2.15 times smaller than the previous one, starting from
             // level 0's scale. For example, starting at 1000000 the next levels are 1000000, about
             // 465116 and about 216333.
-            double initialpixel = zl[0].Scale;
+            double levelScale = zoomLevels[0].Scale;
             foreach (ZoomLevel item in this.Map.ZoomLevelSet.GetZoomLevels())
             {
-                item.Scale = initialpixel;
-                initialpixel = initialpixel / 2.15;
+                item.Scale = levelScale;
+                levelScale = levelScale / 2.15;
             }
         }
         /// <summary>
@@ -336,15 +336,12 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             RectangleShape extent = m_Controller.GetPlugInsExtent();
             if (extent == null)
                 return;
-            if (extent != null)
+            // A plug-in extent narrower or lower than 1E-5 map units is treated as empty, so
+            // the full extent is used instead.
+            if (extent.Width <= 1E-5 || extent.Height <= 1E-5)
             {
-                // A plug-in extent narrower or lower than 1E-5 map units is treated as empty, so
-                // the full extent is used instead.
-                if (extent.Width <= 1E-5 || extent.Height <= 1E-5)
-                {
-                    FullExtent();
-                    return;
-                }
+                FullExtent();
+                return;
             }
             CoordinateSystemPfs cpfs = context.Param as CoordinateSystemPfs;
             // The Param is expected to be a CoordinateSystemPfs. Its extent is replaced before the
@@ -463,8 +460,8 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             extent = ExtentHelper.GetDrawingExtent(extent, System.Math.Max(1, this.Map.Width), System.Math.Max(1, this.Map.Height));
             double scale = ExtentHelper.GetScale(extent,System.Math.Max(1, this.Map.Width), this.Map.MapUnit);
             ZoomLevel zoomLevel = null;
-            ZoomLevel zoomLevelScaleSmaller = null;
-            ZoomLevel zoomLevelScaleLarger = null;
+            ZoomLevel nearestLargerScaleLevel = null;
+            ZoomLevel nearestSmallerScaleLevel = null;
             foreach (ZoomLevel z in this.Map.ZoomLevelSet.GetZoomLevels())
             {
                 // The ratio compares the fitted extent's scale with each zoom level. A level
@@ -480,22 +477,22 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
                 // candidates, and the smallest of them is remembered.
                 if (ratio < 0.9)
                 {
-                    if (zoomLevelScaleSmaller == null ||
-                        z.Scale < zoomLevelScaleSmaller.Scale)
+                    if (nearestLargerScaleLevel == null ||
+                        z.Scale < nearestLargerScaleLevel.Scale)
                     {
-                        zoomLevelScaleSmaller = z;
+                        nearestLargerScaleLevel = z;
                     }
                 }
-                else if (zoomLevelScaleLarger == null ||
-                         z.Scale > zoomLevelScaleLarger.Scale)
+                else if (nearestSmallerScaleLevel == null ||
+                         z.Scale > nearestSmallerScaleLevel.Scale)
                 {
-                    zoomLevelScaleLarger = z;
+                    nearestSmallerScaleLevel = z;
                 }
             }
             // The order of choice is an exact match, then the nearest larger-scale level, then the
             // nearest smaller-scale level. The result is never null as long as the zoom level set
             // is non-empty.
-            zoomLevel = zoomLevel != null ? zoomLevel : zoomLevelScaleSmaller != null ? zoomLevelScaleSmaller : zoomLevelScaleLarger;
+            zoomLevel = zoomLevel != null ? zoomLevel : nearestLargerScaleLevel != null ? nearestLargerScaleLevel : nearestSmallerScaleLevel;
             zoomLevel.ApplyUntilZoomLevel = ApplyUntilZoomLevel.Level20;
             // dScale receives the chosen level's scale, which the rebuilt extent below has.
             dScale = zoomLevel.Scale;
@@ -512,7 +509,6 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
         /// <returns></returns>
         private bool HasAnyPlugInVisible()
         {
-            bool bHasVisiblePlugIn = false;
             int layercount = 0;
             foreach (ThinkGeo.MapSuite.DesktopEdition.Overlay overlay in this.Map.Overlays)
             {
@@ -528,14 +524,14 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
                     }
                 }
             }
-            int mzChartVisible = m_Controller.GetVisibleMzChartLayerCount();
+            int visibleChartLayerCount = m_Controller.GetVisibleMzChartLayerCount();
             // Returns true only for exactly two visible layers with no visible chart layer, or
             // exactly one visible layer with one visible chart layer.
-            if ((layercount==2 && mzChartVisible==0) || ((layercount-1 == 0) && (mzChartVisible == 1)))
+            if ((layercount==2 && visibleChartLayerCount==0) || (layercount == 1 && visibleChartLayerCount == 1))
             {
                 return true;
             }
-            return bHasVisiblePlugIn;
+            return false;
         }
 
         public void FullExtent(bool forceExtent = false)
@@ -553,13 +549,10 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             RectangleShape rectPlugins = this.m_Controller.GetPlugInsExtent();
             if (rectPlugins == null)
                 return;
-            if (rectPlugins != null)
+            // A degenerate plug-in extent leaves the view unchanged.
+            if (rectPlugins.Width <= 1E-5 || rectPlugins.Height <= 1E-5)
             {
-                // A degenerate plug-in extent leaves the view unchanged.
-                if (rectPlugins.Width <= 1E-5 || rectPlugins.Height <= 1E-5)
-                {
-                    return;
-                }
+                return;
             }
             double effectScale = Map.CurrentScale;
             // ElevateMapExtentAndScale replaces rectPlugins with the snapped extent that
@@ -644,8 +637,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
                 btn.BackColor = SystemColors.ControlDark;
                 this.btnPan.BackColor = SystemColors.Control;
                 (this.Map.ExtentOverlay as MapZoomOverlay).TrackZoom = true;
-                var img = this.btnCustomedZoomIn.Image;
-                this.SetCursor(img,new Point(0,0));
+                this.SetCursor(this.btnCustomedZoomIn.Image, new Point(0,0));
             }
         }
 
@@ -699,9 +691,9 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             {
                 // Decimal degrees are shown with up to five decimals. The text is padded to 12
                 // characters so the label width stays steady while the mouse moves.
-                string textpoint = ((double)point.X).ToString("0.#####") + ",";
+                string textpoint = point.X.ToString("0.#####") + ",";
                 textpoint = textpoint.PadRight(12);
-                string ypoint = ((double)point.Y).ToString("0.#####").PadRight(12);
+                string ypoint = point.Y.ToString("0.#####").PadRight(12);
                 this.lblXValue.Text = textpoint;
                 this.lblYValue.Text = ypoint;
             }
@@ -732,9 +724,9 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             // scale times that factor, rounded to a whole number. For example, a factor of 3.28 at
             // scale 1000 shows 3280.
             EUMWrapper.eumConvertToUserUnit(c_iLocationItemId, (int)eumUnit.eumUmeter, 1, out measure);            
-            double dFactForShow = this.Map.CurrentScale * measure;
+            double displayScale = this.Map.CurrentScale * measure;
 
-            this.lblScaleValue.Text = dFactForShow.ToString("0");
+            this.lblScaleValue.Text = displayScale.ToString("0");
 
         }
 

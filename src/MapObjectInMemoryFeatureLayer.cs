@@ -10,30 +10,30 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
 {
     /// <summary>
     /// In-memory layer that always carries a "FeatureTypeKey" column in addition to any columns
-    /// passed in, and keeps the controller for use by derived layers.
+    /// passed in, and keeps the root for use by derived layers.
     /// </summary>
     public class MapObjectInMemoryFeatureLayer : InMemoryFeatureLayer
     {
-        protected RootPfs m_Controller;
+        protected RootPfs m_Root;
         internal const float DefaultLineWidth = 2;
 
-        public MapObjectInMemoryFeatureLayer(RootPfs controller)
+        public MapObjectInMemoryFeatureLayer(RootPfs root)
         {
-            m_Controller = controller;
+            m_Root = root;
             Initialize();
         }
 
-        public MapObjectInMemoryFeatureLayer(IEnumerable<FeatureSourceColumn> featureSourceColumns, IEnumerable<BaseShape> shapes, RootPfs controller)
+        public MapObjectInMemoryFeatureLayer(IEnumerable<FeatureSourceColumn> featureSourceColumns, IEnumerable<BaseShape> shapes, RootPfs root)
             : base(featureSourceColumns, shapes)
         {
-            m_Controller = controller;
+            m_Root = root;
             Initialize();
         }
 
-        public MapObjectInMemoryFeatureLayer(IEnumerable<FeatureSourceColumn> featureSourceColumns, IEnumerable<Feature> features, RootPfs controller)
+        public MapObjectInMemoryFeatureLayer(IEnumerable<FeatureSourceColumn> featureSourceColumns, IEnumerable<Feature> features, RootPfs root)
             : base(featureSourceColumns, features)
         {
-            m_Controller = controller;
+            m_Root = root;
             Initialize();
         }
 
@@ -53,14 +53,13 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             // A TextLineSegmentRatio of double.MaxValue means labels are never dropped for being
             // longer than their line segment; overlapping labels are also kept, and each label is
             // drawn 7 pixels lower.
-            var defaultTextStyle = new TextStyle(name, new GeoFont(), new GeoSolidBrush(GeoColor.StandardColors.Brown))
+            return new TextStyle(name, new GeoFont(), new GeoSolidBrush(GeoColor.StandardColors.Brown))
             {
                 TextLineSegmentRatio = double.MaxValue,
                 SplineType = SplineType.StandardSplining,
                 OverlappingRule = LabelOverlappingRule.AllowOverlapping,
                 YOffsetInPixel = 7
             };
-            return defaultTextStyle;
         }
     }
 

@@ -88,38 +88,36 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
         /// sets the internal side, and without one no conversion takes place. Without a map
         /// projection there is none (null).
         /// </summary>
-        public static PrjProjection GetShapefileProjection(DikesPfs shapefileOverlay, CoordinateSystemPfs coordinateSystem)
+        public static PrjProjection GetShapefileProjection(DikesPfs shapeFilePfs, CoordinateSystemPfs coordinateSystem)
         {
             PrjProjection projection = new PrjProjection();
-            PrjProjection projection1 = Util.GetProjection(coordinateSystem);
-            if (projection1 == null)
+            PrjProjection mapProjection = Util.GetProjection(coordinateSystem);
+            if (mapProjection == null)
                 return null;
-            projection.ExternalProjectionParametersString = projection1.ExternalProjectionParametersString;
-            projection.BypassXYZ = projection1.BypassXYZ;
-            string fileName = Path.ChangeExtension(((FloodObjectBase)shapefileOverlay).FileName, ".prj");
+            projection.ExternalProjectionParametersString = mapProjection.ExternalProjectionParametersString;
+            projection.BypassXYZ = mapProjection.BypassXYZ;
+            string fileName = Path.ChangeExtension(shapeFilePfs.FileName, ".prj");
             if (File.Exists(fileName))
             {
-                string readAllText = File.ReadAllText(fileName);
-                projection.InternalProjectionParametersString = readAllText;
+                projection.InternalProjectionParametersString = File.ReadAllText(fileName);
             }
             else
                 projection.InternalProjectionParametersString = projection.ExternalProjectionParametersString;
             return projection;
         }
 
-        public static PrjProjection GetShapefileProjection(BuildingsPfs shapefileOverlay, CoordinateSystemPfs coordinateSystem)
+        public static PrjProjection GetShapefileProjection(BuildingsPfs shapeFilePfs, CoordinateSystemPfs coordinateSystem)
         {
             PrjProjection projection = new PrjProjection();
-            PrjProjection projection1 = Util.GetProjection(coordinateSystem);
-            if (projection1 == null)
+            PrjProjection mapProjection = Util.GetProjection(coordinateSystem);
+            if (mapProjection == null)
                 return null;
-            projection.ExternalProjectionParametersString = projection1.ExternalProjectionParametersString;
-            projection.BypassXYZ = projection1.BypassXYZ;
-            string fileName = Path.ChangeExtension(((FloodObjectBase)shapefileOverlay).FileName, ".prj");
+            projection.ExternalProjectionParametersString = mapProjection.ExternalProjectionParametersString;
+            projection.BypassXYZ = mapProjection.BypassXYZ;
+            string fileName = Path.ChangeExtension(shapeFilePfs.FileName, ".prj");
             if (File.Exists(fileName))
             {
-                string readAllText = File.ReadAllText(fileName);
-                projection.InternalProjectionParametersString = readAllText;
+                projection.InternalProjectionParametersString = File.ReadAllText(fileName);
             }
             else
                 projection.InternalProjectionParametersString = projection.ExternalProjectionParametersString;
@@ -151,8 +149,8 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
                 layer.FeatureSource.BeginTransaction();
 
                 // Only feature ids are needed to delete, so no columns are fetched.
-                var selectedExtent = layer.FeatureSource.GetAllFeatures(ReturningColumnsType.NoColumns);
-                foreach (var feature in selectedExtent)
+                var allFeatures = layer.FeatureSource.GetAllFeatures(ReturningColumnsType.NoColumns);
+                foreach (var feature in allFeatures)
                 {
                     layer.FeatureSource.DeleteFeature(feature.Id);
                 }
@@ -190,8 +188,8 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
                 layer.FeatureSource.BeginTransaction();
                 if (clearBeforeAdd)
                 {
-                    var selectedExtent = layer.FeatureSource.GetAllFeatures(ReturningColumnsType.NoColumns);
-                    foreach (var feature in selectedExtent)
+                    var allFeatures = layer.FeatureSource.GetAllFeatures(ReturningColumnsType.NoColumns);
+                    foreach (var feature in allFeatures)
                     {
                         layer.FeatureSource.DeleteFeature(feature.Id);
                     }
@@ -220,8 +218,8 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
                 layer.FeatureSource.BeginTransaction();
                 if (clearBeforeAdd)
                 {
-                    var selectedExtent = layer.FeatureSource.GetAllFeatures(ReturningColumnsType.NoColumns);
-                    foreach (var feature in selectedExtent)
+                    var allFeatures = layer.FeatureSource.GetAllFeatures(ReturningColumnsType.NoColumns);
+                    foreach (var feature in allFeatures)
                     {
                         layer.FeatureSource.DeleteFeature(feature.Id);
                     }
