@@ -262,7 +262,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
                         RectangleShape shapeFileBox = GetShapeFileBoundingBox(iterator.Current as ShapeFileFeatureLayer);
                         if (shapeFileBox != null && shapeFileBox.Width > 1e-5 && shapeFileBox.Height > 1e-5)
                         {
-                            extentShape.ExpandToInclude((BaseShape)shapeFileBox);
+                            extentShape.ExpandToInclude(shapeFileBox);
                         }
                     }
                 }

@@ -8,7 +8,6 @@ using LANNOLOR.Mike1D.CrossSectionModule;
 using LANNOLOR.Mike1D.Generic;
 using LANNOLOR.Mike1D.Generic.Spatial.Geometry;
 using LANNOLOR.SetupEditorEx.Gui;
-using LANNOLOR.FloodWorkbenchEditor.Gui;
 using ThinkGeo.MapSuite.Core;
 using ThinkGeo.MapSuite.DesktopEdition;
 
@@ -34,7 +33,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
 
         #endregion
 
-        private CrossSectionListPfs _List;
+        private CrossSectionListPfs _crossSectionList;
 
         /// <summary>
         /// Constructing
@@ -43,7 +42,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
         public CrossSectionPlugIn(FloodWorkbenchEditorGuiController controller)
             : base(controller)
         {
-            this.Pfs = _List = controller.Root.CrossSectionList;
+            this.Pfs = _crossSectionList = controller.Root.CrossSectionList;
         }
 
 
@@ -67,7 +66,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
         /// </summary>
         /// <param name="sender">The sender.</param>
         /// <param name="context">The context.</param>
-        protected override void OnProjectionChanged(object sender, LANNOLOR.SetupEditorEx.Gui.SyncContext context)
+        protected override void OnProjectionChanged(object sender, SyncContext context)
         {
             // Changes raised by this plug-in are ignored so they do not echo back through the sync
             // pump.
@@ -77,8 +76,8 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             }
 
 
-            CoordinateSystemPfs csWKT = context.Param as CoordinateSystemPfs;
-            Util.GetProjection(csWKT);
+            CoordinateSystemPfs csPfs = context.Param as CoordinateSystemPfs;
+            Util.GetProjection(csPfs);
             LayerOverlay csOverlay = this.Overlay as LayerOverlay;
             // Layers are rebuilt first, so the loop below reprojects every layer now in the
             // overlay, including ones just recreated from file.
@@ -91,7 +90,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             {
                 InMemoryFeatureLayer inmLayer = lay as InMemoryFeatureLayer;
                 PrjProjection csProj = inmLayer.FeatureSource.Projection as PrjProjection;
-                csProj.ExternalProjectionParametersString = Util.GetProjection(csWKT).ExternalProjectionParametersString;
+                csProj.ExternalProjectionParametersString = Util.GetProjection(csPfs).ExternalProjectionParametersString;
                 inmLayer.FeatureSource.Projection = csProj;
                 if (!inmLayer.FeatureSource.Projection.IsOpen)
                 {
@@ -349,7 +348,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
                 {
                     return new RectangleShape();
                 }
-                RectangleShape retRetShape = new RectangleShape();
+                RectangleShape worldExtent = new RectangleShape();
                 using (IEnumerator<Layer> iter = (this.Overlay as LayerOverlay).Layers.GetEnumerator())
                 {
 
@@ -361,7 +360,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
                         RectangleShape fileRS = this.GetCSFileBoundingBox(iter.Current as InMemoryFeatureLayer);
                         if (null != fileRS && fileRS.Width > 0.00001 && fileRS.Height > 0.00001)
                         {
-                            retRetShape = fileRS;
+                            worldExtent = fileRS;
                             break;
                         }
                     }
@@ -369,18 +368,18 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
                     // needed.
                     if (null == iter.Current)
                     {
-                        return retRetShape;
+                        return worldExtent;
                     }
                     while (iter.MoveNext())
                     {
                         RectangleShape fileRS = this.GetCSFileBoundingBox(iter.Current as InMemoryFeatureLayer);
                         if (null != fileRS && fileRS.Width > 0.00001 && fileRS.Height > 0.00001)
                         {
-                            retRetShape.ExpandToInclude(fileRS);
+                            worldExtent.ExpandToInclude(fileRS);
                         }
                     }
                 }
-                return retRetShape;
+                return worldExtent;
             }
         }
 

@@ -147,7 +147,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             }
 
             // Every mesh is rebuilt so its geometry is converted to the new map projection; force
-            // is not read in the shown body.
+            // is not read by LoadMapObject.
             LoadMapObject(true);
             // Skips the refresh, and its full-extent zoom, when no mesh could be loaded.
             if (dictLayerList.Values.Count > 0)
@@ -164,7 +164,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             DfsuFileLayer layer;
             MzChartThinkgeoOverlay overlay;
             string key;
-            MzChartWrapper wrpr;
+            MzChartWrapper mzChart;
             
             foreach (FlexibleMeshResultsPfs meshPfs in _controller.Root.FlexibleMeshList)
             {
@@ -193,9 +193,9 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
                 layer.Visible = meshPfs.Show;
 
                 overlay = new MzChartThinkgeoOverlay();
-                wrpr = new MzChartWrapper();
-                overlay.MzChart = wrpr;
-                wrpr.AddLayer(layer);
+                mzChart = new MzChartWrapper();
+                overlay.MzChart = mzChart;
+                mzChart.AddLayer(layer);
                 dictLayerList.Add(key, layer);
 
                 overlay.LayerID = layer.ID;
@@ -203,9 +203,9 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
 
                 // The chart is created with no window handle and a unit 0..1 frame; the overlay
                 // supplies the real drawing area.
-                if (!wrpr.IsCreated)
+                if (!mzChart.IsCreated)
                 {
-                    wrpr.Create(
+                    mzChart.Create(
                         IntPtr.Zero,
                         MzPlotType.InverseDistance,
                         0,
@@ -265,21 +265,21 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             }
 
             overlay = new MzChartThinkgeoOverlay();
-            MzChartWrapper wrpr = new MzChartWrapper();
-            overlay.MzChart = wrpr;
+            MzChartWrapper mzChart = new MzChartWrapper();
+            overlay.MzChart = mzChart;
 
             // Create the flexible mesh layer
             layer = CreateMeshLayer(meshPfs);
             layer.Visible = meshPfs.Show;
-            wrpr.AddLayer(layer);
+            mzChart.AddLayer(layer);
             dictLayerList.Add(key, layer);
 
             overlay.LayerID = layer.ID;
             overlayList.Add(key, overlay);
 
-            if (!wrpr.IsCreated)
+            if (!mzChart.IsCreated)
             {
-                wrpr.Create(
+                mzChart.Create(
                     IntPtr.Zero,
                     MzPlotType.InverseDistance,
                     0,
@@ -303,14 +303,14 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
         /// <summary>
         /// Gets the rectangular envelope of the visible flexible meshes.
         /// </summary>
-        public override ThinkGeo.MapSuite.Core.RectangleShape WorldExtent
+        public override RectangleShape WorldExtent
         {
             get
             {
                 // With no visible mesh an empty rectangle is returned rather than a union of
                 // hidden layers.
-                DfsuFileLayer layer1 = dictLayerList.Values.FirstOrDefault(l => l.Visible);
-                if (layer1 == null)
+                DfsuFileLayer firstVisibleLayer = dictLayerList.Values.FirstOrDefault(l => l.Visible);
+                if (firstVisibleLayer == null)
                 {
                     return new RectangleShape();
                 }
@@ -318,25 +318,25 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
                 // Extent Y1 is passed as the upper-left and Y0 as the lower-right corner, so Y1 is
                 // taken as the upper edge.
                 RectangleShape rect = new RectangleShape(
-                    layer1.Extent.X0, layer1.Extent.Y1,
-                    layer1.Extent.X1, layer1.Extent.Y0);
+                    firstVisibleLayer.Extent.X0, firstVisibleLayer.Extent.Y1,
+                    firstVisibleLayer.Extent.X1, firstVisibleLayer.Extent.Y0);
 
-                foreach (DfsuFileLayer layer2 in dictLayerList.Values)
+                foreach (DfsuFileLayer layer in dictLayerList.Values)
                 {
-                    if (layer2.Visible)
+                    if (layer.Visible)
                     {
-                        RectangleShape rect2
+                        RectangleShape layerExtent
                             = new RectangleShape(
-                                layer2.Extent.X0, layer2.Extent.Y1,
-                                layer2.Extent.X1, layer2.Extent.Y0);
+                                layer.Extent.X0, layer.Extent.Y1,
+                                layer.Extent.X1, layer.Extent.Y0);
                         // Near-zero-size meshes, width or height of 0.00001 or less, are skipped
                         // so they cannot stretch the union; the first visible layer, however,
                         // seeds the rectangle without this check.
-                        if (rect2.Width <= 0.00001 || rect2.Height <= 0.00001)
+                        if (layerExtent.Width <= 0.00001 || layerExtent.Height <= 0.00001)
                         {
                             continue;
                         }
-                        rect.ExpandToInclude(rect2);
+                        rect.ExpandToInclude(layerExtent);
                     }
                 }
                 return rect;
@@ -347,10 +347,10 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
         /// Gets the rectangular extent of a given layer in current system
         /// </summary>
         /// <param name="layId">Layer Id</param>
-        public ThinkGeo.MapSuite.Core.RectangleShape GetLayerExtent(string layId)
+        public RectangleShape GetLayerExtent(string layId)
         {
             // Returns an empty rectangle when the id is unknown.
-            ThinkGeo.MapSuite.Core.RectangleShape ext = new ThinkGeo.MapSuite.Core.RectangleShape();
+            RectangleShape ext = new RectangleShape();
 
             if (dictLayerList.Keys.Contains(layId))
             {
@@ -387,7 +387,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
                 {
                     // Each overlay is redrawn on its own; any exception stops the rest silently,
                     // because the catch swallows it.
-                    Util.RefreshMap(MapCtrl.Map, new ThinkGeo.MapSuite.DesktopEdition.Overlay[] { ovl });
+                    Util.RefreshMap(MapCtrl.Map, ovl);
                 }
             }
             catch (Exception)

@@ -53,63 +53,63 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
         {
             // Ignores events this plug-in raised itself, so a change it makes never comes back to
             // it.
-            if (sender == (object)this)
+            if (sender == this)
             {
                 return;
             }
-            FlexibleMeshPfs param = context.Param as FlexibleMeshPfs;
+            FlexibleMeshPfs meshPfs = context.Param as FlexibleMeshPfs;
             // Entries whose file is missing on disk are skipped, so their layer, if any, stays as
             // it was.
-            if ((object)param == null || !File.Exists(param.FileName))
+            if (meshPfs == null || !File.Exists(meshPfs.FileName))
             {
                 return;
             }
-            MeshFileLayer meshLayer = (MeshFileLayer)null;
-            string key = param.ObjectID.ToString();
-            if (this.dictLayerList.Keys.Contains<string>(key))
+            MeshFileLayer meshLayer = null;
+            string key = meshPfs.ObjectID.ToString();
+            if (this.dictLayerList.Keys.Contains(key))
             {
                 meshLayer = this.dictLayerList[key];
                 // Only flips visibility on the existing layer; the bathymetry is not read again.
-                meshLayer.Visible = param.Show;
+                meshLayer.Visible = meshPfs.Show;
                 this.RefreshOverlay();
             }
         }
 
         private void OnSynced_Delete(object sender, SyncContext context)
         {
-            if (sender == (object)this)
+            if (sender == this)
             {
                 return;
             }
-            FlexibleMeshPfs param = context.Param as FlexibleMeshPfs;
-            if ((object)param == null)
+            FlexibleMeshPfs meshPfs = context.Param as FlexibleMeshPfs;
+            if (meshPfs == null)
             {
                 return;
             }
-            MeshFileLayer meshLayer = (MeshFileLayer)null;
-            MzChartThinkgeoOverlay overlay = (MzChartThinkgeoOverlay)null;
-            string str = param.ObjectID.ToString();
-            if (this.dictLayerList.Keys.Contains<string>(str))
+            MeshFileLayer meshLayer = null;
+            MzChartThinkgeoOverlay overlay = null;
+            string key = meshPfs.ObjectID.ToString();
+            if (this.dictLayerList.Keys.Contains(key))
             {
-                meshLayer = this.dictLayerList[str];
+                meshLayer = this.dictLayerList[key];
                 // Hidden and taken out of dictLayerList before the refresh, so the redraw and
                 // WorldExtent no longer count it.
                 meshLayer.Visible = false;
                 // The indexer throws if overlayList lacks a key that dictLayerList has, which is
                 // why the two must stay in step.
-                overlay = this.overlayList[str];
-                this.dictLayerList.Remove(str);
+                overlay = this.overlayList[key];
+                this.dictLayerList.Remove(key);
                 this.RefreshOverlay();
                 // The overlay is dropped from the list only after the refresh has run.
-                this.overlayList.Remove(str);
-                overlay.MzChart.RemoveLayer((MzLayerBase)meshLayer);
-                MapCtrl.Map.Overlays.Remove((Overlay)overlay);
+                this.overlayList.Remove(key);
+                overlay.MzChart.RemoveLayer(meshLayer);
+                MapCtrl.Map.Overlays.Remove(overlay);
             }
         }
 
         protected override void OnProjectionChanged(object sender, SyncContext context)
         {
-            if (sender == (object)this)
+            if (sender == this)
             {
                 return;
             }
@@ -129,30 +129,30 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
         /// </summary>
         public override void LoadMapObject(bool force)
         {
-            foreach (FlexibleMeshPfs pfs in (LannolorSEPfsListBase<FlexibleMeshPfs>)this._controller.Root.FlexibleMeshTopoList)
+            foreach (FlexibleMeshPfs pfs in this._controller.Root.FlexibleMeshTopoList)
             {
-                MeshFileLayer meshFileLayer = (MeshFileLayer)null;
-                MzChartThinkgeoOverlay thinkgeoOverlay = (MzChartThinkgeoOverlay)null;
+                MeshFileLayer meshFileLayer = null;
+                MzChartThinkgeoOverlay thinkgeoOverlay = null;
                 if (File.Exists(pfs.FileName))
                 {
                     string key = pfs.ObjectID.ToString();
                     // Any old layer and overlay are removed first so the Add calls below cannot
                     // throw on a duplicate key.
-                    if (this.dictLayerList.Keys.Contains<string>(key))
+                    if (this.dictLayerList.Keys.Contains(key))
                     {
                         meshFileLayer = this.dictLayerList[key];
                         thinkgeoOverlay = this.overlayList[key];
-                        thinkgeoOverlay.MzChart.RemoveLayer((MzLayerBase)meshFileLayer);
+                        thinkgeoOverlay.MzChart.RemoveLayer(meshFileLayer);
                         this.dictLayerList.Remove(key);
                         this.overlayList.Remove(key);
-                        MapCtrl.Map.Overlays.Remove((Overlay)thinkgeoOverlay);
+                        MapCtrl.Map.Overlays.Remove(thinkgeoOverlay);
                     }
                     MeshFileLayer layer = this.CreateMeshLayer(pfs);
                     layer.Visible = pfs.Show;
                     MzChartWrapper mzChart = new MzChartWrapper();
                     thinkgeoOverlay = new MzChartThinkgeoOverlay();
                     thinkgeoOverlay.MzChart = mzChart;
-                    mzChart.AddLayer((MzLayerBase)layer);
+                    mzChart.AddLayer(layer);
                     this.dictLayerList.Add(key, layer);
                     thinkgeoOverlay.LayerID = layer.ID;
                     this.overlayList.Add(key, thinkgeoOverlay);
@@ -163,44 +163,44 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
                         mzChart.Create(IntPtr.Zero, MzPlotType.GenericGIS, 0.0, 0.0, 1.0, 1.0, "", "", false, false);
                     }
                     thinkgeoOverlay.Name = this.FormatOverlayName(this.Name);
-                    MapCtrl.Map.Overlays.Add((Overlay)thinkgeoOverlay);
+                    MapCtrl.Map.Overlays.Add(thinkgeoOverlay);
                     // Moves the mesh overlay to position 1, just above the bottom overlay, so
                     // later overlays draw over the mesh.
-                    MapCtrl.Map.Overlays.MoveTo((Overlay)thinkgeoOverlay, 1);
+                    MapCtrl.Map.Overlays.MoveTo(thinkgeoOverlay, 1);
                 }
             }
         }
 
         private void OnSynced(object sender, SyncContext context)
         {
-            if (sender == (object)this)
+            if (sender == this)
             {
                 return;
             }
-            FlexibleMeshPfs param = context.Param as FlexibleMeshPfs;
-            if ((object)param == null || !File.Exists(param.FileName))
+            FlexibleMeshPfs meshPfs = context.Param as FlexibleMeshPfs;
+            if (meshPfs == null || !File.Exists(meshPfs.FileName))
             {
                 return;
             }
-            MeshFileLayer meshFileLayer = (MeshFileLayer)null;
-            MzChartThinkgeoOverlay thinkgeoOverlay = (MzChartThinkgeoOverlay)null;
-            string key = param.ObjectID.ToString();
-            if (this.dictLayerList.Keys.Contains<string>(key))
+            MeshFileLayer meshFileLayer = null;
+            MzChartThinkgeoOverlay thinkgeoOverlay = null;
+            string key = meshPfs.ObjectID.ToString();
+            if (this.dictLayerList.Keys.Contains(key))
             {
                 meshFileLayer = this.dictLayerList[key];
                 thinkgeoOverlay = this.overlayList[key];
-                thinkgeoOverlay.MzChart.RemoveLayer((MzLayerBase)meshFileLayer);
+                thinkgeoOverlay.MzChart.RemoveLayer(meshFileLayer);
                 this.dictLayerList.Remove(key);
                 this.overlayList.Remove(key);
-                MapCtrl.Map.Overlays.Remove((Overlay)thinkgeoOverlay);
+                MapCtrl.Map.Overlays.Remove(thinkgeoOverlay);
             }
             // Same rebuild as in LoadMapObject, for one entry only, and followed by a refresh.
             thinkgeoOverlay = new MzChartThinkgeoOverlay();
             MzChartWrapper wrapper = new MzChartWrapper();
             thinkgeoOverlay.MzChart = wrapper;
-            meshFileLayer = this.CreateMeshLayer(param);
-            meshFileLayer.Visible = param.Show;
-            wrapper.AddLayer((MzLayerBase)meshFileLayer);
+            meshFileLayer = this.CreateMeshLayer(meshPfs);
+            meshFileLayer.Visible = meshPfs.Show;
+            wrapper.AddLayer(meshFileLayer);
             this.dictLayerList.Add(key, meshFileLayer);
             thinkgeoOverlay.LayerID = meshFileLayer.ID;
             this.overlayList.Add(key, thinkgeoOverlay);
@@ -209,8 +209,8 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
                 wrapper.Create(IntPtr.Zero, MzPlotType.GenericGIS, 0.0, 0.0, 1.0, 1.0, "", "", false, false);
             }
             thinkgeoOverlay.Name = this.FormatOverlayName(this.Name);
-            MapCtrl.Map.Overlays.Add((Overlay)thinkgeoOverlay);
-            MapCtrl.Map.Overlays.MoveTo((Overlay)thinkgeoOverlay, 1);
+            MapCtrl.Map.Overlays.Add(thinkgeoOverlay);
+            MapCtrl.Map.Overlays.MoveTo(thinkgeoOverlay, 1);
             this.RefreshOverlay();
         }
 
@@ -220,29 +220,29 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             {
                 // The box is seeded from the first visible layer; when no layer is visible an
                 // empty rectangle is returned.
-                MeshFileLayer src = this.dictLayerList.Values.FirstOrDefault<MeshFileLayer>((Func<MeshFileLayer, bool>)(l => l.Visible));
-                if ((object)src == null)
+                MeshFileLayer firstVisibleLayer = this.dictLayerList.Values.FirstOrDefault(l => l.Visible);
+                if (firstVisibleLayer == null)
                 {
                     return new RectangleShape();
                 }
                 // RectangleShape takes the upper-left then the lower-right corner, so Y1 is passed
                 // before Y0.
-                RectangleShape r1 = new RectangleShape(src.Extent.X0, src.Extent.Y1, src.Extent.X1, src.Extent.Y0);
+                RectangleShape extent = new RectangleShape(firstVisibleLayer.Extent.X0, firstVisibleLayer.Extent.Y1, firstVisibleLayer.Extent.X1, firstVisibleLayer.Extent.Y0);
                 foreach (MeshFileLayer meshFileLayer in this.dictLayerList.Values)
                 {
                     if (meshFileLayer.Visible)
                     {
-                        RectangleShape r2 = new RectangleShape(meshFileLayer.Extent.X0, meshFileLayer.Extent.Y1, meshFileLayer.Extent.X1, meshFileLayer.Extent.Y0);
+                        RectangleShape layerExtent = new RectangleShape(meshFileLayer.Extent.X0, meshFileLayer.Extent.Y1, meshFileLayer.Extent.X1, meshFileLayer.Extent.Y0);
                         // Layers whose width or height is 1e-5 or less are left out, so a flat
                         // extent does not spread the box. The seed layer is never tested, so it is
                         // always in the box.
-                        if (r2.Width > 1.0 / 1000.0 / 100.0 && r2.Height > 1.0 / 1000.0 / 100.0)
+                        if (layerExtent.Width > 0.00001 && layerExtent.Height > 0.00001)
                         {
-                            r1.ExpandToInclude((BaseShape)r2);
+                            extent.ExpandToInclude(layerExtent);
                         }
                     }
                 }
-                return r1;
+                return extent;
             }
         }
 
@@ -252,12 +252,12 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
         public RectangleShape GetLayerExtent(string layId)
         {
             RectangleShape rectangleShape = new RectangleShape();
-            if (this.dictLayerList.Keys.Contains<string>(layId))
+            if (this.dictLayerList.Keys.Contains(layId))
             {
-                MeshFileLayer src = this.dictLayerList[layId];
-                if ((object)src != null)
+                MeshFileLayer layer = this.dictLayerList[layId];
+                if (layer != null)
                 {
-                    rectangleShape = new RectangleShape(src.Extent.X0, src.Extent.Y1, src.Extent.X1, src.Extent.Y0);
+                    rectangleShape = new RectangleShape(layer.Extent.X0, layer.Extent.Y1, layer.Extent.X1, layer.Extent.Y0);
                 }
             }
             return rectangleShape;
@@ -274,10 +274,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
                 ((MapControl)this.MapCtrl).FullExtent(false);
                 foreach (MzChartThinkgeoOverlay thinkgeoOverlay in this.overlayList.Values)
                 {
-                    Util.RefreshMap(MapCtrl.Map, new Overlay[1]
-                    {
-            (Overlay) thinkgeoOverlay
-                    });
+                    Util.RefreshMap(MapCtrl.Map, thinkgeoOverlay);
                 }
             }
             catch (Exception)

@@ -191,7 +191,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui {
 			bool loaded = true;
 			// A null target or the "NON-UTM" projection loads the file in its own coordinates; any
 			// other projection reprojects it into the map's system.
-			if (targetProj == null || MapProjection.AreIdentical(targetProj, "NON-UTM")) {
+			if (targetProj == null || MapProjection.AreIdentical(targetProj, CoordinateSystemPfs.NonUtm)) {
 				loaded = demManager.LoadDEMData_DFS2(fileName, item);
 			} else {
 				loaded = demManager.ReprojectionForDfs2(fileName, item, targetProj);

@@ -71,7 +71,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             }
 
 
-            var rlPfs = context.Param as LANNOLOR.FloodWorkbenchEditor.Data.RiverResultsPfs;
+            var rlPfs = context.Param as RiverResultsPfs;
             if (rlPfs == null)
             {
                 return;
@@ -100,7 +100,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             }
 
 
-            var rlPfs = context.Param as LANNOLOR.FloodWorkbenchEditor.Data.RiverResultsPfs;
+            var rlPfs = context.Param as RiverResultsPfs;
             if (rlPfs == null)
             {
                 return;
@@ -133,7 +133,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
                 return;
             }
 
-            var rlPfs = context.Param as LANNOLOR.FloodWorkbenchEditor.Data.RiverResultsPfs;
+            var rlPfs = context.Param as RiverResultsPfs;
             // A missing result file leaves any existing layer for that result unchanged and adds
             // nothing.
             if (rlPfs == null || !File.Exists(rlPfs.FileName))
@@ -202,19 +202,19 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             riverLayer.ZoomLevelSet.ZoomLevel01.ApplyUntilZoomLevel = ApplyUntilZoomLevel.Level20;
             // Each reach becomes one line feature with vertices in file coordinates. Only X and Y
             // are kept; Z is dropped. The reach name is stored in the BranchName column.
-            foreach (var x in res1dData.ResultData.Reaches)
+            foreach (var reach in res1dData.ResultData.Reaches)
             {
-                XYZLocationSpan locationSpan = x.LocationSpan();
+                XYZLocationSpan locationSpan = reach.LocationSpan();
                 CoordinateList coords = locationSpan.Coordinates;
                 var lineShape = new LineShape();
                 foreach (var item in coords)
                 {
-                    Coordinate co = (Coordinate)item;
-                    Vertex v = new Vertex(co.X, co.Y);
+                    Coordinate coordinate = (Coordinate)item;
+                    Vertex v = new Vertex(coordinate.X, coordinate.Y);
                     lineShape.Vertices.Add(v);
                 }
                 Feature feature = new Feature(lineShape);
-                feature.ColumnValues.Add("BranchName", x.Name);
+                feature.ColumnValues.Add("BranchName", reach.Name);
                 riverLayer.InternalFeatures.Add(feature);
             }
             if (prj != null)
@@ -260,19 +260,19 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             LayerOverlay layerOverlay = new LayerOverlay();
             map.Overlays.Add(layerOverlay);
             InMemoryFeatureLayer reachesLayer = new InMemoryFeatureLayer();
-            foreach (var x in res1dData.ResultData.Reaches)
+            foreach (var reach in res1dData.ResultData.Reaches)
             {
-                XYZLocationSpan locationSpan = x.LocationSpan();
+                XYZLocationSpan locationSpan = reach.LocationSpan();
                 CoordinateList coords = locationSpan.Coordinates;
                 var lineShape = new LineShape();
                 foreach (var item in coords)
                 {
-                    Coordinate co = (Coordinate)item;
-                    Vertex v = new Vertex(co.X, co.Y);
+                    Coordinate coordinate = (Coordinate)item;
+                    Vertex v = new Vertex(coordinate.X, coordinate.Y);
                     lineShape.Vertices.Add(v);
                 }
                 Feature feature = new Feature(lineShape);
-                feature.ColumnValues.Add("BranchName", x.Name);
+                feature.ColumnValues.Add("BranchName", reach.Name);
                 reachesLayer.InternalFeatures.Add(feature);
 
             }
@@ -359,13 +359,11 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
                     while (layers.Current != null && layers.MoveNext())
                     {
                         RectangleShape shapeExtent = GetRiverFileBoundingBox(layers.Current as InMemoryFeatureLayer);
+                        if (shapeExtent == null || shapeExtent.Width <= 0.00001 || shapeExtent.Height <= 0.00001)
                         {
-                            if (shapeExtent == null || shapeExtent.Width <= 0.00001 || shapeExtent.Height <= 0.00001)
-                            {
-                                continue;
-                            }
-                            worldExtent.ExpandToInclude(shapeExtent);
+                            continue;
                         }
+                        worldExtent.ExpandToInclude(shapeExtent);
 
                     }
 
@@ -388,11 +386,11 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             }
             // The layer name is the result's ObjectID string. needShowing is false, so a hidden
             // layer still reports its extent.
-            InMemoryFeatureLayer selectedShapefileLayer = overlay.Layers.Contains(layID) ? overlay.Layers[layID] as InMemoryFeatureLayer : null;
+            InMemoryFeatureLayer riverLayer = overlay.Layers.Contains(layID) ? overlay.Layers[layID] as InMemoryFeatureLayer : null;
 
-            if (selectedShapefileLayer != null)
+            if (riverLayer != null)
             {
-                worldExtent = GetRiverFileBoundingBox(selectedShapefileLayer, false);
+                worldExtent = GetRiverFileBoundingBox(riverLayer, false);
             }
 
             return worldExtent;
@@ -494,7 +492,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
 
                 (MapCtrl as MapControl).FullExtent(false);
 
-                Util.RefreshMap(MapCtrl.Map, new Overlay[] { Overlay });
+                Util.RefreshMap(MapCtrl.Map, Overlay);
             }
             catch (Exception)
             { }

@@ -237,9 +237,9 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
         {
             if (sender == this) return;
 
-            CoordinateSystemPfs projection = context.Param as CoordinateSystemPfs;
+            CoordinateSystemPfs coordinateSystemPfs = context.Param as CoordinateSystemPfs;
 
-            Projection projectionSvr = Util.GetProjection(projection);
+            Projection targetProjection = Util.GetProjection(coordinateSystemPfs);
 
             LayerOverlay overlay = Overlay as LayerOverlay;
 
@@ -252,14 +252,14 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
 
                 // just change ProjectionParamaerter and then Refresh
 
-                LANNOLOR.MapSuite.Core.PrjProjection prjSvr = shapeLayer.FeatureSource.Projection as LANNOLOR.MapSuite.Core.PrjProjection;
+                LANNOLOR.MapSuite.Core.PrjProjection prjProjection = shapeLayer.FeatureSource.Projection as LANNOLOR.MapSuite.Core.PrjProjection;
 
                 // Only the target parameters string is copied onto each layer's existing
                 // projection object, which is then assigned back.
-                prjSvr.ExternalProjectionParametersString =
-                    projectionSvr.ExternalProjectionParametersString;
+                prjProjection.ExternalProjectionParametersString =
+                    targetProjection.ExternalProjectionParametersString;
 
-                shapeLayer.FeatureSource.Projection = prjSvr;
+                shapeLayer.FeatureSource.Projection = prjProjection;
             }
 
             // With no layers there is nothing to draw, so the refresh is skipped.
@@ -286,18 +286,18 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
                 // takes part in a union.
                 using (IEnumerator<Layer> enumer = (Overlay as LayerOverlay).Layers.GetEnumerator())
                 {
-                    RectangleShape maxExtent;
+                    RectangleShape layerExtent;
                     RectangleShape extent = new RectangleShape();
 
                     while (enumer.MoveNext())
                     {
-                        maxExtent = GetShapeFileBoundingBox(enumer.Current as ShapeFileFeatureLayer);
+                        layerExtent = GetShapeFileBoundingBox(enumer.Current as ShapeFileFeatureLayer);
                         // Boxes 1e-05 wide or high or smaller are skipped, so a hidden, unreadable
                         // or single-point layer cannot pull the extent toward a degenerate
                         // default.
-                        if (maxExtent != null && maxExtent.Width > 1e-05 && maxExtent.Height > 1e-05)
+                        if (layerExtent != null && layerExtent.Width > 1e-05 && layerExtent.Height > 1e-05)
                         {
-                            extent = maxExtent;
+                            extent = layerExtent;
                             break;
                         }
                     }
@@ -311,10 +311,10 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
 
                     while (enumer.MoveNext())
                     {
-                        maxExtent = GetShapeFileBoundingBox(enumer.Current as ShapeFileFeatureLayer);
-                        if (maxExtent != null && maxExtent.Width > 1e-05 && maxExtent.Height > 1e-05)
+                        layerExtent = GetShapeFileBoundingBox(enumer.Current as ShapeFileFeatureLayer);
+                        if (layerExtent != null && layerExtent.Width > 1e-05 && layerExtent.Height > 1e-05)
                         {
-                            extent.ExpandToInclude(maxExtent);
+                            extent.ExpandToInclude(layerExtent);
                         }
                     }
 
@@ -440,7 +440,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             }
 
             // set excution cursor
-            Cursor _cursor = _controller.MapControl.Map.Cursor;
+            Cursor savedCursor = _controller.MapControl.Map.Cursor;
 
             try
             {
@@ -452,7 +452,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             catch (Exception) { }
             finally
             {
-                _controller.MapControl.Map.Cursor = _cursor;
+                _controller.MapControl.Map.Cursor = savedCursor;
             }
         }
 

@@ -64,7 +64,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
         {
             // Skips changes this plug-in started itself, so a sync it triggers cannot feed back
             // into it.
-            if ((object)sender == (object)this)
+            if (sender == this)
             {
                 return;
             }
@@ -72,7 +72,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             AdditionalFloodedAreaPfs addAreaPfs = context.Param as AdditionalFloodedAreaPfs;
             // Entries whose grid file is missing on disk are ignored here and in every handler
             // that builds layers, so they never get a layer.
-            if ((object)addAreaPfs == null || !File.Exists(addAreaPfs.FileName))
+            if (addAreaPfs == null || !File.Exists(addAreaPfs.FileName))
             {
                 return;
             }
@@ -92,13 +92,13 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
 
         private void OnSynced_Delete(object sender, SyncContext context)
         {
-            if ((object)sender == (object)this)
+            if (sender == this)
             {
                 return;
             }
 
             AdditionalFloodedAreaPfs addAreaPfs = context.Param as AdditionalFloodedAreaPfs;
-            if ((object)addAreaPfs == null)
+            if (addAreaPfs == null)
             {
                 return;
             }
@@ -128,13 +128,13 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
 
         private void OnSynced_General(object sender, SyncContext context)
         {
-            if ((object)sender == (object)this)
+            if (sender == this)
             {
                 return;
             }
 
             AdditionalFloodedAreaPfs addAreaPfs = context.Param as AdditionalFloodedAreaPfs;
-            if ((object)addAreaPfs == null || !File.Exists(addAreaPfs.FileName))
+            if (addAreaPfs == null || !File.Exists(addAreaPfs.FileName))
             {
                 return;
             }
@@ -189,7 +189,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
         /// <summary>
         /// Returns null when loading fails or yields no data.
         /// </summary>
-        private OrthoRotatedGridLayer CreateGridLayer(string fileName, int item, string tartgetProj = null)
+        private OrthoRotatedGridLayer CreateGridLayer(string fileName, int item, string targetProj = null)
         {
             OrthoRotatedGridLayer layer = null;
 
@@ -197,14 +197,14 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             bool loadFlag = true;
             // With no target projection, or a "NON-UTM" one, the grid is read as stored. Any other
             // projection goes through reprojection.
-            if (tartgetProj == null 
-                || Projections.MapProjection.AreIdentical(tartgetProj, "NON-UTM"))
+            if (targetProj == null 
+                || Projections.MapProjection.AreIdentical(targetProj, CoordinateSystemPfs.NonUtm))
             {
                 loadFlag = demManager.LoadDEMData_DFS2(fileName, item);
             }
             else
             {
-                loadFlag = demManager.ReprojectionForDfs2(fileName, item, tartgetProj);
+                loadFlag = demManager.ReprojectionForDfs2(fileName, item, targetProj);
             }
 
             ElevationRaster dem = demManager.DEMData;
@@ -222,12 +222,12 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
 
         protected override void OnProjectionChanged(object sender, SyncContext context)
         {
-            if ((object)sender == (object)this)
+            if (sender == this)
             {
                 return;
             }
 
-            CoordinateSystemPfs param = context.Param as CoordinateSystemPfs;
+            CoordinateSystemPfs coordinateSystemPfs = context.Param as CoordinateSystemPfs;
 
             // Every existing area is rebuilt against the new projection from the parameter, not
             // from the root's coordinate system.
@@ -256,7 +256,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
 
                     #region Add
 
-                    layer = CreateGridLayer(addAreaPfs.FileName, 1, param.MapProjection);
+                    layer = CreateGridLayer(addAreaPfs.FileName, 1, coordinateSystemPfs.MapProjection);
                     if (layer == null) continue;
                     layer.Visible = addAreaPfs.Show;
 
@@ -365,7 +365,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
 
                 // RectangleShape takes the upper-left then the lower-right corner, so Y1 is passed
                 // as the top and Y0 as the bottom.
-                RectangleShape visibleShap = new RectangleShape(visibleLayer.Extent.X0, visibleLayer.Extent.Y1, visibleLayer.Extent.X1, visibleLayer.Extent.Y0);
+                RectangleShape extent = new RectangleShape(visibleLayer.Extent.X0, visibleLayer.Extent.Y1, visibleLayer.Extent.X1, visibleLayer.Extent.Y0);
                 foreach (OrthoRotatedGridLayer layer in dictLayerList.Values)
                 {
                     if (layer.Visible)
@@ -375,12 +375,12 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
                         // an empty grid cannot pull the box toward its origin.
                         if (s.Width > 0.00001 && s.Height > 0.00001)
                         {
-                            visibleShap.ExpandToInclude(s);
+                            extent.ExpandToInclude(s);
                         }
                     }
                 }
 
-                return visibleShap;
+                return extent;
             }
         }
 

@@ -71,18 +71,18 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             if (sender == this)
                 return;
 
-            CartesianGridPfs c = context.Param as CartesianGridPfs;
+            CartesianGridPfs gridPfs = context.Param as CartesianGridPfs;
             // A missing file is skipped, so an item whose file has been deleted keeps whatever
             // layer it already had.
-            if (c == null || !File.Exists(c.FileName))
+            if (gridPfs == null || !File.Exists(gridPfs.FileName))
                 return;
             OrthoRotatedGridLayer layer = null;
-            string key = c.ObjectID.ToString();
+            string key = gridPfs.ObjectID.ToString();
 
             if (this.dictLayerList.Keys.Contains(key))
             {
                 layer = this.dictLayerList[key];
-                layer.Visible = c.Show;
+                layer.Visible = gridPfs.Show;
 
                 this.RefreshOverlay();
             }
@@ -93,12 +93,12 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             if (sender == this)
                 return;
 
-            CartesianGridPfs c = context.Param as CartesianGridPfs;
-            if (c == null)
+            CartesianGridPfs gridPfs = context.Param as CartesianGridPfs;
+            if (gridPfs == null)
                 return;
             OrthoRotatedGridLayer layer = null;
             MzChartThinkgeoOverlay ol = null;
-            string key = c.ObjectID.ToString();
+            string key = gridPfs.ObjectID.ToString();
 
             if (this.dictLayerList.Keys.Contains(key))
             {
@@ -126,12 +126,12 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             if (sender == this)
                 return;
 
-            CartesianGridPfs c = context.Param as CartesianGridPfs;
-            if (c == null || !File.Exists(c.FileName))
+            CartesianGridPfs gridPfs = context.Param as CartesianGridPfs;
+            if (gridPfs == null || !File.Exists(gridPfs.FileName))
                 return;
             OrthoRotatedGridLayer layer = null;
             MzChartThinkgeoOverlay ol = null;
-            string key = c.ObjectID.ToString();
+            string key = gridPfs.ObjectID.ToString();
 
             if (this.dictLayerList.Keys.Contains(key))
             {
@@ -148,10 +148,10 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             ol.MzChart = mz;
             // Uses the project's current projection, so a rebuilt layer matches the rest of the
             // map.
-            layer = CreateGridLayer(c.FileName, c.Item, _controller.Root.CoordinateSystem.MapProjection);
+            layer = CreateGridLayer(gridPfs.FileName, gridPfs.Item, _controller.Root.CoordinateSystem.MapProjection);
             // CreateGridLayer returns null when loading fails; the grid then gets no layer.
             if (layer == null) return;
-            layer.Visible = c.Show;
+            layer.Visible = gridPfs.Show;
             mz.AddLayer(layer);
             this.dictLayerList.Add(key, layer);
             ol.LayerID = layer.ID;
@@ -176,23 +176,23 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
         /// Helper method for loading a grid layer from a DFS2 file and formatting the layer.
         /// </summary>
         private OrthoRotatedGridLayer CreateGridLayer(string fileName, int item,
-            string tartgetProj = null)
+            string targetProj = null)
         {
             // assumes filename and configured layer exists (validation check was made in LoadMapObject)
             OrthoRotatedGridLayer layer = null;
-            DEMManager demManage = new DEMManager(_controller);
+            DEMManager demManager = new DEMManager(_controller);
             bool success = true;
             // A null or "NON-UTM" target reads the file as it is; any other projection re-projects
             // the grid while loading.
-            if (tartgetProj == null || MapProjection.AreIdentical(tartgetProj, "NON-UTM"))
+            if (targetProj == null || MapProjection.AreIdentical(targetProj, CoordinateSystemPfs.NonUtm))
             {
-                success = demManage.LoadDEMData_DFS2(fileName, item);
+                success = demManager.LoadDEMData_DFS2(fileName, item);
             }
             else
             {
-                success = demManage.ReprojectionForDfs2(fileName, item, tartgetProj);
+                success = demManager.ReprojectionForDfs2(fileName, item, targetProj);
             }
-            ElevationRaster dem = demManage.DEMData;
+            ElevationRaster dem = demManager.DEMData;
 
             if (success&&dem!=null)
             {
@@ -216,14 +216,14 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
 
             // Rebuilds every listed grid whose file exists in the new projection, removing any old
             // layer first.
-            foreach (CartesianGridPfs c in _controller.Root.CartesianGridTopoList)
+            foreach (CartesianGridPfs gridPfs in _controller.Root.CartesianGridTopoList)
             {
                 OrthoRotatedGridLayer layer = null;
                 MzChartThinkgeoOverlay ol = null;
 
-                if (File.Exists(c.FileName))
+                if (File.Exists(gridPfs.FileName))
                 {
-                    string key = c.ObjectID.ToString();
+                    string key = gridPfs.ObjectID.ToString();
 
                     if (this.dictLayerList.Keys.Contains(key))
                     {
@@ -236,9 +236,9 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
                         this.MapCtrl.Map.Overlays.Remove(ol);
                     }
 
-                    layer = CreateGridLayer(c.FileName, c.Item, target.MapProjection);
+                    layer = CreateGridLayer(gridPfs.FileName, gridPfs.Item, target.MapProjection);
                     if (layer == null) continue;
-                    layer.Visible = c.Show;
+                    layer.Visible = gridPfs.Show;
 
                     //  re-create
                     ol = new MzChartThinkgeoOverlay();
@@ -268,25 +268,25 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
         /// </summary>
         public override void LoadMapObject(bool force)
         {
-            foreach (CartesianGridPfs c in _controller.Root.CartesianGridTopoList)
+            foreach (CartesianGridPfs gridPfs in _controller.Root.CartesianGridTopoList)
             {
                 OrthoRotatedGridLayer layer = null;
                 MzChartThinkgeoOverlay ol = null;
 
-                if (File.Exists(c.FileName))
+                if (File.Exists(gridPfs.FileName))
                 {
-                    string key = c.ObjectID.ToString();
+                    string key = gridPfs.ObjectID.ToString();
                     if (this.dictLayerList.Keys.Contains(key))
                     {
                         layer = this.dictLayerList[key];
-                        layer.Visible = c.Show;
+                        layer.Visible = gridPfs.Show;
                     }
                     else
                     {
                         // New layers are re-projected to the setup's projection, as in the sync handler.
-                        layer = CreateGridLayer(c.FileName, c.Item, _controller.Root.CoordinateSystem.MapProjection);
+                        layer = CreateGridLayer(gridPfs.FileName, gridPfs.Item, _controller.Root.CoordinateSystem.MapProjection);
                         if (layer == null) continue;
-                        layer.Visible = c.Show;
+                        layer.Visible = gridPfs.Show;
 
                         //  create
                         ol = new MzChartThinkgeoOverlay();
