@@ -133,7 +133,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
         {
             // Sends the current entry as the parameter so the property view can rebuild and expand
             // that entry's group.
-            this.Controller.Syncer.RunSynced(("AdditionalFloodedAreaListPfs.Current"), this, this.Pfs[this.Pfs.CurrentObjectID]);
+            this.Controller.Syncer.RunSynced("AdditionalFloodedAreaListPfs.Current", this, this.Pfs[this.Pfs.CurrentObjectID]);
         }
         #endregion
         #region Override method
@@ -169,7 +169,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             // views find the new entry in the list.
             this.Pfs.Add(p);
             this.SetData();
-            this.Controller.Syncer.RunSynced(("AdditionalFloodedAreaListPfs.Current"), this, this.Pfs[p.ObjectID]);
+            this.Controller.Syncer.RunSynced("AdditionalFloodedAreaListPfs.Current", this, this.Pfs[p.ObjectID]);
         }
 
         private void bindingNavigatorDeleteItem_Click(object sender, EventArgs e)
@@ -180,7 +180,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             // Delete is announced while the entry is still in the list, so listeners can still
             // look it up. It is sent for the list's current entry, which is expected to match the
             // grid's current row.
-            this.Controller.Syncer.RunSynced(("AdditionalFloodedAreaListPfs.Delete"), this, this.Pfs[this.Pfs.CurrentObjectID]);
+            this.Controller.Syncer.RunSynced("AdditionalFloodedAreaListPfs.Delete", this, this.Pfs[this.Pfs.CurrentObjectID]);
             this.Pfs.Remove(p);
             this.bsAdditionalArea.Position = this.Pfs.IndexOf(this.Pfs.CurrentObjectID);
             this.SetData();
@@ -223,7 +223,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             else if (e.ColumnIndex == this.showDataGridViewCheckBoxColumn.Index)
             {
                 this.SetData();
-                this.Controller.Syncer.RunSynced(("AdditionalFloodedAreaListPfs.HideAndShow"), this, this.Pfs[this.Pfs.CurrentObjectID]);
+                this.Controller.Syncer.RunSynced("AdditionalFloodedAreaListPfs.HideAndShow", this, this.Pfs[this.Pfs.CurrentObjectID]);
             }
         }
 

@@ -78,10 +78,10 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             if (sender == this)
                 return;
             this.SetData();
-            AdditionalFloodedAreaPfs ass = context.Param as AdditionalFloodedAreaPfs;
-            if (ass == null)
+            AdditionalFloodedAreaPfs area = context.Param as AdditionalFloodedAreaPfs;
+            if (area == null)
                 return;
-            this.ExpandGroup(ass.ID);
+            this.ExpandGroup(area.ID);
         }
         #endregion
         #region Override methods
@@ -92,7 +92,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             // The exact type is checked, so a subclass of the list is not shown.
             if (this.Pfs == null || typeof(AdditionalFloodedAreaListPfs) != this.Pfs.GetType())
                 return;
-            string groupName = this.Pfs.GetTitle(0);
+            string groupName = this.Pfs.GetTitle((int)PfsTitleIndex.WorkspaceTitle);
 
             // The grid is rebuilt from scratch, one group per entry, keyed by the entry ID.
             this.lannolorSePropertyGrid.Item.Clear();
@@ -175,12 +175,12 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
         {
             if (property.Tag2 is AdditionalFloodedAreaPfs)
             {
-                AdditionalFloodedAreaPfs ass = property.Tag2 as AdditionalFloodedAreaPfs;
+                AdditionalFloodedAreaPfs area = property.Tag2 as AdditionalFloodedAreaPfs;
                 // Sync runs only when the current entry actually changes. This stops a loop with
                 // the table, whose position update sends General back.
-                if (this.Pfs.CurrentObjectID != ass.ObjectID)
+                if (this.Pfs.CurrentObjectID != area.ObjectID)
                 {
-                    this.Pfs.CurrentObjectID = ass.ObjectID;
+                    this.Pfs.CurrentObjectID = area.ObjectID;
                     this.Controller.Syncer.RunSynced("AdditionalFloodedAreaListPfs.General", this, this.Pfs[this.Pfs.CurrentObjectID]);
                 }
             }

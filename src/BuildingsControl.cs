@@ -200,11 +200,11 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
         if (null != btnCell)
           btnCell.Value = "...";
         DataGridViewCheckBoxCell viewCheckBoxCell = gvBuildings.Rows[i].Cells[showDataGridViewCheckBoxColumn.Index] as DataGridViewCheckBoxCell;
-        DataGridViewTextBoxCell oarCell = gvBuildings.Rows[i].Cells[fileNameDataGridViewTextBoxColumn.Index] as DataGridViewTextBoxCell;
+        DataGridViewTextBoxCell fileNameCell = gvBuildings.Rows[i].Cells[fileNameDataGridViewTextBoxColumn.Index] as DataGridViewTextBoxCell;
         // Show can only be ticked once a file name is set; rows with an empty or null name get a
         // read-only check box.
-        if (null != oarCell && null != viewCheckBoxCell)
-          viewCheckBoxCell.ReadOnly = string.IsNullOrEmpty(oarCell.Value as string);
+        if (null != fileNameCell && null != viewCheckBoxCell)
+          viewCheckBoxCell.ReadOnly = string.IsNullOrEmpty(fileNameCell.Value as string);
       }
     }
 

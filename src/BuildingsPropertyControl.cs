@@ -86,7 +86,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             if (Pfs == null || typeof(BuildingListPfs) != Pfs.GetType())
                 return;
 
-            string groupText = Pfs.GetTitle(0);
+            string groupText = Pfs.GetTitle((int)PfsTitleIndex.WorkspaceTitle);
             // The grid is rebuilt from scratch, so any expansion state is lost; OnCurrentSynced
             // restores it for the current building.
             lannolorSePropertyGrid.Item.Clear();

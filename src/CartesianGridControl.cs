@@ -162,11 +162,11 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
         {
             for (int i = e.RowIndex; i < e.RowIndex + e.RowCount; i++)
             {
-                //FileName column
-                DataGridViewButtonCell fileNameCell = gvCartesianGrid.Rows[i].Cells[Select.Index] as DataGridViewButtonCell;
-                if (fileNameCell != null)
+                //Select column
+                DataGridViewButtonCell buttonCell = gvCartesianGrid.Rows[i].Cells[Select.Index] as DataGridViewButtonCell;
+                if (buttonCell != null)
                 {
-                    fileNameCell.Value = "...";
+                    buttonCell.Value = "...";
                 }
 
                 //Item column

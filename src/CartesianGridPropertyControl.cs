@@ -116,7 +116,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
 			if (null == this.Pfs || typeof(CartesianGridListPfs) != this.Pfs.GetType())
 				return;
 
-            string title = this.Pfs.GetTitle(0);
+            string title = this.Pfs.GetTitle((int)PfsTitleIndex.WorkspaceTitle);
 
             // The grid is rebuilt from scratch on every refresh, so every row and tag reflects the
             // current list.
@@ -134,12 +134,12 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
                 curGroupProperty.Tag2 = cartesianFloodPlainResultsPfs;
 
                 LannolorSeProperty property = curGroupProperty.Children.Add(sID, cartesianFloodPlainResultsPfs.ID, true, cartesianFloodPlainResultsPfs.ID, cartesianFloodPlainResultsPfs.ID, true);
-                property.Parent = curGroupProperty as LannolorSeProperty;
+                property.Parent = curGroupProperty;
                 property.Tag1 = 2;
                 property.Tag2 = cartesianFloodPlainResultsPfs;
 
                 property = curGroupProperty.Children.Add(sFileName, cartesianFloodPlainResultsPfs.FileName, true, cartesianFloodPlainResultsPfs.ID, cartesianFloodPlainResultsPfs.FileName, true);
-                property.Parent = curGroupProperty as LannolorSeProperty;
+                property.Parent = curGroupProperty;
                 property.Tag1 = 3;
                 property.Tag2 = cartesianFloodPlainResultsPfs;
 
@@ -147,36 +147,36 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
                 // instead of 01/01/0001.
                 string sTime = (cartesianFloodPlainResultsPfs.StartTime == DateTime.MinValue) ? string.Empty : cartesianFloodPlainResultsPfs.StartTime.ToString("G");
                 property = curGroupProperty.Children.Add(sStartTime, sTime, true, cartesianFloodPlainResultsPfs.ID, sTime, true);
-                property.Parent = curGroupProperty as LannolorSeProperty;
+                property.Parent = curGroupProperty;
                 property.Tag1 = 4;
                 property.Tag2 = cartesianFloodPlainResultsPfs;
                 sTime = (cartesianFloodPlainResultsPfs.EndTime == DateTime.MinValue) ? string.Empty : cartesianFloodPlainResultsPfs.EndTime.ToString("G");
                 property = curGroupProperty.Children.Add(sEndTime, sTime, true, cartesianFloodPlainResultsPfs.ID, sTime, true);
-                property.Parent = curGroupProperty as LannolorSeProperty;
+                property.Parent = curGroupProperty;
                 property.Tag1 = 5;
                 property.Tag2 = cartesianFloodPlainResultsPfs;
 
                 // The Item and Show rows are read-only while no file name is set, because there is
                 // nothing to pick or display yet.
-                bool isRead = string.IsNullOrEmpty(cartesianFloodPlainResultsPfs.FileName);
-                property = curGroupProperty.Children.Add(sItem, cartesianFloodPlainResultsPfs.Item, isRead, cartesianFloodPlainResultsPfs.ID, cartesianFloodPlainResultsPfs.Item.ToString(), true);
-                property.Parent = curGroupProperty as LannolorSeProperty;
+                bool readOnly = string.IsNullOrEmpty(cartesianFloodPlainResultsPfs.FileName);
+                property = curGroupProperty.Children.Add(sItem, cartesianFloodPlainResultsPfs.Item, readOnly, cartesianFloodPlainResultsPfs.ID, cartesianFloodPlainResultsPfs.Item.ToString(), true);
+                property.Parent = curGroupProperty;
                 property.Tag1 = 6;
                 property.Tag2 = cartesianFloodPlainResultsPfs;
                 property.Choices = new LannolorSeChoices(cartesianFloodPlainResultsPfs.ItemList.ToArray());
 
                 property = curGroupProperty.Children.Add(sType, cartesianFloodPlainResultsPfs.Type, true, cartesianFloodPlainResultsPfs.ID, cartesianFloodPlainResultsPfs.Type, true);
-                property.Parent = curGroupProperty as LannolorSeProperty;
+                property.Parent = curGroupProperty;
                 property.Tag1 = 7;
                 property.Tag2 = cartesianFloodPlainResultsPfs;
 
                 property = curGroupProperty.Children.Add(sProjection, cartesianFloodPlainResultsPfs.Projection, true, cartesianFloodPlainResultsPfs.ID, cartesianFloodPlainResultsPfs.Projection, true);
-                property.Parent = curGroupProperty as LannolorSeProperty;
+                property.Parent = curGroupProperty;
                 property.Tag1 = 8;
                 property.Tag2 = cartesianFloodPlainResultsPfs;
 
-                property = curGroupProperty.Children.Add(sShow, cartesianFloodPlainResultsPfs.Show, isRead, cartesianFloodPlainResultsPfs.ID, cartesianFloodPlainResultsPfs.Show.ToString(), true);
-                property.Parent = curGroupProperty as LannolorSeProperty;
+                property = curGroupProperty.Children.Add(sShow, cartesianFloodPlainResultsPfs.Show, readOnly, cartesianFloodPlainResultsPfs.ID, cartesianFloodPlainResultsPfs.Show.ToString(), true);
+                property.Parent = curGroupProperty;
                 property.Tag1 = 9;
                 property.Tag2 = cartesianFloodPlainResultsPfs;
             }

@@ -75,10 +75,9 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
 
         protected override void SelectedItemChanged(LannolorSeProperty property)
         {
-            LannolorSeProperty pro = property;
-            if (pro.Tag2 is CartesianGridPfs)
+            if (property.Tag2 is CartesianGridPfs)
             {
-                CartesianGridPfs pfs = pro.Tag2 as CartesianGridPfs;
+                CartesianGridPfs pfs = property.Tag2 as CartesianGridPfs;
                 // Only a change of selected grid is broadcast, so reselecting the same grid raises
                 // no sync.
                 if (Pfs.CurrentObjectID != pfs.ObjectID)
@@ -98,50 +97,50 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             if (Pfs == null || typeof(CartesianGridTopoListPfs) != Pfs.GetType())
                 return;
 
-            string categoryName = Pfs.GetTitle(0);
+            string categoryName = Pfs.GetTitle((int)PfsTitleIndex.WorkspaceTitle);
             lannolorSePropertyGrid.Item.Clear();
             foreach (CartesianGridPfs pfs in Pfs)
             {
-                LannolorSeProperty pro = lannolorSePropertyGrid.Item.Add(pfs.ID, String.Empty, true, categoryName, pfs.ID);
-                pro.IsBrowsable = true;
+                LannolorSeProperty groupProperty = lannolorSePropertyGrid.Item.Add(pfs.ID, String.Empty, true, categoryName, pfs.ID);
+                groupProperty.IsBrowsable = true;
                 // Tag1 numbers each row (1 for the group, 2 to 7 for the children), and
                 // GridValueChanged switches on these numbers, so they must stay in step.
-                pro.Tag1 = 1;
-                pro.Tag2 = pfs;
+                groupProperty.Tag1 = 1;
+                groupProperty.Tag2 = pfs;
 
                 //general
-                LannolorSeProperty pro1 = pro.Children.Add(sID, pfs.ID, true, pfs.ID, pfs.ID);
-                pro1.Parent = pro;
-                pro1.Tag1 = 2;
-                pro1.Tag2 = pfs;
-                pro1 = pro.Children.Add(sFileName, pfs.FileName, true, pfs.ID, pfs.FileName);
-                pro1.Parent = pro;
-                pro1.Tag1 = 3;
-                pro1.Tag2 = pfs;
+                LannolorSeProperty child = groupProperty.Children.Add(sID, pfs.ID, true, pfs.ID, pfs.ID);
+                child.Parent = groupProperty;
+                child.Tag1 = 2;
+                child.Tag2 = pfs;
+                child = groupProperty.Children.Add(sFileName, pfs.FileName, true, pfs.ID, pfs.FileName);
+                child.Parent = groupProperty;
+                child.Tag1 = 3;
+                child.Tag2 = pfs;
 
                 // Without a file name there is nothing to read items from, so the item and show
                 // rows are read-only.
                 bool readOnly = String.IsNullOrEmpty(pfs.FileName);
-                pro1 = pro.Children.Add(sItem, pfs.Item, readOnly, pfs.ID, pfs.Item.ToString());
-                pro1.Parent = pro;
-                pro1.Tag1 = 4;
-                pro1.Tag2 = pfs;
-                pro1.Choices = new LannolorSeChoices(pfs.ItemList.ToArray());
+                child = groupProperty.Children.Add(sItem, pfs.Item, readOnly, pfs.ID, pfs.Item.ToString());
+                child.Parent = groupProperty;
+                child.Tag1 = 4;
+                child.Tag2 = pfs;
+                child.Choices = new LannolorSeChoices(pfs.ItemList.ToArray());
 
-                pro1 = pro.Children.Add(sType, pfs.Type, true, pfs.ID, pfs.Type);
-                pro1.Parent = pro;
-                pro1.Tag1 = 5;
-                pro1.Tag2 = pfs;
+                child = groupProperty.Children.Add(sType, pfs.Type, true, pfs.ID, pfs.Type);
+                child.Parent = groupProperty;
+                child.Tag1 = 5;
+                child.Tag2 = pfs;
 
-                pro1 = pro.Children.Add(sProjection, pfs.Projection, true, pfs.ID, pfs.Projection);
-                pro1.Parent = pro;
-                pro1.Tag1 = 6;
-                pro1.Tag2 = pfs;
+                child = groupProperty.Children.Add(sProjection, pfs.Projection, true, pfs.ID, pfs.Projection);
+                child.Parent = groupProperty;
+                child.Tag1 = 6;
+                child.Tag2 = pfs;
             
-                pro1 = pro.Children.Add(sShow, pfs.Show, readOnly, pfs.ID, pfs.Show.ToString());
-                pro1.Parent = pro;
-                pro1.Tag1 = 7;
-                pro1.Tag2 = pfs;
+                child = groupProperty.Children.Add(sShow, pfs.Show, readOnly, pfs.ID, pfs.Show.ToString());
+                child.Parent = groupProperty;
+                child.Tag1 = 7;
+                child.Tag2 = pfs;
 
             }
             lannolorSePropertyGrid.Refresh();

@@ -95,8 +95,8 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
 		{
 			// Reset only for syncs from this control, or from others that carry this list or the
 			// root.
-			if (sender == this && context.Param != (object)Pfs &&
-				context.Param != (object)Controller.Root)
+			if (sender == this && context.Param != Pfs &&
+				context.Param != Controller.Root)
 				return;
 
 			//List has changed so just reset bindings
@@ -127,7 +127,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
 		/// <param name="e"></param>
 		private void bindingNavigatorAddNewItem_Click(object sender, EventArgs e)
 		{
-            var rcPfs = new CrossSectionsPfs(Controller.Root);
+            var newPfs = new CrossSectionsPfs(Controller.Root);
 
             // New IDs are CT1, CT2, ...; the first free number is taken, so CT2 is reused after it
             // is deleted from CT1, CT2, CT3.
@@ -138,14 +138,14 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
                 var id = string.Format(idPrefix, i);
                 if (!Pfs.Exists(r => r.ID == id))
                 {
-                    rcPfs.ID = id;                    
+                    newPfs.ID = id;                    
                     break;
                 }
             }
 
-			Pfs.Add(rcPfs);
+			Pfs.Add(newPfs);
 			SetData();
-			Controller.Syncer.RunSynced("CrossSectionListPfs.Current", this, Pfs[rcPfs.ObjectID]);
+			Controller.Syncer.RunSynced("CrossSectionListPfs.Current", this, Pfs[newPfs.ObjectID]);
 		}
 
 		/// <summary>
@@ -156,15 +156,15 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
 		private void bindingNavigatorDeleteItem_Click(object sender, EventArgs e)
 		{
 			//Remove this cross section object from the list
-			var rcPfs = bsCrossSection.Current as CrossSectionsPfs;
-			if (rcPfs == null)
+			var pfs = bsCrossSection.Current as CrossSectionsPfs;
+			if (pfs == null)
 				return;
 
 			// Delete is synced before the object leaves the list, so listeners can still look it
 			// up by the current ID.
 			Controller.Syncer.RunSynced("CrossSectionListPfs.Delete", this, Pfs[Pfs.CurrentObjectID]);
 
-			Pfs.Remove(rcPfs);
+			Pfs.Remove(pfs);
 
 			// The binding moves to the row the list made current before it is rebuilt, which
 			// updates CurrentObjectID before the current sync runs.
@@ -212,10 +212,10 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
 				if (gvCrossSection.Rows[i].Cells[this.Select.Index] is DataGridViewButtonCell cell)
 					cell.Value = @"...";
 
-				if (gvCrossSection.Rows[i].Cells[showDataGridViewCheckBoxColumn.Index] is DataGridViewCheckBoxCell checkCell && gvCrossSection.Rows[i].Cells[fileNameDataGridViewTextBoxColumn.Index] is DataGridViewTextBoxCell cell1)
+				if (gvCrossSection.Rows[i].Cells[showDataGridViewCheckBoxColumn.Index] is DataGridViewCheckBoxCell checkCell && gvCrossSection.Rows[i].Cells[fileNameDataGridViewTextBoxColumn.Index] is DataGridViewTextBoxCell fileNameCell)
 				{
                     // Rows without a file cannot be shown, so their checkbox is locked.
-                    checkCell.ReadOnly = string.IsNullOrEmpty((string)cell1.Value);
+                    checkCell.ReadOnly = string.IsNullOrEmpty((string)fileNameCell.Value);
 				}
 			}
 		}

@@ -79,7 +79,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             {
                 return;
             }
-            base.ExpandGroup(pfs.ID);
+            ExpandGroup(pfs.ID);
         }
 
 
@@ -108,7 +108,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             {
                 return;
             }
-            string layerName = Pfs.GetTitle(0);//its group name
+            string layerName = Pfs.GetTitle((int)PfsTitleIndex.WorkspaceTitle);//its group name
 
             // The grid is rebuilt from scratch on every sync, so each CrossSectionsPfs shows up as
             // exactly one group.
@@ -124,23 +124,23 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
                 grpItem.Tag1 = 1;
                 grpItem.Tag2 = pfs;
 
-                LannolorSeProperty item1 = grpItem.Children.Add(sID, pfs.ID, true, pfs.ID, pfs.ID);
-                item1.Parent = grpItem;
-                item1.Tag1 = 2;
-                item1.Tag2 = pfs;
+                LannolorSeProperty idRow = grpItem.Children.Add(sID, pfs.ID, true, pfs.ID, pfs.ID);
+                idRow.Parent = grpItem;
+                idRow.Tag1 = 2;
+                idRow.Tag2 = pfs;
 
-                LannolorSeProperty item2 = grpItem.Children.Add(sFileName, pfs.FileName, true, pfs.ID, pfs.FileName);
-                item2.Parent = grpItem;
-                item2.Tag1 = 3;
-                item2.Tag2 = pfs;
+                LannolorSeProperty fileNameRow = grpItem.Children.Add(sFileName, pfs.FileName, true, pfs.ID, pfs.FileName);
+                fileNameRow.Parent = grpItem;
+                fileNameRow.Tag1 = 3;
+                fileNameRow.Tag2 = pfs;
 
                 // Without a file name there is nothing to draw, so the Show box is read-only.
-                bool bReadOnly = string.IsNullOrEmpty(pfs.FileName) ? true : false;
+                bool bReadOnly = string.IsNullOrEmpty(pfs.FileName);
 
-                LannolorSeProperty item6 = grpItem.Children.Add(sShow, pfs.Show, bReadOnly, pfs.ID, pfs.Show.ToString());
-                item6.Parent = grpItem;
-                item6.Tag1 = 4;
-                item6.Tag2 = pfs;
+                LannolorSeProperty showRow = grpItem.Children.Add(sShow, pfs.Show, bReadOnly, pfs.ID, pfs.Show.ToString());
+                showRow.Parent = grpItem;
+                showRow.Tag1 = 4;
+                showRow.Tag2 = pfs;
             }
 
             this.lannolorSePropertyGrid.Refresh();

@@ -78,39 +78,39 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui {
       if(this.Pfs == null || typeof(DikeListPfs) != this.Pfs.GetType()) {
         return;
       }
-      string title = this.Pfs.GetTitle(0);
+      string title = this.Pfs.GetTitle((int)PfsTitleIndex.WorkspaceTitle);
       this.lannolorSePropertyGrid.Item.Clear();
       foreach(DikesPfs item in this.Pfs) {
         // Each dike becomes a group whose Tag1 is 1, with children tagged 2 for ID, 3 for
         // FileName, 4 for Projection and 5 for Show. GridValueChanged switches on these numbers,
         // so they must stay in step.
-        LannolorSeProperty dg = this.lannolorSePropertyGrid.Item.Add(item.ID, string.Empty, true, title, item.ID, true);
-        dg.IsBrowsable = true;
-        dg.Tag1 = 1;
+        LannolorSeProperty groupProperty = this.lannolorSePropertyGrid.Item.Add(item.ID, string.Empty, true, title, item.ID, true);
+        groupProperty.IsBrowsable = true;
+        groupProperty.Tag1 = 1;
         // Tag2 holds the dike itself on the group and every child, so a change on any row maps
         // back to its item.
-        dg.Tag2 = item;
+        groupProperty.Tag2 = item;
 
-        LannolorSeProperty d2 = dg.Children.Add(this.sID, item.ID, true, item.ID, item.ID, true);
-        d2.Parent = dg;
-        d2.Tag1 = 2;
-        d2.Tag2 = item;
+        LannolorSeProperty child = groupProperty.Children.Add(this.sID, item.ID, true, item.ID, item.ID, true);
+        child.Parent = groupProperty;
+        child.Tag1 = 2;
+        child.Tag2 = item;
 
-        d2 = dg.Children.Add(this.sFileName, item.FileName, true, item.ID, item.FileName, true);
-        d2.Parent = dg;
-        d2.Tag1 = 3;
-        d2.Tag2 = item;
+        child = groupProperty.Children.Add(this.sFileName, item.FileName, true, item.ID, item.FileName, true);
+        child.Parent = groupProperty;
+        child.Tag1 = 3;
+        child.Tag2 = item;
 
-        d2 = dg.Children.Add(this.sProjection, item.Projection, true, item.ID, item.Projection, true);
-        d2.Parent = dg;
-        d2.Tag1 = 4;
-        d2.Tag2 = item;
+        child = groupProperty.Children.Add(this.sProjection, item.Projection, true, item.ID, item.Projection, true);
+        child.Parent = groupProperty;
+        child.Tag1 = 4;
+        child.Tag2 = item;
 
-        bool isVisible = string.IsNullOrEmpty(item.FileName);
-        d2 = dg.Children.Add(this.sShow, item.Show, isVisible, item.ID, item.Show.ToString(), true);
-        d2.Parent = dg;
-        d2.Tag1 = 5;
-        d2.Tag2 = item;
+        bool readOnly = string.IsNullOrEmpty(item.FileName);
+        child = groupProperty.Children.Add(this.sShow, item.Show, readOnly, item.ID, item.Show.ToString(), true);
+        child.Parent = groupProperty;
+        child.Tag1 = 5;
+        child.Tag2 = item;
       }
       this.lannolorSePropertyGrid.Refresh();
     }

@@ -94,7 +94,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             }
             SetData();
 
-            FlexibleMeshResultsPfs meshPfs = ((context.Param) as FlexibleMeshResultsPfs);
+            FlexibleMeshResultsPfs meshPfs = context.Param as FlexibleMeshResultsPfs;
             if (meshPfs == null)
             {
                 return;
@@ -115,90 +115,90 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             {
                 return;
             }
-            string title = Pfs.GetTitle(0);
+            string title = Pfs.GetTitle((int)PfsTitleIndex.WorkspaceTitle);
             // The grid is rebuilt from scratch on every call, so any expansion state is lost;
             // OnCurrentSynced re-expands the current mesh afterwards.
             lannolorSePropertyGrid.Item.Clear();
             foreach (FlexibleMeshResultsPfs meshPfs in Pfs)
             {
-                LannolorSeProperty pro = lannolorSePropertyGrid.Item.Add(meshPfs.ID, string.Empty, true, title, meshPfs.ID, true);
-                pro.IsBrowsable = true;
+                LannolorSeProperty groupProperty = lannolorSePropertyGrid.Item.Add(meshPfs.ID, string.Empty, true, title, meshPfs.ID, true);
+                groupProperty.IsBrowsable = true;
                 // Tag1 is the row kind that GridValueChanged switches on: 1 group, 2 ID, 3 file, 4
                 // start, 5 end, 6 item, 7 type, 8 projection, 9 show; Tag2 is the owning mesh.
-                pro.Tag1 = 1;
-                pro.Tag2 = meshPfs;
+                groupProperty.Tag1 = 1;
+                groupProperty.Tag2 = meshPfs;
 
-                LannolorSeProperty pro2 = pro.Children.Add(
+                LannolorSeProperty child = groupProperty.Children.Add(
                  sID, meshPfs.ID,
                  true,
                  meshPfs.ID, meshPfs.ID, true);
-                pro2.Parent = pro;
-                pro2.Tag1 = 2;
-                pro2.Tag2 = meshPfs;
+                child.Parent = groupProperty;
+                child.Tag1 = 2;
+                child.Tag2 = meshPfs;
 
-                pro2 = pro.Children.Add(
+                child = groupProperty.Children.Add(
                     sFileName, meshPfs.FileName,
                     true,
                     meshPfs.ID, meshPfs.FileName, true);
-                pro2.Parent = pro;
-                pro2.Tag1 = 3;
-                pro2.Tag2 = meshPfs;
+                child.Parent = groupProperty;
+                child.Tag1 = 3;
+                child.Tag2 = meshPfs;
 
                 // DateTime.MinValue counts as no time and is shown blank instead of year 1.
                 string startTime = meshPfs.StartTime == DateTime.MinValue ? string.Empty : meshPfs.StartTime.ToString("G");
-                pro2 = pro.Children.Add(
+                child = groupProperty.Children.Add(
                     sStartTime, startTime,
                     true,
                     meshPfs.ID, startTime, true);
-                pro2.Parent = pro;
-                pro2.Tag1 = 4;
-                pro2.Tag2 = meshPfs;
+                child.Parent = groupProperty;
+                child.Tag1 = 4;
+                child.Tag2 = meshPfs;
 
                 string endTime = meshPfs.EndTime == DateTime.MinValue ? string.Empty : meshPfs.EndTime.ToString("G");
-                pro2 = pro.Children.Add(
+                child = groupProperty.Children.Add(
                     sEndTime, endTime,
                     true,
                     meshPfs.ID, endTime, true);
-                pro2.Parent = pro;
-                pro2.Tag1 = 5;
-                pro2.Tag2 = meshPfs;
+                child.Parent = groupProperty;
+                child.Tag1 = 5;
+                child.Tag2 = meshPfs;
 
-                // enabled is true only when FileName is null or empty, and it decides whether the
+                // readOnly is true only when FileName is null or empty, and it decides whether the
                 // Item and Show rows are editable.
-                bool enabled = String.IsNullOrEmpty(meshPfs.FileName);
-                pro2 = pro.Children.Add(
-                    sItem, (object)meshPfs.Item,
-                    enabled,
+                bool readOnly = String.IsNullOrEmpty(meshPfs.FileName);
+                child = groupProperty.Children.Add(
+                    sItem, meshPfs.Item,
+                    readOnly,
                     meshPfs.ID, meshPfs.Item.ToString(), true);
-                pro2.Parent = pro;
-                pro2.Tag1 = 6;
-                pro2.Tag2 = meshPfs;
+                child.Parent = groupProperty;
+                child.Tag1 = 6;
+                child.Tag2 = meshPfs;
                 // Choices restrict the item to the numbers read from the file.
-                pro2.Choices = new LannolorSeChoices(meshPfs.ItemList.ToArray());
+                child.Choices = new LannolorSeChoices(meshPfs.ItemList.ToArray());
 
-                pro2 = pro.Children.Add(
-                    sType, (object)meshPfs.Type,
+                child = groupProperty.Children.Add(
+                    sType, meshPfs.Type,
                     true,
                     meshPfs.ID, meshPfs.Type, true);
-                pro2.Parent = pro;
-                pro2.Tag1 = 7;
-                pro2.Tag2 = meshPfs;
+                child.Parent = groupProperty;
+                child.Tag1 = 7;
+                child.Tag2 = meshPfs;
 
-                pro2 = pro.Children.Add(
-                    sProjection, (object)meshPfs.Projection,
+                child = groupProperty.Children.Add(
+                    sProjection, meshPfs.Projection,
                     true,
                     meshPfs.ID, meshPfs.Projection, true);
-                pro2.Parent = pro;
-                pro2.Tag1 = 8;
-                pro2.Tag2 = meshPfs;
+                child.Parent = groupProperty;
+                child.Tag1 = 8;
+                child.Tag2 = meshPfs;
 
-                pro2 = pro.Children.Add(
+                child = groupProperty.Children.Add(
                     sShow, meshPfs.Show,
-                    enabled,
+                    readOnly,
                     meshPfs.ID, meshPfs.Show.ToString(), true);
-                pro2.Parent = pro;
-                pro2.Tag1 = 9;
-                pro2.Tag2 = meshPfs;
+                child.Parent = groupProperty;
+                child.Tag1 = 9;
+                child.Tag2 = meshPfs;
             }
 
             lannolorSePropertyGrid.Refresh();

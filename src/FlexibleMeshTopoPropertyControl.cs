@@ -42,7 +42,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             }
             set
             {
-                this.SetPfs((LannolorSePfsBase)value);
+                this.SetPfs(value);
             }
         }
 
@@ -56,7 +56,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
 
         private void OnSynced(object sender, SyncContext context)
         {
-            if (sender == (object)this)
+            if (sender == this)
             {
                 return;
             }
@@ -65,7 +65,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
 
         private void OnCurrentSynced(object sender, SyncContext context)
         {
-            if (sender == (object)this)
+            if (sender == this)
             {
                 return;
             }
@@ -73,7 +73,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             // the parameter.
             this.SetData();
             FlexibleMeshPfs param = context.Param as FlexibleMeshPfs;
-            if ((object)param == null)
+            if (param == null)
             {
                 return;
             }
@@ -84,13 +84,13 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
         {
             if (property.Tag2 is FlexibleMeshPfs)
             {
-                FlexibleMeshPfs tag2 = property.Tag2 as FlexibleMeshPfs;
+                FlexibleMeshPfs meshPfs = property.Tag2 as FlexibleMeshPfs;
                 // Raises General only when the selection really moves to a different entry, which
                 // avoids a sync loop on reselecting the same one.
-                if (this.Pfs.CurrentObjectID != tag2.ObjectID)
+                if (this.Pfs.CurrentObjectID != meshPfs.ObjectID)
                 {
-                    this.Pfs.CurrentObjectID = tag2.ObjectID;
-                    this.Controller.Syncer.RunSynced("FlexibleMeshTopoListPfs.General", (object)this, (LannolorSePfsBase)this.Pfs[this.Pfs.CurrentObjectID]);
+                    this.Pfs.CurrentObjectID = meshPfs.ObjectID;
+                    this.Controller.Syncer.RunSynced("FlexibleMeshTopoListPfs.General", this, this.Pfs[this.Pfs.CurrentObjectID]);
                 }
             }
         }
@@ -103,36 +103,36 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             {
                 return;
             }
-            string title = this.Pfs.GetTitle(0);
+            string title = this.Pfs.GetTitle((int)PfsTitleIndex.WorkspaceTitle);
             // The grid is cleared and rebuilt in full, so any expand state is lost unless it is
             // set again afterwards.
             this.lannolorSePropertyGrid.Item.Clear();
             foreach (FlexibleMeshPfs flexibleMeshPfs in this.Pfs)
             {
                 // True when the entry has no file name; it is passed to the Show row below.
-                bool flag = string.IsNullOrEmpty(flexibleMeshPfs.FileName);
-                LannolorSeProperty lannolorSeProperty1 = this.lannolorSePropertyGrid.Item.Add(flexibleMeshPfs.ID, (object)string.Empty, true, title, flexibleMeshPfs.ID, true);
-                lannolorSeProperty1.IsBrowsable = true;
+                bool readOnly = string.IsNullOrEmpty(flexibleMeshPfs.FileName);
+                LannolorSeProperty groupProperty = this.lannolorSePropertyGrid.Item.Add(flexibleMeshPfs.ID, string.Empty, true, title, flexibleMeshPfs.ID, true);
+                groupProperty.IsBrowsable = true;
                 // Tag1 marks the row kind: 1 is the group, 2 the ID, 3 the file, 4 the projection
                 // and 5 Show. GridValueChanged switches on these numbers.
-                lannolorSeProperty1.Tag1 = (object)1;
-                lannolorSeProperty1.Tag2 = (object)flexibleMeshPfs;
-                LannolorSeProperty lannolorSeProperty2 = lannolorSeProperty1.Children.Add(this.sID, (object)flexibleMeshPfs.ID, true, flexibleMeshPfs.ID, flexibleMeshPfs.ID, true);
-                lannolorSeProperty2.Parent = lannolorSeProperty1;
-                lannolorSeProperty2.Tag1 = (object)2;
-                lannolorSeProperty2.Tag2 = (object)flexibleMeshPfs;
-                LannolorSeProperty lannolorSeProperty3 = lannolorSeProperty1.Children.Add(this.sFileName, (object)flexibleMeshPfs.FileName, true, flexibleMeshPfs.ID, flexibleMeshPfs.FileName, true);
-                lannolorSeProperty3.Parent = lannolorSeProperty1;
-                lannolorSeProperty3.Tag1 = (object)3;
-                lannolorSeProperty3.Tag2 = (object)flexibleMeshPfs;
-                LannolorSeProperty lannolorSeProperty4 = lannolorSeProperty1.Children.Add(this.sProjection, (object)flexibleMeshPfs.Projection, true, flexibleMeshPfs.ID, (object)flexibleMeshPfs.Projection, true);
-                lannolorSeProperty4.Parent = lannolorSeProperty1;
-                lannolorSeProperty4.Tag1 = (object)4;
-                lannolorSeProperty4.Tag2 = (object)flexibleMeshPfs;
-                LannolorSeProperty lannolorSeProperty5 = lannolorSeProperty1.Children.Add(this.sShow, (object)flexibleMeshPfs.Show, flag, flexibleMeshPfs.ID, (object)flexibleMeshPfs.Show.ToString(), true);
-                lannolorSeProperty5.Parent = lannolorSeProperty1;
-                lannolorSeProperty5.Tag1 = (object)5;
-                lannolorSeProperty5.Tag2 = (object)flexibleMeshPfs;
+                groupProperty.Tag1 = 1;
+                groupProperty.Tag2 = flexibleMeshPfs;
+                LannolorSeProperty idRow = groupProperty.Children.Add(this.sID, flexibleMeshPfs.ID, true, flexibleMeshPfs.ID, flexibleMeshPfs.ID, true);
+                idRow.Parent = groupProperty;
+                idRow.Tag1 = 2;
+                idRow.Tag2 = flexibleMeshPfs;
+                LannolorSeProperty fileNameRow = groupProperty.Children.Add(this.sFileName, flexibleMeshPfs.FileName, true, flexibleMeshPfs.ID, flexibleMeshPfs.FileName, true);
+                fileNameRow.Parent = groupProperty;
+                fileNameRow.Tag1 = 3;
+                fileNameRow.Tag2 = flexibleMeshPfs;
+                LannolorSeProperty projectionRow = groupProperty.Children.Add(this.sProjection, flexibleMeshPfs.Projection, true, flexibleMeshPfs.ID, flexibleMeshPfs.Projection, true);
+                projectionRow.Parent = groupProperty;
+                projectionRow.Tag1 = 4;
+                projectionRow.Tag2 = flexibleMeshPfs;
+                LannolorSeProperty showRow = groupProperty.Children.Add(this.sShow, flexibleMeshPfs.Show, readOnly, flexibleMeshPfs.ID, flexibleMeshPfs.Show.ToString(), true);
+                showRow.Parent = groupProperty;
+                showRow.Tag1 = 5;
+                showRow.Tag2 = flexibleMeshPfs;
             }
             this.lannolorSePropertyGrid.Refresh();
         }
@@ -140,17 +140,17 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
         protected override void GridValueChanged(LannolorSeProperty property)
         {
             base.GridValueChanged(property);
-            FlexibleMeshPfs tag2 = property.Tag2 as FlexibleMeshPfs;
+            FlexibleMeshPfs meshPfs = property.Tag2 as FlexibleMeshPfs;
             // Only a change to the Show row (5) is handled; edits to the other rows are not passed
             // on from here.
             switch ((int)property.Tag1)
             {
                 // Tag2 is set on every row, so it is never null for the Show row.
                 case 5:
-                    tag2.Show = (bool)property.Value;
+                    meshPfs.Show = (bool)property.Value;
                     // Raises HideAndShow with this control as the sender; the plug-in then sets
                     // the layer's visibility and this control ignores its own echo.
-                    this.Controller.Syncer.RunSynced("FlexibleMeshTopoListPfs.HideAndShow", (object)this, (LannolorSePfsBase)this.Pfs[tag2.ObjectID]);
+                    this.Controller.Syncer.RunSynced("FlexibleMeshTopoListPfs.HideAndShow", this, this.Pfs[meshPfs.ObjectID]);
                     break;
             }
         }
@@ -166,7 +166,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
 
         private void InitializeComponent()
         {
-            this.components = (IContainer)new System.ComponentModel.Container();
+            this.components = new System.ComponentModel.Container();
             this.AutoScaleMode = AutoScaleMode.Font;
         }
     }

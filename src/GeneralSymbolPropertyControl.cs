@@ -29,10 +29,10 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
         private string symbolPointStyle = Resources.SymbologySetting_PointStyle;
         private string symbolPointColor = Resources.SymbologySetting_FillColor;
         private string symbolPointOLColor = Resources.SymbologySetting_OutlineColor;
-        private string symbolPointOLThinkness = Resources.SymbologySetting_OutlineThickness;
+        private string symbolPointOLThickness = Resources.SymbologySetting_OutlineThickness;
 
         private string symbolPolygonSymbology = Resources.SymbologySetting_PolygonSymbology;
-        private string symboPolygonOLStyle = Resources.SymbologySetting_LineStyle;
+        private string symbolPolygonOLStyle = Resources.SymbologySetting_LineStyle;
         private string symbolPolygonThickness = Resources.SymbologySetting_OutlineThickness;
         private string symbolPolygonTrans = Resources.SymbologySetting_Transparency;
         private string symbolPolygonFillColor = Resources.SymbologySetting_FillColor;
@@ -65,7 +65,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
         {
             base.InitSyncRules(syncer);
 
-            syncer.SyncPoints["GeneralSymbolTabularControl.TabProp"].Synced += new SyncedDelegate(OnSynced_TabProp);
+            syncer.SyncPoints[GeneralSymbolTabularControl.SP_TabProp].Synced += new SyncedDelegate(OnSynced_TabProp);
         }
         #endregion
 
@@ -95,7 +95,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
         #region Bind Data
         protected override void SetDataCore()
         {
-            (lannolorSePropertyGrid.Item as CollectionBase).Clear();
+            lannolorSePropertyGrid.Item.Clear();
             SymbologyStylePropertyPfs symbologyData = (Pfs as IMapObjectSymbology)?.MapSymbology as SymbologyStylePropertyPfs;
             if (symbologyData is PolylineSymbologyStylePfs)
                 AddSymbolParameterProperty((PolylineSymbologyStylePfs)symbologyData);
@@ -125,7 +125,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
 
             // A Tag1 of 1 is tested before the ranges, so the Visible row is handled here
             // whichever category it sits under. This only holds if VisibleOptionIndex is 1.
-            if (tag1 == 1)
+            if (tag1 == (int)BasicSymbologyOptionIndex.VisibleOptionIndex)
             {
                 symbologyData.ShowSymbol = (bool)property.Value;
                 // Workaround, couldn't just use ShowSymbol, because some features use Visible as logical value, too.
@@ -150,7 +150,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             Controller.CommitSymbologyChange(Pfs);
 
             // Depend on what change you want to propagate
-            Controller.Syncer.RunSynced("GeneralSymbolTabularControl.TabProp", this, Pfs);
+            Controller.Syncer.RunSynced(GeneralSymbolTabularControl.SP_TabProp, this, Pfs);
 
 
             // A refresh runs IsVisibleDelegate again, so the child rows show or hide after a
@@ -169,100 +169,100 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
         {
             string title = Pfs.GetTitle((int)PfsTitleIndex.PropertyTitle);
 
-            LannolorSeProperty pformula = lannolorSePropertyGrid.Item.Add(symbolPointSymbology,
+            LannolorSeProperty categoryRow = lannolorSePropertyGrid.Item.Add(symbolPointSymbology,
                string.Empty,
                true,
                title,
                string.Empty,
                true);
-            pformula.IsBrowsable = true;
-            pformula.BrowsableLabelStyle = LANNOLOR.SetupEditorEx.Gui.LabelStyle.Bold;
+            categoryRow.IsBrowsable = true;
+            categoryRow.BrowsableLabelStyle = LANNOLOR.SetupEditorEx.Gui.LabelStyle.Bold;
             // A Tag1 of 0 marks a category header. No handler acts on 0, so edits to it change
             // nothing.
-            pformula.Tag1 = 0; // Category
-            pformula.Tag2 = this.Pfs;
-            LannolorSeProperty visible = pformula.Children.Add(symbolVisible,
+            categoryRow.Tag1 = 0; // Category
+            categoryRow.Tag2 = this.Pfs;
+            LannolorSeProperty row = categoryRow.Children.Add(symbolVisible,
                 Pfs.GetVisible((int)PfsVisibleIndex.MapObjectVisibleIndex),
                false,
                title,
                string.Empty,
                true);
-            visible.Tag1 = (int)BasicSymbologyOptionIndex.VisibleOptionIndex;
-            visible.Tag2 = this.Pfs;
+            row.Tag1 = (int)BasicSymbologyOptionIndex.VisibleOptionIndex;
+            row.Tag2 = this.Pfs;
             
 
 
-            visible = pformula.Children.Add(symbolPointColor,
+            row = categoryRow.Children.Add(symbolPointColor,
                 pntSymbologyData.FillColor,
                 false,
                 title,
                 string.Empty,
                 true);
-            visible.CustomEditor = new ColorEditor();
+            row.CustomEditor = new ColorEditor();
             // Child rows are shown only while the map object is visible. They read the pfs live at
             // each refresh, not a captured value.
-            visible.IsVisibleDelegate = (LannolorSeProperty prop) =>
+            row.IsVisibleDelegate = (LannolorSeProperty prop) =>
             {
                 return Pfs.GetVisible((int)PfsVisibleIndex.MapObjectVisibleIndex);
             };
-            visible.Tag1 = (int)PointSymbologyOptionIndex.FillColorOptionIndex;
-            visible.Tag2 = this.Pfs;
+            row.Tag1 = (int)PointSymbologyOptionIndex.FillColorOptionIndex;
+            row.Tag2 = this.Pfs;
 
-            visible = pformula.Children.Add(symbolPointSize,
+            row = categoryRow.Children.Add(symbolPointSize,
                 pntSymbologyData.PointSize,
                 false,
                 title,
                 string.Empty,
                 true);
-            visible.IsVisibleDelegate = (LannolorSeProperty prop) =>
+            row.IsVisibleDelegate = (LannolorSeProperty prop) =>
             {
                 return Pfs.GetVisible((int)PfsVisibleIndex.MapObjectVisibleIndex);
             };
-            visible.Tag1 = (int)PointSymbologyOptionIndex.PointSizeOptionIndex;
-            visible.Tag2 = this.Pfs;
+            row.Tag1 = (int)PointSymbologyOptionIndex.PointSizeOptionIndex;
+            row.Tag2 = this.Pfs;
 
-            visible = pformula.Children.Add(symbolPointStyle,
+            row = categoryRow.Children.Add(symbolPointStyle,
                 pntSymbologyData.PointStyle,
                 false,
                 title,
                 string.Empty,
                 true);
-            visible.CustomTypeConverter = ((TypeConverter)locPntConverter);
-            visible.IsVisibleDelegate = (LannolorSeProperty prop) =>
+            row.CustomTypeConverter = locPntConverter;
+            row.IsVisibleDelegate = (LannolorSeProperty prop) =>
             {
                 return Pfs.GetVisible((int)PfsVisibleIndex.MapObjectVisibleIndex);
             };
-            visible.Tag1 = (int)PointSymbologyOptionIndex.PointStyleOptionIndex;
-            visible.Tag2 = this.Pfs;
+            row.Tag1 = (int)PointSymbologyOptionIndex.PointStyleOptionIndex;
+            row.Tag2 = this.Pfs;
 
-            visible = pformula.Children.Add(symbolPointOLColor,
+            row = categoryRow.Children.Add(symbolPointOLColor,
                 pntSymbologyData.OutlineColor,
                 false,
                 title,
                 string.Empty,
                 true);
 
-            visible.CustomEditor = new ColorEditor();
-            visible.IsVisibleDelegate = (LannolorSeProperty prop) =>
+            row.CustomEditor = new ColorEditor();
+            row.IsVisibleDelegate = (LannolorSeProperty prop) =>
             {
                 return Pfs.GetVisible((int)PfsVisibleIndex.MapObjectVisibleIndex);
             };
-            visible.Tag1 = (int)PointSymbologyOptionIndex.LineColorOptionIndex;
-            visible.Tag2 = this.Pfs;
+            row.Tag1 = (int)PointSymbologyOptionIndex.LineColorOptionIndex;
+            row.Tag2 = this.Pfs;
 
-            visible = pformula.Children.Add(symbolPointOLThinkness,
+            row = categoryRow.Children.Add(symbolPointOLThickness,
                 pntSymbologyData.OutlineThickness,
                 false,
                 title,
                 string.Empty,
                 true);
 
-            visible.IsVisibleDelegate = (LannolorSeProperty prop) =>
+            row.IsVisibleDelegate = (LannolorSeProperty prop) =>
             {
                 return Pfs.GetVisible((int)PfsVisibleIndex.MapObjectVisibleIndex);
             };
-            visible.Tag1 = (int)PointSymbologyOptionIndex.LineThicknessOptionIndex;
-            visible.Tag2 = this.Pfs;
+            row.Tag1 = (int)PointSymbologyOptionIndex.LineThicknessOptionIndex;
+            row.Tag2 = this.Pfs;
         }
 
         private void OnParameterChanged(LannolorSeProperty property, ISymbologyPointFeatureStyle pntSymbologyData)
@@ -299,93 +299,93 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
         {
             string title = Pfs.GetTitle((int)PfsTitleIndex.PropertyTitle);
 
-            LannolorSeProperty pformula = lannolorSePropertyGrid.Item.Add(symbolPolylineSymbology,
+            LannolorSeProperty categoryRow = lannolorSePropertyGrid.Item.Add(symbolPolylineSymbology,
                string.Empty,
                true,
                title,
                string.Empty,
                true);
-            pformula.IsBrowsable = true;
-            pformula.BrowsableLabelStyle = LANNOLOR.SetupEditorEx.Gui.LabelStyle.Bold;
-            pformula.Tag1 = 0; // Category
-            pformula.Tag2 = this.Pfs;
-            LannolorSeProperty visible = pformula.Children.Add(symbolVisible,
+            categoryRow.IsBrowsable = true;
+            categoryRow.BrowsableLabelStyle = LANNOLOR.SetupEditorEx.Gui.LabelStyle.Bold;
+            categoryRow.Tag1 = 0; // Category
+            categoryRow.Tag2 = this.Pfs;
+            LannolorSeProperty row = categoryRow.Children.Add(symbolVisible,
                 Pfs.GetVisible((int)PfsVisibleIndex.MapObjectVisibleIndex),
                false,
                title,
                string.Empty,
                true);
-            visible.Tag1 = (int)BasicSymbologyOptionIndex.VisibleOptionIndex;
-            visible.Tag2 = this.Pfs;
+            row.Tag1 = (int)BasicSymbologyOptionIndex.VisibleOptionIndex;
+            row.Tag2 = this.Pfs;
 
-            visible = pformula.Children.Add(symbolPolylineColor,
+            row = categoryRow.Children.Add(symbolPolylineColor,
                 plSymbologyData.SymbolColor,
                 false,
                 title,
                 string.Empty,
                 true);
-            visible.CustomEditor = new ColorEditor();
-            visible.IsVisibleDelegate = (LannolorSeProperty prop) =>
+            row.CustomEditor = new ColorEditor();
+            row.IsVisibleDelegate = (LannolorSeProperty prop) =>
             {
                 return Pfs.GetVisible((int)PfsVisibleIndex.MapObjectVisibleIndex);
             };
-            visible.Tag1 = 51;
-            visible.Tag2 = this.Pfs;
+            row.Tag1 = 51;
+            row.Tag2 = this.Pfs;
 
-            visible = pformula.Children.Add(symbolPolylineThickness,
+            row = categoryRow.Children.Add(symbolPolylineThickness,
                 plSymbologyData.LineThickness.ToString(""),
                 false,
                 title,
                 string.Empty,
                 true);
-            visible.IsVisibleDelegate = (LannolorSeProperty prop) =>
+            row.IsVisibleDelegate = (LannolorSeProperty prop) =>
             {
                 return Pfs.GetVisible((int)PfsVisibleIndex.MapObjectVisibleIndex);
             };
-            visible.Tag1 = 52;
-            visible.Tag2 = this.Pfs;
+            row.Tag1 = 52;
+            row.Tag2 = this.Pfs;
 
-            visible = pformula.Children.Add(symbolPolylineStyle,
+            row = categoryRow.Children.Add(symbolPolylineStyle,
                 plSymbologyData.LineStyle,
                 false,
                 title,
                 string.Empty,
                 true);
-            visible.CustomTypeConverter = ((TypeConverter)locLineConverter);
-            visible.IsVisibleDelegate = (LannolorSeProperty prop) =>
+            row.CustomTypeConverter = locLineConverter;
+            row.IsVisibleDelegate = (LannolorSeProperty prop) =>
             {
                 return Pfs.GetVisible((int)PfsVisibleIndex.MapObjectVisibleIndex);
             };
-            visible.Tag1 = 53;
-            visible.Tag2 = this.Pfs;
+            row.Tag1 = 53;
+            row.Tag2 = this.Pfs;
 
-            visible = pformula.Children.Add(symbolPolylineDrawArrow,
+            row = categoryRow.Children.Add(symbolPolylineDrawArrow,
                 plSymbologyData.DrawDirectionArrow,
                 true,
                 title,
                 string.Empty,
                 true);
 
-            visible.IsVisibleDelegate = (LannolorSeProperty prop) =>
+            row.IsVisibleDelegate = (LannolorSeProperty prop) =>
             {
                 return Pfs.GetVisible((int)PfsVisibleIndex.MapObjectVisibleIndex);
             };
-            visible.Tag1 = 54;
-            visible.Tag2 = this.Pfs;
+            row.Tag1 = 54;
+            row.Tag2 = this.Pfs;
 
-            visible = pformula.Children.Add(symbolPolylineArrowPosition,
+            row = categoryRow.Children.Add(symbolPolylineArrowPosition,
                 plSymbologyData.PositionOfArrow,
                 true,
                 title,
                 string.Empty,
                 true);
 
-            visible.IsVisibleDelegate = (LannolorSeProperty prop) =>
+            row.IsVisibleDelegate = (LannolorSeProperty prop) =>
             {
                 return Pfs.GetVisible((int)PfsVisibleIndex.MapObjectVisibleIndex);
             };
-            visible.Tag1 = 55;
-            visible.Tag2 = this.Pfs;
+            row.Tag1 = 55;
+            row.Tag2 = this.Pfs;
         }
 
         private void OnParameterChanged(LannolorSeProperty property, PolylineSymbologyStylePfs symbologyData)
@@ -399,8 +399,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
                     float outlineThickness = 0;
                     // Text that will not parse leaves the thickness unchanged, and the grid shows
                     // the old value again.
-                    bool success = float.TryParse(property.Value.ToString(), out outlineThickness);
-                    if (success) 
+                    if (float.TryParse(property.Value.ToString(), out outlineThickness))
                         symbologyData.LineThickness = outlineThickness;
 
                     property.Value = symbologyData.LineThickness;
@@ -424,85 +423,84 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
         {
             string title = Pfs.GetTitle((int)PfsTitleIndex.PropertyTitle);
 
-            LannolorSeProperty pformula = lannolorSePropertyGrid.Item.Add(symbolPolygonSymbology,
+            LannolorSeProperty categoryRow = lannolorSePropertyGrid.Item.Add(symbolPolygonSymbology,
                string.Empty,
                true,
                title,
                string.Empty,
                true);
-            pformula.IsBrowsable = true;
-            pformula.BrowsableLabelStyle = LANNOLOR.SetupEditorEx.Gui.LabelStyle.Bold;
-            pformula.Tag1 = 0; // Category
-            pformula.Tag2 = this.Pfs;
-            LannolorSeProperty visible = pformula.Children.Add(symbolVisible,
+            categoryRow.IsBrowsable = true;
+            categoryRow.BrowsableLabelStyle = LANNOLOR.SetupEditorEx.Gui.LabelStyle.Bold;
+            categoryRow.Tag1 = 0; // Category
+            categoryRow.Tag2 = this.Pfs;
+            LannolorSeProperty row = categoryRow.Children.Add(symbolVisible,
                 Pfs.GetVisible((int)PfsVisibleIndex.MapObjectVisibleIndex),
                 false,
                 title,
                 string.Empty,
                 true);
-            visible.BrowsableLabelStyle = LANNOLOR.SetupEditorEx.Gui.LabelStyle.Bold;
-            visible.Tag1 = (int)BasicSymbologyOptionIndex.VisibleOptionIndex;
-            visible.Tag2 = this.Pfs;
+            row.BrowsableLabelStyle = LANNOLOR.SetupEditorEx.Gui.LabelStyle.Bold;
+            row.Tag1 = (int)BasicSymbologyOptionIndex.VisibleOptionIndex;
+            row.Tag2 = this.Pfs;
 
-            visible = pformula.Children.Add(symbolPolygonFillColor,
+            row = categoryRow.Children.Add(symbolPolygonFillColor,
                 pgSymbologyData.FillColor,
                 false,
                 title,
                 string.Empty,
                 true);
             
-            visible.CustomEditor = new ColorEditor();
-            visible.IsVisibleDelegate = (LannolorSeProperty prop) =>
+            row.CustomEditor = new ColorEditor();
+            row.IsVisibleDelegate = (LannolorSeProperty prop) =>
             {
                 return Pfs.GetVisible((int)PfsVisibleIndex.MapObjectVisibleIndex);
             };
-            visible.Tag1 = 101;
-            visible.Tag2 = this.Pfs;
+            row.Tag1 = 101;
+            row.Tag2 = this.Pfs;
 
-            // The double assignment stores the same reference twice.
-            visible = visible = pformula.Children.Add(symbolPolygonOLColor,
+            row = categoryRow.Children.Add(symbolPolygonOLColor,
                 pgSymbologyData.OutlineColor,
                 false,
                 title,
                 string.Empty,
                 true);
-            visible.CustomEditor = new ColorEditor();
-            visible.IsVisibleDelegate = (LannolorSeProperty prop) =>
+            row.CustomEditor = new ColorEditor();
+            row.IsVisibleDelegate = (LannolorSeProperty prop) =>
             {
                 return Pfs.GetVisible((int)PfsVisibleIndex.MapObjectVisibleIndex);
             };
-            visible.Tag1 = 102;
-            visible.Tag2 = this.Pfs;
+            row.Tag1 = 102;
+            row.Tag2 = this.Pfs;
 
             // The polygon thickness is added as a raw value, unlike the polyline one, because case
             // 104 casts it straight to float.
-            visible = pformula.Children.Add(symbolPolygonThickness,
+            row = categoryRow.Children.Add(symbolPolygonThickness,
                 pgSymbologyData.LineThickness,
                 false,
                 title,
                 string.Empty,
                 true);
 
-            visible.IsVisibleDelegate = (LannolorSeProperty prop) =>
+            row.IsVisibleDelegate = (LannolorSeProperty prop) =>
             {
                 return Pfs.GetVisible((int)PfsVisibleIndex.MapObjectVisibleIndex);
             };
-            visible.Tag1 = 104;
-            visible.Tag2 = this.Pfs;
+            row.Tag1 = 104;
+            row.Tag2 = this.Pfs;
 
-            visible = pformula.Children.Add(symboPolygonOLStyle,
+            row = categoryRow.Children.Add(symbolPolygonOLStyle,
                 pgSymbologyData.OutlineStyle,
                 false,
                 title,
                 string.Empty,
                 true);
-            visible.CustomTypeConverter = ((TypeConverter)locLineConverter);
-            visible.IsVisibleDelegate = (LannolorSeProperty prop) =>
+            row.CustomTypeConverter = locLineConverter;
+            row.IsVisibleDelegate = (LannolorSeProperty prop) =>
             {
                 return Pfs.GetVisible((int)PfsVisibleIndex.MapObjectVisibleIndex);
             };
-            visible.Tag1 = 105;
-            visible.Tag2 = this.Pfs;
+            row.Tag1 = 105;
+            row.Tag2 = this.Pfs;
         }
 
         private void OnParameterChanged(LannolorSeProperty property, PolygonSymbologyStylePfs symbologyData)
@@ -534,25 +532,25 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
 
             // This reuses the point symbology heading. Its Tag1 of 150 falls in the basic range,
             // whose handler does nothing.
-            LannolorSeProperty pformula = lannolorSePropertyGrid.Item.Add(symbolPointSymbology,
+            LannolorSeProperty categoryRow = lannolorSePropertyGrid.Item.Add(symbolPointSymbology,
                string.Empty,
                true,
                title,
                string.Empty,
                true);
-            pformula.IsBrowsable = true;
-            pformula.BrowsableLabelStyle = LANNOLOR.SetupEditorEx.Gui.LabelStyle.Bold;
-            pformula.Tag1 = 150; // Category
-            pformula.Tag2 = this.Pfs;
-            LannolorSeProperty visible = pformula.Children.Add(symbolVisible,
+            categoryRow.IsBrowsable = true;
+            categoryRow.BrowsableLabelStyle = LANNOLOR.SetupEditorEx.Gui.LabelStyle.Bold;
+            categoryRow.Tag1 = 150; // Category
+            categoryRow.Tag2 = this.Pfs;
+            LannolorSeProperty row = categoryRow.Children.Add(symbolVisible,
                 Pfs.GetVisible((int)PfsVisibleIndex.MapObjectVisibleIndex),
                false,
                title,
                string.Empty,
                true);
-            visible.BrowsableLabelStyle = LANNOLOR.SetupEditorEx.Gui.LabelStyle.Bold;
-            visible.Tag1 = (int)BasicSymbologyOptionIndex.VisibleOptionIndex;
-            visible.Tag2 = this.Pfs;
+            row.BrowsableLabelStyle = LANNOLOR.SetupEditorEx.Gui.LabelStyle.Bold;
+            row.Tag1 = (int)BasicSymbologyOptionIndex.VisibleOptionIndex;
+            row.Tag2 = this.Pfs;
         }
 
         private void OnParameterChanged(LannolorSeProperty property, ISymbologyBasicOptionScope symbologyData)
@@ -567,67 +565,67 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
         {
             string title = Pfs.GetTitle((int)PfsTitleIndex.PropertyTitle);
 
-            LannolorSeProperty pformula = lannolorSePropertyGrid.Item.Add(labelProperties,
+            LannolorSeProperty categoryRow = lannolorSePropertyGrid.Item.Add(labelProperties,
                string.Empty,
                true,
                title,
                string.Empty,
                symbologyData.LabelStyleEditable); // Disable Style Combine
-            pformula.IsBrowsable = true;
-            pformula.Tag1 = 201; // Category
-            pformula.Tag2 = this.Pfs;
-            LannolorSeProperty visible = pformula.Children.Add(labelVisible,
+            categoryRow.IsBrowsable = true;
+            categoryRow.Tag1 = 201; // Category
+            categoryRow.Tag2 = this.Pfs;
+            LannolorSeProperty row = categoryRow.Children.Add(labelVisible,
                 symbologyData.LabelVisible,
                false,
                title,
                string.Empty,
                true);
-            visible.Tag1 = (int)LabelOptionIndex.VisibleOptionIndex;
-            visible.Tag2 = this.Pfs;
+            row.Tag1 = (int)LabelOptionIndex.VisibleOptionIndex;
+            row.Tag2 = this.Pfs;
 
-            visible = pformula.Children.Add(labelLabelField,
+            row = categoryRow.Children.Add(labelLabelField,
                 symbologyData.LabelField,
                 false,
                 title,
                 string.Empty,
                 true);
-            visible.Choices = new LannolorSeChoices(symbologyData.FieldSources);
+            row.Choices = new LannolorSeChoices(symbologyData.FieldSources);
             // Label rows depend on the label visibility the pfs keeps, not on map object
             // visibility.
-            visible.IsVisibleDelegate = (LannolorSeProperty prop) =>
+            row.IsVisibleDelegate = (LannolorSeProperty prop) =>
             {
                 return (Pfs as IMapObjectSymbology).MapSymbology.LabelVisible;
             };
-            visible.Tag1 = (int)LabelOptionIndex.LabelFieldOptionIndex;
-            visible.Tag2 = this.Pfs;
+            row.Tag1 = (int)LabelOptionIndex.LabelFieldOptionIndex;
+            row.Tag2 = this.Pfs;
 
-            visible = pformula.Children.Add(labelFontColor,
+            row = categoryRow.Children.Add(labelFontColor,
                 symbologyData.FontColor,
                 false,
                 title,
                 string.Empty,
                 true);
-            visible.IsVisibleDelegate = (LannolorSeProperty prop) =>
+            row.IsVisibleDelegate = (LannolorSeProperty prop) =>
             {
                 return (Pfs as IMapObjectSymbology).MapSymbology.LabelVisible;
             };
-            visible.CustomEditor = new ColorEditor();
-            visible.Tag1 = (int)LabelOptionIndex.FontColorOptionIndex;
-            visible.Tag2 = this.Pfs;
+            row.CustomEditor = new ColorEditor();
+            row.Tag1 = (int)LabelOptionIndex.FontColorOptionIndex;
+            row.Tag2 = this.Pfs;
 
-            visible = pformula.Children.Add(labelFontSize,
+            row = categoryRow.Children.Add(labelFontSize,
                 symbologyData.FontSize.ToString(),
                  false,
                 title,
                 string.Empty,
                 true);
-            visible.IsVisibleDelegate = (LannolorSeProperty prop) =>
+            row.IsVisibleDelegate = (LannolorSeProperty prop) =>
             {
                 return (Pfs as IMapObjectSymbology).MapSymbology.LabelVisible;
             };
         
-            visible.Tag1 = (int)LabelOptionIndex.FontSizeOptionIndex;
-            visible.Tag2 = this.Pfs;
+            row.Tag1 = (int)LabelOptionIndex.FontSizeOptionIndex;
+            row.Tag2 = this.Pfs;
         }
 
         private void OnLabelParameterChanged(LannolorSeProperty property, SymbologyStylePropertyPfs symbologyData)
@@ -648,8 +646,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
                     break;
                 case (int)LabelOptionIndex.FontSizeOptionIndex:
                     int fontsize = 0;
-                    bool success = int.TryParse(property.Value.ToString(), out fontsize);
-                    if (success)
+                    if (int.TryParse(property.Value.ToString(), out fontsize))
                         symbologyData.FontSize = fontsize;
 
                     property.Value = symbologyData.FontSize;

@@ -93,7 +93,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
 			return 1017;
 		}
 
-        private void symbolSettingViewBasic_ApplyBottonClick(object sender, EventArgs e)
+        private void symbolSettingViewBasic_ApplyButtonClick(object sender, EventArgs e)
         {
             SyncMapWithSymbology();
         }
@@ -130,7 +130,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             resources.ApplyResources(this.symbolSettingViewBasic, "symbolSettingViewBasic");
             this.symbolSettingViewBasic.Name = "symbolSettingViewBasic";
             this.symbolSettingViewBasic.SymbologyEnable = true;
-            this.symbolSettingViewBasic.ApplyButtonClick += new System.EventHandler(this.symbolSettingViewBasic_ApplyBottonClick);
+            this.symbolSettingViewBasic.ApplyButtonClick += new System.EventHandler(this.symbolSettingViewBasic_ApplyButtonClick);
             // 
             // GeneralSymbolTabularControl
             // 

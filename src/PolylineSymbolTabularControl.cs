@@ -63,9 +63,9 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             LocalizedEnumConverter converterPosArrow = new LocalizedEnumConverter(typeof(ArrowHeadLocationType));
             List<KeyValuePair<ArrowHeadLocationType, string>> sourceEnumArrowLocation = new List<KeyValuePair<ArrowHeadLocationType, string>>();
 
-            foreach (ArrowHeadLocationType lineStyle in Enum.GetValues(typeof(ArrowHeadLocationType)))
+            foreach (ArrowHeadLocationType arrowLocation in Enum.GetValues(typeof(ArrowHeadLocationType)))
             {
-                sourceEnumArrowLocation.Add(new KeyValuePair<ArrowHeadLocationType, string>(lineStyle, (string)converterPosArrow.ConvertTo(lineStyle, typeof(string))));
+                sourceEnumArrowLocation.Add(new KeyValuePair<ArrowHeadLocationType, string>(arrowLocation, (string)converterPosArrow.ConvertTo(arrowLocation, typeof(string))));
             }
             // Unlike the line style box, DataSource is set before DisplayMember and ValueMember
             // here.
@@ -96,17 +96,17 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
 			
 			// Visibility slot 3 drives both the check box and whether the polyline settings can be
 			// edited.
-			checkBoxVisible.Checked = this.groupBoxPolyline.Enabled = Pfs.GetVisible(3);
+			checkBoxVisible.Checked = this.groupBoxPolyline.Enabled = Pfs.GetVisible((int)PfsVisibleIndex.MapObjectVisibleIndex);
             if (!(Pfs is IMapObjectSymbology))
             {
                 return;
             }
-            IMapObjectSymbology Pfs2 = Pfs as IMapObjectSymbology;
-            if (Pfs2.MapSymbology is PolylineSymbologyStylePfs)
+            IMapObjectSymbology mapObject = Pfs as IMapObjectSymbology;
+            if (mapObject.MapSymbology is PolylineSymbologyStylePfs)
             {
                 // Other symbology types leave the previous data source in place; the reset still
                 // refreshes the controls from it.
-                this.polylineSymbolBindingSource.DataSource = Pfs2.MapSymbology as PolylineSymbologyStylePfs;
+                this.polylineSymbolBindingSource.DataSource = mapObject.MapSymbology as PolylineSymbologyStylePfs;
             }
             this.polylineSymbolBindingSource.ResetBindings(false);
 			
@@ -142,7 +142,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
 		{
 			// Visibility is stored before the group box is enabled, so the box always follows the
 			// stored flag.
-			Pfs.SetVisible(3,checkBoxVisible.Checked);
+			Pfs.SetVisible((int)PfsVisibleIndex.MapObjectVisibleIndex,checkBoxVisible.Checked);
 			this.groupBoxPolyline.Enabled = checkBoxVisible.Checked;
 
             SyncMapWithSymbology();
@@ -166,7 +166,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
 		{
 		}
 
-		private void labelControl1_SymbologyPropertyChanged(object sender, EventArgs e)
+		private void OnSymbologyPropertyChanged(object sender, EventArgs e)
 		{
 			this.Controller.Syncer.RunSynced(SP_TabProp, this, Pfs);
 		}

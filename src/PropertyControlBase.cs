@@ -28,7 +28,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
 			LannolorSePfsBase pfs = descriptor.CustomProperty.Tag2 is LannolorSePfsBase ? descriptor.CustomProperty.Tag2 as LannolorSePfsBase : descriptor.CustomProperty.Tag1 as LannolorSePfsBase;
 			// Walks up from hidden data objects until one has its own help topic. A visible object
 			// stops the walk at once, even if its topic is -1.
-			while (pfs != null && !pfs.GetVisible(0))
+			while (pfs != null && !pfs.GetVisible(PfsModuleIdent.None))
 			{
 				if (pfs.HelpTopicId >= 0)
 					break;
@@ -130,8 +130,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
 
 		protected void ExpandGroup(string groupName)
 		{
-			LannolorSePropertyGrid grid = lannolorSePropertyGrid;
-			GridItem selectedItem = grid.SelectedGridItem;
+			GridItem selectedItem = lannolorSePropertyGrid.SelectedGridItem;
 			// Climbs to the root grid item so every category is searched, not just the selected
 			// branch.
 			while (selectedItem != null && selectedItem.Parent != null)

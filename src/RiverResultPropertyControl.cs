@@ -15,7 +15,7 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
         /// These are the Tag1 markers for each row kind. GridValueChanged switches on them, so each
         /// value must stay unique.
         /// </summary>
-        private const int IdxLand = 1;
+        private const int IdxGroup = 1;
         private const int IdxId = 2;
         private const int IdxFileName = 3;
         private const int IdxStartTime = 4;
@@ -103,54 +103,54 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             if (typeof(RiverResultsListPfs) != Pfs.GetType())
                 return;
 
-            string typestr = Pfs.GetTitle(0);
+            string typestr = Pfs.GetTitle((int)PfsTitleIndex.WorkspaceTitle);
 
             // The grid is rebuilt from scratch on every sync. Without the clear, each sync would
             // add the results again.
             lannolorSePropertyGrid.Item.Clear();
-            foreach (RiverResultsPfs so in Pfs)
+            foreach (RiverResultsPfs riverResult in Pfs)
             {
                 // Empty values are shown as a single space. The ID string is also used as the
                 // group label and category of every child row.
-                string idstr = (string.IsNullOrEmpty(so.ID) ? " " : so.ID);
-                string nLife = (string.IsNullOrEmpty(so.FileName) ? " " : so.FileName);
-                string projection = (string.IsNullOrEmpty(so.Projection) ? " " : so.Projection);
+                string idstr = (string.IsNullOrEmpty(riverResult.ID) ? " " : riverResult.ID);
+                string fileName = (string.IsNullOrEmpty(riverResult.FileName) ? " " : riverResult.FileName);
+                string projection = (string.IsNullOrEmpty(riverResult.Projection) ? " " : riverResult.Projection);
 
                 var newItem = lannolorSePropertyGrid.Item.Add(idstr, string.Empty, true, typestr, idstr, true);
                 newItem.IsBrowsable = true;
-                newItem.Tag1 = IdxLand;
-                newItem.Tag2 = so;
+                newItem.Tag1 = IdxGroup;
+                newItem.Tag2 = riverResult;
                 var newChild = newItem.Children.Add(sID, idstr, true, idstr, idstr, true);
                 newChild.Parent = newItem;
                 newChild.Tag1 = IdxId;
-                newChild.Tag2 = so;
-                newChild = newItem.Children.Add(sFileName, nLife, true, idstr, nLife, true);
+                newChild.Tag2 = riverResult;
+                newChild = newItem.Children.Add(sFileName, fileName, true, idstr, fileName, true);
                 newChild.Parent = newItem;
                 newChild.Tag1 = IdxFileName;
-                newChild.Tag2 = so;
+                newChild.Tag2 = riverResult;
 
                 // DateTime.MinValue marks an unset time and is shown blank. Other times use the
                 // culture's general date/long time pattern.
-                string specificationstring = so.StartTime == DateTime.MinValue ? string.Empty : so.StartTime.ToString("G");
-                newChild = newItem.Children.Add(sStartTime, specificationstring, true, idstr, specificationstring, true);
+                string timeText = riverResult.StartTime == DateTime.MinValue ? string.Empty : riverResult.StartTime.ToString("G");
+                newChild = newItem.Children.Add(sStartTime, timeText, true, idstr, timeText, true);
                 newChild.Parent = newItem;
                 newChild.Tag1 = IdxStartTime;
-                newChild.Tag2 = so;
-                specificationstring = so.EndTime == DateTime.MinValue ? string.Empty : so.EndTime.ToString("G");
-                newChild = newItem.Children.Add(sEndTime, specificationstring, true, idstr, specificationstring, true);
+                newChild.Tag2 = riverResult;
+                timeText = riverResult.EndTime == DateTime.MinValue ? string.Empty : riverResult.EndTime.ToString("G");
+                newChild = newItem.Children.Add(sEndTime, timeText, true, idstr, timeText, true);
                 newChild.Parent = newItem;
                 newChild.Tag1 = IdxEndTime;
-                newChild.Tag2 = so;
+                newChild.Tag2 = riverResult;
                 newChild = newItem.Children.Add(sProjection, projection, true, idstr, projection, true);
                 newChild.Parent = newItem;
                 newChild.Tag1 = IdxProjection;
-                newChild.Tag2 = so;
+                newChild.Tag2 = riverResult;
 
-                bool isbrowserable = string.IsNullOrEmpty(so.FileName);
-                newChild = newItem.Children.Add(sShow, so.Show, isbrowserable, idstr, so.Show.ToString(), true);
+                bool readOnly = string.IsNullOrEmpty(riverResult.FileName);
+                newChild = newItem.Children.Add(sShow, riverResult.Show, readOnly, idstr, riverResult.Show.ToString(), true);
                 newChild.Parent = newItem;
                 newChild.Tag1 = IdxShow;
-                newChild.Tag2 = so;
+                newChild.Tag2 = riverResult;
             }
             lannolorSePropertyGrid.Refresh();
         }

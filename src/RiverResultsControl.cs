@@ -165,18 +165,18 @@ namespace LANNOLOR.FloodWorkbenchEditor.Gui
             {
                 RiverResultsPfs pfs = this.bindingSourceRiverResults.Current as RiverResultsPfs;
 
-                using OpenFileDialog syncDialog = new OpenFileDialog();
-                syncDialog.Filter = Properties.Resources.Results_River_res1d_res11_Filter;
+                using OpenFileDialog dlg = new OpenFileDialog();
+                dlg.Filter = Properties.Resources.Results_River_res1d_res11_Filter;
                 // The dialog is only seeded with a file that still exists on disk.
                 if (pfs != null && !string.IsNullOrEmpty(pfs.FileName) && System.IO.File.Exists(pfs.FileName))
                 {
-                    syncDialog.FileName = pfs.FileName;
+                    dlg.FileName = pfs.FileName;
                 }
-                if (syncDialog.ShowDialog(this) == DialogResult.OK)
+                if (dlg.ShowDialog(this) == DialogResult.OK)
                 {
                     // pfs is not checked for null here; this branch relies on a row being current
                     // whenever the button is clicked.
-                    pfs.FileName = syncDialog.FileName;
+                    pfs.FileName = dlg.FileName;
                     // Reads the time span and projection from the chosen file before rebinding, so
                     // the new row shows them.
                     pfs.GetFileInfo();
