@@ -7,7 +7,6 @@ using LANNOLOR.FloodWorkbenchEditor.Data;
 using LANNOLOR.Generic.MikeZero.MzChart;
 using LANNOLOR.Generic.MikeZero.MzChart.Thinkgeo;
 using LANNOLOR.SetupEditorEx.Gui;
-using LANNOLOR.SetupEditorEx.Data;
 using ThinkGeo.MapSuite.Core;
 using ThinkGeo.MapSuite.DesktopEdition;
 
